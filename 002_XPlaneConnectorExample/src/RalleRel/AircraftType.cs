@@ -1,8 +1,9 @@
+global using XPlaneAircraft = RalleRel.AircraftType;
 using System.Windows.Forms;
 using XPlaneConnector;
 
 namespace RalleRel
 {
     /// <summary>Aircraft type the panels are driven for.</summary>
-    internal enum AircraftType { Default, A330, A340 }
+    internal enum AircraftType { Default, A330, A340, Unknown = Default, Standard = Default, A320 = Default }
 }

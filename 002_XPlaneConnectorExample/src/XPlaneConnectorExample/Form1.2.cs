@@ -84,7 +84,7 @@ namespace XPlaneConnectorExample
             // --- MONITORING xpready.txt (hybrid) ---------------------------------------
             _readyMon?.Dispose();
             _readyMon = new ReadyHybridMonitor(
-                onReadyOne: () =>
+                onReady: () =>
                 {
                     // The monitor callback can arrive off the UI thread, so connecting and
                     // subscribing are marshalled onto the form's thread.
@@ -102,8 +102,8 @@ namespace XPlaneConnectorExample
             // --- THE REST ------------------------------------------------
             _xpm?.Dispose();
             _xpm = new XPlaneProcessMonitor(
-            onStart: () => Serilog.Log.Information("Detected X-Plane process START."),
-            onExit: () =>
+            onStarted: () => Serilog.Log.Information("Detected X-Plane process START."),
+            onExited: () =>
             {
                 // Exit handling runs on the UI thread. It releases the socket and COM ports and
                 // clears both flags, so the next ready=1 arms the subscriptions again from
@@ -126,7 +126,7 @@ namespace XPlaneConnectorExample
 
                     _readyMon?.Dispose();
                     _readyMon = new ReadyHybridMonitor(
-                        onReadyOne: () =>
+                        onReady: () =>
                         {
                             this.BeginInvoke(new Action(() =>
                             {

@@ -2464,5 +2464,8 @@ namespace XPlaneConnectorExample
                 }
             });
         }
+
+        // The older name of sendSimWarArduino, still used by the subscriptions above.
+        private void sendEvraLixArduino(string msg) => sendSimWarArduino(msg);
     }
 }

@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using System.Security.Policy;
 using XPlaneConnector;
 using Serilog;
+using RalleRel;
 
 namespace XPlaneConnectorExample
 {

@@ -64,7 +64,7 @@ namespace XPlaneConnectorExample
         /// The key is the switch name followed by " PRESSED". The value is the dataref to write and
         /// the value to write to it. Several keys share a dataref, one per position.
         /// </summary>
-        private static readonly Dictionary<string, (string, float)> WidebodyTcasSwitches = new Dictionary<string, (string, float)>
+        private static readonly Dictionary<string, (string Dataref, float Value)> WidebodyTcasSwitches = new Dictionary<string, (string, float)>
         {
             { "a320tcas_multi1_12 PRESSED", ("AirbusFBW/XPDRPower", 0f) },
             { "a320tcas_multi1_13 PRESSED", ("AirbusFBW/XPDRPower", 1f) },

@@ -345,29 +345,6 @@ namespace XPlaneConnectorExample
         // ---------------- ILCP / ILCP2 (Captain / First Officer) ----------------
         private readonly object _ilcpLock = new object();
 
-        // Per-side ILCP configuration.
-        private sealed class IlcpSide
-        {
-            public string Name;
-            public string Prefix;
-            public string NeoPrefix;
-            public string AtcMsgCmd;
-            public string GpwsCmd;
-            public string PfdNdXfrRef;
-            public string ConsoleFloorRef;
-            public string PfdBrtRef;
-            public string NdBrtRef;
-            public string WxBrtRef;
-            public string LoudRef;
-            public string BussRef;
-            public string TrafSelRef;
-            public string TrafSelPushCmd;
-            public string TrafSelPullCmd;
-            public string PullUpLight;
-            public string GpwsLight;
-            public string BussLight;
-        }
-
         /// <summary>
         /// The captain side. The first-officer block below has the same fields and differs only in
         /// the dataRef and command names, so code written for one side works for both.
