@@ -1264,7 +1264,7 @@ namespace XPlaneConnector.DataRefs
         };
 
         /// <summary>
-        /// The only entry from OHPLightsATA26_Raw, at index 0.
+        /// ENG1 fire pushbutton lamp, OHPLightsATA26_Raw at index 0.
         /// </summary>
         public static DataRefElement TolisA320OVH_firetest_eng1 => new DataRefElement()
         {
@@ -1274,5 +1274,463 @@ namespace XPlaneConnector.DataRefs
             Frequency = DefaultFrequency
         };
 
+        public static DataRefElement TolisA320OVH_firetest_eng2 => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/OHPLightsATA26_Raw[5]",
+            Units = "Float",
+            Description = "ENG2 fire pushbutton lamp",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320OVH_firetest_apu => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/OHPLightsATA26_Raw[20]",
+            Units = "Float",
+            Description = "APU fire pushbutton lamp",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320OVH_yellowelecpump => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/HydOHPArray[3]",
+            Units = "Integer",
+            Description = "Yellow electric pump switch, 0 = off",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_RMP_VHF1 => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/RMP1Lights_Raw[1]",
+            Units = "Float",
+            Description = "RMP1 VHF1 lamp",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_RMP_VHF2 => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/RMP1Lights_Raw[2]",
+            Units = "Float",
+            Description = "RMP1 VHF2 lamp",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_RMP_VHF3 => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/RMP1Lights_Raw[3]",
+            Units = "Float",
+            Description = "RMP1 VHF3 lamp",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_RMP_HF1 => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/RMP1Lights_Raw[4]",
+            Units = "Float",
+            Description = "RMP1 HF1 lamp",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_RMP_HF2 => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/RMP1Lights_Raw[5]",
+            Units = "Float",
+            Description = "RMP1 HF2 lamp",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_RMP_AM => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/RMP1Lights_Raw[6]",
+            Units = "Float",
+            Description = "RMP1 AM lamp",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_RMP_VOR => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/RMP1Lights_Raw[7]",
+            Units = "Float",
+            Description = "RMP1 VOR lamp",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_RMP_ILS => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/RMP1Lights_Raw[8]",
+            Units = "Float",
+            Description = "RMP1 ILS lamp",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_RMP_ADF => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/RMP1Lights_Raw[10]",
+            Units = "Float",
+            Description = "RMP1 ADF lamp",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_RMP_BFO => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/RMP1Lights_Raw[11]",
+            Units = "Float",
+            Description = "RMP1 BFO lamp",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_RMP_SEL => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/RMP1Lights_Raw[12]",
+            Units = "Float",
+            Description = "RMP1 SEL lamp",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_RMP_NAV => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/RMP1Lights_Raw[13]",
+            Units = "Float",
+            Description = "RMP1 NAV lamp",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_RMP_power1 => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/RMP1Available",
+            Units = "Boolean",
+            Description = "RMP1 powered",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_RMP_STANDBY => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/RMP1StbyFreq",
+            Units = "Float",
+            Description = "RMP1 standby frequency",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_RMP_ACTIVE => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/RMP1Freq",
+            Units = "Float",
+            Description = "RMP1 active frequency",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_RMP2_VHF1 => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/RMP2Lights_Raw[1]",
+            Units = "Float",
+            Description = "RMP2 VHF1 lamp",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_RMP2_VHF2 => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/RMP2Lights_Raw[2]",
+            Units = "Float",
+            Description = "RMP2 VHF2 lamp",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_RMP2_VHF3 => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/RMP2Lights_Raw[3]",
+            Units = "Float",
+            Description = "RMP2 VHF3 lamp",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_RMP2_HF1 => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/RMP2Lights_Raw[4]",
+            Units = "Float",
+            Description = "RMP2 HF1 lamp",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_RMP2_HF2 => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/RMP2Lights_Raw[5]",
+            Units = "Float",
+            Description = "RMP2 HF2 lamp",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_RMP2_AM => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/RMP2Lights_Raw[6]",
+            Units = "Float",
+            Description = "RMP2 AM lamp",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_RMP2_VOR => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/RMP2Lights_Raw[7]",
+            Units = "Float",
+            Description = "RMP2 VOR lamp",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_RMP2_ILS => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/RMP2Lights_Raw[8]",
+            Units = "Float",
+            Description = "RMP2 ILS lamp",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_RMP2_ADF => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/RMP2Lights_Raw[10]",
+            Units = "Float",
+            Description = "RMP2 ADF lamp",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_RMP2_BFO => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/RMP2Lights_Raw[11]",
+            Units = "Float",
+            Description = "RMP2 BFO lamp",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_RMP2_SEL => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/RMP2Lights_Raw[12]",
+            Units = "Float",
+            Description = "RMP2 SEL lamp",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_RMP2_NAV => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/RMP2Lights_Raw[13]",
+            Units = "Float",
+            Description = "RMP2 NAV lamp",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_RMP2_power1 => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/RMP2Available",
+            Units = "Boolean",
+            Description = "RMP2 powered",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_RMP2_STANDBY => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/RMP2StbyFreq",
+            Units = "Float",
+            Description = "RMP2 standby frequency",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_RMP2_ACTIVE => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/RMP2Freq",
+            Units = "Float",
+            Description = "RMP2 active frequency",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_TCAS_XPDR => new DataRefElement()
+        {
+            DataRef = "sim/cockpit/radios/transponder_code",
+            Units = "Integer",
+            Description = "Transponder code",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_TCAS_XPDR_digits => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/XPDRString",
+            Units = "Integer",
+            Description = "Transponder digits entered",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_RMP_INTEG => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/PanelBrightnessLevel",
+            Units = "Ratio",
+            Description = "Pedestal integral lighting",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_GW_bl => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/SupplLightLevelRehostats[0]",
+            Units = "Ratio",
+            Description = "Glareshield integral lighting",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_ECAM_engine => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/OHPLightsATA31_Raw[30]",
+            Units = "Float",
+            Description = "ECAM ENG lamp",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_ECAM_bleed => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/OHPLightsATA31_Raw[31]",
+            Units = "Float",
+            Description = "ECAM BLEED lamp",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_ECAM_press => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/OHPLightsATA31_Raw[32]",
+            Units = "Float",
+            Description = "ECAM PRESS lamp",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_ECAM_elec => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/OHPLightsATA31_Raw[33]",
+            Units = "Float",
+            Description = "ECAM ELEC lamp",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_ECAM_hyd => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/OHPLightsATA31_Raw[34]",
+            Units = "Float",
+            Description = "ECAM HYD lamp",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_ECAM_fuel => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/OHPLightsATA31_Raw[35]",
+            Units = "Float",
+            Description = "ECAM FUEL lamp",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_ECAM_apu => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/OHPLightsATA31_Raw[36]",
+            Units = "Float",
+            Description = "ECAM APU lamp",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_ECAM_cond => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/OHPLightsATA31_Raw[37]",
+            Units = "Float",
+            Description = "ECAM COND lamp",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_ECAM_door => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/OHPLightsATA31_Raw[38]",
+            Units = "Float",
+            Description = "ECAM DOOR lamp",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_ECAM_wheel => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/OHPLightsATA31_Raw[39]",
+            Units = "Float",
+            Description = "ECAM WHEEL lamp",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_ECAM_fctl => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/OHPLightsATA31_Raw[40]",
+            Units = "Float",
+            Description = "ECAM F/CTL lamp",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_ECAM_sts => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/OHPLightsATA31_Raw[41]",
+            Units = "Float",
+            Description = "ECAM STS lamp",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_ECAM_clrl => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/OHPLightsATA31_Raw[42]",
+            Units = "Float",
+            Description = "ECAM captain CLR lamp",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_ECAM_clrr => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/OHPLightsATA31_Raw[43]",
+            Units = "Float",
+            Description = "ECAM first officer CLR lamp",
+            Frequency = DefaultFrequency
+        };
+
+        /// <summary>
+        /// Side-stick priority lamps. Their indices in OHPLightsATA27_Raw are unchecked: each lamp is given its own.
+        /// </summary>
+        public static DataRefElement TolisA320_GW_SS1 => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/OHPLightsATA27_Raw[0]",
+            Units = "Float",
+            Description = "Captain side-stick priority lamp 1",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_GW_SS2 => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/OHPLightsATA27_Raw[1]",
+            Units = "Float",
+            Description = "Captain side-stick priority lamp 2",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_GW_SS1_right => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/OHPLightsATA27_Raw[2]",
+            Units = "Float",
+            Description = "First officer side-stick priority lamp 1",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_GW_SS2_right => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/OHPLightsATA27_Raw[3]",
+            Units = "Float",
+            Description = "First officer side-stick priority lamp 2",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_ecam_upper => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/DUBrightness[4]",
+            Units = "Ratio",
+            Description = "Upper ECAM brightness",
+            Frequency = DefaultFrequency
+        };
+
+        public static DataRefElement TolisA320_ecam_lower => new DataRefElement()
+        {
+            DataRef = "AirbusFBW/DUBrightness[5]",
+            Units = "Ratio",
+            Description = "Lower ECAM brightness",
+            Frequency = DefaultFrequency
+        };
     }
 }

@@ -1,0 +1,139 @@
+namespace XPlaneConnector.DataRefs
+{
+    /// <summary>
+    /// Simulator commands the panels send. Like DataRefs, every property is expression-bodied and
+    /// returns a new XPlaneCommand on each read.
+    /// </summary>
+    public sealed partial class Commands
+    {
+        public static XPlaneCommand BeaconOnTolis => new XPlaneCommand("toliss_airbus/lightcommands/BeaconOn", "Beacon light on");
+        public static XPlaneCommand BeaconOffTolis => new XPlaneCommand("toliss_airbus/lightcommands/BeaconOff", "Beacon light off");
+        // The fire tests are push-and-hold commands: press and release send the same command.
+        public static XPlaneCommand FireTestEng1Tolisbegin => new XPlaneCommand("AirbusFBW/FireTestENG1", "ENG1 fire test pressed");
+        public static XPlaneCommand FireTestEng1Tolisend => new XPlaneCommand("AirbusFBW/FireTestENG1", "ENG1 fire test released");
+        public static XPlaneCommand FireTestEng2Tolisbegin => new XPlaneCommand("AirbusFBW/FireTestENG2", "ENG2 fire test pressed");
+        public static XPlaneCommand FireTestEng2Tolisend => new XPlaneCommand("AirbusFBW/FireTestENG2", "ENG2 fire test released");
+        public static XPlaneCommand FireTestApuTolisbegin => new XPlaneCommand("AirbusFBW/FireTestAPU", "APU fire test pressed");
+        public static XPlaneCommand FireTestApuTolisend => new XPlaneCommand("AirbusFBW/FireTestAPU", "APU fire test released");
+        public static XPlaneCommand TerrainOnTolis => new XPlaneCommand("toliss_airbus/gpwscommands/TerrainOn", "GPWS terrain on");
+        public static XPlaneCommand TerrainOffTolis => new XPlaneCommand("toliss_airbus/gpwscommands/TerrainOff", "GPWS terrain off");
+        public static XPlaneCommand SystemOnTolis => new XPlaneCommand("toliss_airbus/gpwscommands/SystemOn", "GPWS system on");
+        public static XPlaneCommand SystemOffTolis => new XPlaneCommand("toliss_airbus/gpwscommands/SystemOff", "GPWS system off");
+        public static XPlaneCommand GSmodeOnTolis => new XPlaneCommand("toliss_airbus/gpwscommands/GSModeOn", "GPWS G/S mode on");
+        public static XPlaneCommand GSmodeOffTolis => new XPlaneCommand("toliss_airbus/gpwscommands/GSModeOff", "GPWS G/S mode off");
+        public static XPlaneCommand FuelPumpLWing1OnTolis => new XPlaneCommand("toliss_airbus/fuelcommands/PumpLWing1On", "Fuel pump left wing 1 on");
+        public static XPlaneCommand FuelPumpLWing1OffTolis => new XPlaneCommand("toliss_airbus/fuelcommands/PumpLWing1Off", "Fuel pump left wing 1 off");
+        public static XPlaneCommand FuelPumpLWing2OnTolis => new XPlaneCommand("toliss_airbus/fuelcommands/PumpLWing2On", "Fuel pump left wing 2 on");
+        public static XPlaneCommand FuelPumpLWing2OffTolis => new XPlaneCommand("toliss_airbus/fuelcommands/PumpLWing2Off", "Fuel pump left wing 2 off");
+        public static XPlaneCommand FuelPumpRWing1OnTolis => new XPlaneCommand("toliss_airbus/fuelcommands/PumpRWing1On", "Fuel pump right wing 1 on");
+        public static XPlaneCommand FuelPumpRWing1OffTolis => new XPlaneCommand("toliss_airbus/fuelcommands/PumpRWing1Off", "Fuel pump right wing 1 off");
+        public static XPlaneCommand FuelPumpRWing2OnTolis => new XPlaneCommand("toliss_airbus/fuelcommands/PumpRWing2On", "Fuel pump right wing 2 on");
+        public static XPlaneCommand FuelPumpRWing2OffTolis => new XPlaneCommand("toliss_airbus/fuelcommands/PumpRWing2Off", "Fuel pump right wing 2 off");
+        public static XPlaneCommand Flap3OnTolis => new XPlaneCommand("toliss_airbus/gpwscommands/Flap3On", "GPWS flap 3 mode on");
+        public static XPlaneCommand Flap3offTolis => new XPlaneCommand("toliss_airbus/gpwscommands/Flap3Off", "GPWS flap 3 mode off");
+        public static XPlaneCommand Bat1OnTolis => new XPlaneCommand("toliss_airbus/eleccommands/Bat1On", "Battery 1 on");
+        public static XPlaneCommand Bat1OffTolis => new XPlaneCommand("toliss_airbus/eleccommands/Bat1Off", "Battery 1 off");
+        public static XPlaneCommand Bat2OnTolis => new XPlaneCommand("toliss_airbus/eleccommands/Bat2On", "Battery 2 on");
+        public static XPlaneCommand Bat2OffTolis => new XPlaneCommand("toliss_airbus/eleccommands/Bat2Off", "Battery 2 off");
+        public static XPlaneCommand Bat1ToggleTolis => new XPlaneCommand("toliss_airbus/eleccommands/Bat1Toggle", "Battery 1 toggle");
+        public static XPlaneCommand ExtPowToggleTolis => new XPlaneCommand("toliss_airbus/eleccommands/ExtPowToggle", "External power toggle");
+        public static XPlaneCommand WingOffTolis => new XPlaneCommand("toliss_airbus/antiicecommands/WingOff", "Wing anti-ice off");
+        public static XPlaneCommand WingOnTolis => new XPlaneCommand("toliss_airbus/antiicecommands/WingOn", "Wing anti-ice on");
+        public static XPlaneCommand Eng1OnTolis => new XPlaneCommand("toliss_airbus/antiicecommands/ENG1On", "Engine 1 anti-ice on");
+        public static XPlaneCommand Eng1OffTolis => new XPlaneCommand("toliss_airbus/antiicecommands/ENG1Off", "Engine 1 anti-ice off");
+        public static XPlaneCommand Eng2OnTolis => new XPlaneCommand("toliss_airbus/antiicecommands/ENG2On", "Engine 2 anti-ice on");
+        public static XPlaneCommand Eng2OffTolis => new XPlaneCommand("toliss_airbus/antiicecommands/ENG2Off", "Engine 2 anti-ice off");
+        public static XPlaneCommand CallsFWD => new XPlaneCommand("AirbusFBW/purser/fwd", "Call forward cabin");
+        public static XPlaneCommand WingOnSwitchTolis => new XPlaneCommand("toliss_airbus/lightcommands/WingLightOn", "Wing light on");
+        public static XPlaneCommand WingOffSwitchTolis => new XPlaneCommand("toliss_airbus/lightcommands/WingLightOff", "Wing light off");
+        public static XPlaneCommand MSOnTolis => new XPlaneCommand("toliss_airbus/apucommands/MasterOn", "APU master switch on");
+        public static XPlaneCommand MSOffTolis => new XPlaneCommand("toliss_airbus/apucommands/MasterOff", "APU master switch off");
+        public static XPlaneCommand StartToggleolis => new XPlaneCommand("toliss_airbus/apucommands/StarterToggle", "APU start toggle");
+        public static XPlaneCommand ChronoTolis => new XPlaneCommand("AirbusFBW/CaptChronoButton", "Captain chrono");
+        public static XPlaneCommand MCCaptTolis => new XPlaneCommand("AirbusFBW/CaptCautPush", "Captain master caution");
+        public static XPlaneCommand MWCaptTolis => new XPlaneCommand("AirbusFBW/CaptWarnPush", "Captain master warning");
+        public static XPlaneCommand ChronoFoTolis => new XPlaneCommand("AirbusFBW/CoChronoButton", "First officer chrono");
+        public static XPlaneCommand MCFoTolis => new XPlaneCommand("AirbusFBW/CopilotCautPush", "First officer master caution");
+        public static XPlaneCommand MWFoTolis => new XPlaneCommand("AirbusFBW/CopilotWarnPush", "First officer master warning");
+        public static XPlaneCommand TolisA320_RMP_VHF1 => new XPlaneCommand("AirbusFBW/VHF1Capt", "RMP1 VHF1");
+        public static XPlaneCommand TolisA320_RMP_VHF2 => new XPlaneCommand("AirbusFBW/VHF2Capt", "RMP1 VHF2");
+        public static XPlaneCommand TolisA320_RMP_VHF3 => new XPlaneCommand("AirbusFBW/VHF3Capt", "RMP1 VHF3");
+        public static XPlaneCommand TolisA320_RMP_HF1 => new XPlaneCommand("AirbusFBW/HF1Capt", "RMP1 HF1");
+        public static XPlaneCommand TolisA320_RMP_HF2 => new XPlaneCommand("AirbusFBW/HF2Capt", "RMP1 HF2");
+        public static XPlaneCommand TolisA320_RMP_AM => new XPlaneCommand("AirbusFBW/AMCapt", "RMP1 AM");
+        public static XPlaneCommand TolisA320_RMP_NAV => new XPlaneCommand("AirbusFBW/RMP1/BackupNavPress", "RMP1 NAV");
+        public static XPlaneCommand TolisA320_RMP_VOR => new XPlaneCommand("AirbusFBW/RMP1/BackupNavVORPress", "RMP1 VOR");
+        public static XPlaneCommand TolisA320_RMP_ILS => new XPlaneCommand("AirbusFBW/RMP1/BackupNavILSPress", "RMP1 ILS");
+        public static XPlaneCommand TolisA320_RMP_ADF => new XPlaneCommand("AirbusFBW/RMP1/BackupNavADFPress", "RMP1 ADF");
+        public static XPlaneCommand TolisA320_RMP_SWAP => new XPlaneCommand("AirbusFBW/RMPSwapCapt", "RMP1 transfer");
+        public static XPlaneCommand TolisA320_RMP_FREQ_LARGE_UP => new XPlaneCommand("AirbusFBW/RMP1FreqUpLrg", "RMP1 outer knob up");
+        public static XPlaneCommand TolisA320_RMP_FREQ_LARGE_DOWN => new XPlaneCommand("AirbusFBW/RMP1FreqDownLrg", "RMP1 outer knob down");
+        public static XPlaneCommand TolisA320_RMP_FREQ_SMALL_UP => new XPlaneCommand("AirbusFBW/RMP1FreqUpSml", "RMP1 inner knob up");
+        public static XPlaneCommand TolisA320_RMP_FREQ_SMALL_DOWN => new XPlaneCommand("AirbusFBW/RMP1FreqDownSml", "RMP1 inner knob down");
+        public static XPlaneCommand TolisA320_RMP2_VHF1 => new XPlaneCommand("AirbusFBW/VHF1Co", "RMP2 VHF1");
+        public static XPlaneCommand TolisA320_RMP2_VHF2 => new XPlaneCommand("AirbusFBW/VHF2Co", "RMP2 VHF2");
+        public static XPlaneCommand TolisA320_RMP2_VHF3 => new XPlaneCommand("AirbusFBW/VHF3Co", "RMP2 VHF3");
+        public static XPlaneCommand TolisA320_RMP2_HF1 => new XPlaneCommand("AirbusFBW/HF1Co", "RMP2 HF1");
+        public static XPlaneCommand TolisA320_RMP2_HF2 => new XPlaneCommand("AirbusFBW/HF2Co", "RMP2 HF2");
+        public static XPlaneCommand TolisA320_RMP2_AM => new XPlaneCommand("AirbusFBW/AMCo", "RMP2 AM");
+        public static XPlaneCommand TolisA320_RMP2_NAV => new XPlaneCommand("AirbusFBW/RMP2/BackupNavPress", "RMP2 NAV");
+        public static XPlaneCommand TolisA320_RMP2_VOR => new XPlaneCommand("AirbusFBW/RMP2/BackupNavVORPress", "RMP2 VOR");
+        public static XPlaneCommand TolisA320_RMP2_ILS => new XPlaneCommand("AirbusFBW/RMP2/BackupNavILSPress", "RMP2 ILS");
+        public static XPlaneCommand TolisA320_RMP2_ADF => new XPlaneCommand("AirbusFBW/RMP2/BackupNavADFPress", "RMP2 ADF");
+        public static XPlaneCommand TolisA320_RMP2_SWAP => new XPlaneCommand("AirbusFBW/RMPSwapCo", "RMP2 transfer");
+        public static XPlaneCommand TolisA320_RMP2_FREQ_LARGE_UP => new XPlaneCommand("AirbusFBW/RMP2FreqUpLrg", "RMP2 outer knob up");
+        public static XPlaneCommand TolisA320_RMP2_FREQ_LARGE_DOWN => new XPlaneCommand("AirbusFBW/RMP2FreqDownLrg", "RMP2 outer knob down");
+        public static XPlaneCommand TolisA320_RMP2_FREQ_SMALL_UP => new XPlaneCommand("AirbusFBW/RMP2FreqUpSml", "RMP2 inner knob up");
+        public static XPlaneCommand TolisA320_RMP2_FREQ_SMALL_DOWN => new XPlaneCommand("AirbusFBW/RMP2FreqDownSml", "RMP2 inner knob down");
+        public static XPlaneCommand TolisA320_TCAS_KEY0 => new XPlaneCommand("AirbusFBW/ATCCodeKey0", "ATC code key 0");
+        public static XPlaneCommand TolisA320_TCAS_KEY1 => new XPlaneCommand("AirbusFBW/ATCCodeKey1", "ATC code key 1");
+        public static XPlaneCommand TolisA320_TCAS_KEY2 => new XPlaneCommand("AirbusFBW/ATCCodeKey2", "ATC code key 2");
+        public static XPlaneCommand TolisA320_TCAS_KEY3 => new XPlaneCommand("AirbusFBW/ATCCodeKey3", "ATC code key 3");
+        public static XPlaneCommand TolisA320_TCAS_KEY4 => new XPlaneCommand("AirbusFBW/ATCCodeKey4", "ATC code key 4");
+        public static XPlaneCommand TolisA320_TCAS_KEY5 => new XPlaneCommand("AirbusFBW/ATCCodeKey5", "ATC code key 5");
+        public static XPlaneCommand TolisA320_TCAS_KEY6 => new XPlaneCommand("AirbusFBW/ATCCodeKey6", "ATC code key 6");
+        public static XPlaneCommand TolisA320_TCAS_KEY7 => new XPlaneCommand("AirbusFBW/ATCCodeKey7", "ATC code key 7");
+        public static XPlaneCommand TolisA320_TCAS_KEYCLR => new XPlaneCommand("AirbusFBW/ATCCodeKeyCLR", "ATC code clear");
+        public static XPlaneCommand TolisA320_TCAS_KEYident => new XPlaneCommand("sim/transponder/transponder_ident", "Transponder ident");
+        public static XPlaneCommand TolisA320_ECAM_toconfig => new XPlaneCommand("AirbusFBW/TOConfigPress", "T.O. config test");
+        public static XPlaneCommand TolisA320_ECAM_engine => new XPlaneCommand("AirbusFBW/ECP/SelectEnginePage", "ECAM ENG page");
+        public static XPlaneCommand TolisA320_ECAM_bleed => new XPlaneCommand("AirbusFBW/ECP/SelectBleedPage", "ECAM BLEED page");
+        public static XPlaneCommand TolisA320_ECAM_press => new XPlaneCommand("AirbusFBW/ECP/SelectPressPage", "ECAM PRESS page");
+        public static XPlaneCommand TolisA320_ECAM_elec => new XPlaneCommand("AirbusFBW/ECP/SelectElecACPage", "ECAM ELEC page");
+        public static XPlaneCommand TolisA320_ECAM_hyd => new XPlaneCommand("AirbusFBW/ECP/SelectHydraulicPage", "ECAM HYD page");
+        public static XPlaneCommand TolisA320_ECAM_fuel => new XPlaneCommand("AirbusFBW/ECP/SelectFuelPage", "ECAM FUEL page");
+        public static XPlaneCommand TolisA320_ECAM_apu => new XPlaneCommand("AirbusFBW/ECP/SelectAPUPage", "ECAM APU page");
+        public static XPlaneCommand TolisA320_ECAM_cond => new XPlaneCommand("AirbusFBW/ECP/SelectConditioningPage", "ECAM COND page");
+        public static XPlaneCommand TolisA320_ECAM_door => new XPlaneCommand("AirbusFBW/ECP/SelectDoorOxyPage", "ECAM DOOR page");
+        public static XPlaneCommand TolisA320_ECAM_wheel => new XPlaneCommand("AirbusFBW/ECP/SelectWheelPage", "ECAM WHEEL page");
+        public static XPlaneCommand TolisA320_ECAM_fctl => new XPlaneCommand("AirbusFBW/ECP/SelectFlightControlPage", "ECAM F/CTL page");
+        public static XPlaneCommand TolisA320_ECAM_all => new XPlaneCommand("AirbusFBW/ECAMAll", "ECAM ALL");
+        public static XPlaneCommand TolisA320_ECAM_sts => new XPlaneCommand("AirbusFBW/ECP/SelectStatusPage", "ECAM STS page");
+        public static XPlaneCommand TolisA320_ECAM_clr_l => new XPlaneCommand("AirbusFBW/ECP/CaptainClear", "ECAM captain CLR");
+        public static XPlaneCommand TolisA320_ECAM_clr_r => new XPlaneCommand("AirbusFBW/ECP/CopilotClear", "ECAM first officer CLR");
+        public static XPlaneCommand TolisA320_ECAM_rcl => new XPlaneCommand("AirbusFBW/ECAMRecall", "ECAM RCL");
+        public static XPlaneCommand TolisA320_ECAM_emer => new XPlaneCommand("AirbusFBW/EmerCancel", "ECAM EMER CANC");
+        // Guess: no GCS command is known, so both use the GCS switch's own name (unchecked).
+        public static XPlaneCommand A320WxrGcsOffBegin => new XPlaneCommand("AirbusFBW/WXSwitchGCS", "Weather radar GCS off pressed");
+        public static XPlaneCommand A320WxrGcsOffEnd => new XPlaneCommand("AirbusFBW/WXSwitchGCS", "Weather radar GCS off released");
+        public static XPlaneCommand TolisA320_ACP1_VHF1Press => new XPlaneCommand("AirbusFBW/ACP1/VHF1Press", "ACP1 VHF1 key");
+        public static XPlaneCommand TolisA320_ACP1_VHF2Press => new XPlaneCommand("AirbusFBW/ACP1/VHF2Press", "ACP1 VHF2 key");
+        public static XPlaneCommand TolisA320_ACP1_VHF3Press => new XPlaneCommand("AirbusFBW/ACP1/VHF3Press", "ACP1 VHF3 key");
+        public static XPlaneCommand TolisA320_ACP1_HF1Press => new XPlaneCommand("AirbusFBW/ACP1/HF1Press", "ACP1 HF1 key");
+        public static XPlaneCommand TolisA320_ACP1_HF2Press => new XPlaneCommand("AirbusFBW/ACP1/HF2Press", "ACP1 HF2 key");
+        public static XPlaneCommand TolisA320_ACP1_INTPress => new XPlaneCommand("AirbusFBW/ACP1/INTPress", "ACP1 INT key");
+        public static XPlaneCommand TolisA320_ACP1_CABPress => new XPlaneCommand("AirbusFBW/ACP1/CABPress", "ACP1 CAB key");
+        public static XPlaneCommand TolisA320_ACP1_PAPress => new XPlaneCommand("AirbusFBW/ACP1/PAPress", "ACP1 PA key");
+        // Guess: the on-voice key has no known command; SAT2 follows the other keys' naming (unchecked).
+        public static XPlaneCommand TolisA320_ACP1_SAT2Press => new XPlaneCommand("AirbusFBW/ACP1/SAT2Press", "ACP1 SAT2 key");
+        public static XPlaneCommand TolisA320_ACP2_VHF1Press => new XPlaneCommand("AirbusFBW/ACP2/VHF1Press", "ACP2 VHF1 key");
+        public static XPlaneCommand TolisA320_ACP2_VHF2Press => new XPlaneCommand("AirbusFBW/ACP2/VHF2Press", "ACP2 VHF2 key");
+        public static XPlaneCommand TolisA320_ACP2_VHF3Press => new XPlaneCommand("AirbusFBW/ACP2/VHF3Press", "ACP2 VHF3 key");
+        public static XPlaneCommand TolisA320_ACP2_HF1Press => new XPlaneCommand("AirbusFBW/ACP2/HF1Press", "ACP2 HF1 key");
+        public static XPlaneCommand TolisA320_ACP2_HF2Press => new XPlaneCommand("AirbusFBW/ACP2/HF2Press", "ACP2 HF2 key");
+        public static XPlaneCommand TolisA320_ACP2_INTPress => new XPlaneCommand("AirbusFBW/ACP2/INTPress", "ACP2 INT key");
+        public static XPlaneCommand TolisA320_ACP2_CABPress => new XPlaneCommand("AirbusFBW/ACP2/CABPress", "ACP2 CAB key");
+        public static XPlaneCommand TolisA320_ACP2_PAPress => new XPlaneCommand("AirbusFBW/ACP2/PAPress", "ACP2 PA key");
+        public static XPlaneCommand TolisA320_ACP2_SAT2Press => new XPlaneCommand("AirbusFBW/ACP2/SAT2Press", "ACP2 SAT2 key");
+    }
+}
