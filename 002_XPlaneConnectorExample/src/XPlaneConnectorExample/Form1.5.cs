@@ -750,6 +750,26 @@ namespace XPlaneConnectorExample
                 BeginInvoke(new Action(() => SetConnectedUI(connected)));
             else
             {
+                // With auto-connect active, the Connect button stays disabled while connected.
+                arduinoConnect.Enabled = !connected || !_autoConnectRequested;
+                comboBox1.Visible = connected;
+                comboBox2.Visible = connected;
+                label1.Visible = connected;
+                arduinoDisconnect.Enabled = connected;
+            }
+        }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            InitializeConnector();
+
+            // Start minimized (in the tray) when auto-connect was requested
+            if (_autoConnectRequested)
+            {
+                _isConnected = false;
+                this.WindowState = FormWindowState.Minimized;
+                this.Hide();
             }
         }
     }

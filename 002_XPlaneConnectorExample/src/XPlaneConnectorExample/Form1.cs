@@ -502,6 +502,8 @@ namespace XPlaneConnectorExample
             Serilog.Log.Information("Version 2.8");
             Serilog.Log.Information("----------------------------");
 
+            // AutoStart registers the app with /autoconnect.
+            _autoConnectRequested = Environment.GetCommandLineArgs().Skip(1).Any(a => string.Equals(a, "/autoconnect", StringComparison.OrdinalIgnoreCase));
             InitializeComponent();
             version.Text = "version 2.8";
 
