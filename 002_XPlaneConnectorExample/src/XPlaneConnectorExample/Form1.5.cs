@@ -204,6 +204,193 @@ namespace XPlaneConnectorExample
             }
         }
 
+        /// <summary>
+        /// Finds the panel boards by their USB description ("Sim Gauges …", through ComPortFinder),
+        /// opens those not open yet and registers each as Unknown until its banner names it, then
+        /// asks it who it is (every prefix's firmver; a board answers only its own). The ACP ports
+        /// are left to OpenAcpPort. Never throws: a port that fails is logged and the others go on.
+        /// </summary>
+        private void OpenComPorts()
+        {
+            try
+            {
+                var s = RalleRel.Properties.Settings.Default;
+                string[] acpPorts =
+                {
+                    s.AcpEnabled ? FindPortByPnpId(s.AcpPnpId) ?? s.AcpPortName : null,
+                    s.Acp2Enabled ? FindPortByPnpId(s.Acp2PnpId) ?? s.Acp2PortName : null
+                };
+                var found = new RalleRel.ComPortFinder().FindAllComPortsByBusReportedDescription("Sim Gauges")
+                    .Where(n => !acpPorts.Contains(n, StringComparer.OrdinalIgnoreCase)).ToList();
+                if (found.Count == 0)
+                {
+                    Log.Information("OpenComPorts: no panel found.");
+                    Logging("No Sim Gauges panel found.");
+                    return;
+                }
+
+                foreach (string portName in found)
+                {
+                    lock (_serialWriteLock)
+                    {
+                        if (connectedPorts.Any(p => string.Equals(p.PortName, portName, StringComparison.OrdinalIgnoreCase) && p.IsOpen))
+                            continue;
+                    }
+                    try
+                    {
+                        // Same settings as the ACP ports; the handler is in place before the first byte.
+                        SerialPort sp = new SerialPort(portName, 9600, Parity.None, 8, StopBits.One)
+                        {
+                            Handshake = Handshake.None,
+                            DtrEnable = true,
+                            RtsEnable = true,
+                            NewLine = "\r\n",
+                            ReadTimeout  = Form1.IlcpLongPressMs,
+                            WriteTimeout = Form1.IlcpLongPressMs,
+                            Encoding = Encoding.ASCII
+                        };
+                        sp.DataReceived += DataReceivedHandler;
+                        sp.Open();
+
+                        lock (_serialWriteLock)
+                        {
+                            connectedPorts.Add(sp);
+                            _kindByPortName[portName] = DeviceKind.Unknown;
+                            _rxBuffers[portName] = new StringBuilder(256);
+                        }
+                        isComPortOpen = true;
+                        Log.Information($"Panel port {portName} opened.");
+                        Logging("Connected " + portName);
+
+                        foreach (string prefix in KindByPrefix.Keys)
+                            SendToPort(sp, prefix + "firmver");
+                    }
+                    catch (Exception ex)
+                    {
+                        Log.Error($"Failed to open {portName}: {ex.Message}");
+                        Logging($"Could not open {portName}: {ex.Message}");
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                Log.Error(ex, "OpenComPorts failed.");
+                Logging("Panel search failed: " + ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// Sends one line to the open boards of the kind its prefix names (KindByPrefix). While no
+        /// board of that kind is known, it goes to the boards not identified yet, so a board can be
+        /// asked who it is before its banner names it; lines without a known prefix go there too.
+        /// Never throws: it runs on simulator callbacks and on the UI thread.
+        /// </summary>
+        private void sendSimWarArduino(string msg)
+        {
+            if (string.IsNullOrEmpty(msg)) return;
+            try
+            {
+                int us = msg.IndexOf('_');
+                DeviceKind kind;
+                if (us < 0 || !KindByPrefix.TryGetValue(msg.Substring(0, us + 1), out kind))
+                    kind = DeviceKind.Unknown;
+
+                SerialPort[] targets;
+                lock (_serialWriteLock)
+                {
+                    // Ports closed earlier in CloseAllComPorts' loop are left out.
+                    var open = connectedPorts.Where(p => p != null && p.IsOpen).ToArray();
+                    Func<SerialPort, DeviceKind> kindOf = p =>
+                        _kindByPortName.TryGetValue(p.PortName, out var k) ? k : DeviceKind.Unknown;
+                    targets = open.Where(p => kindOf(p) == kind).ToArray();
+                    if (targets.Length == 0)
+                        targets = open.Where(p => kindOf(p) == DeviceKind.Unknown).ToArray();
+                }
+                foreach (SerialPort port in targets)
+                    SendToPort(port, msg);
+            }
+            catch (Exception ex)
+            {
+                Log.Error($"Sending '{msg}' failed: {ex.Message}");
+            }
+        }
+
+        /// <summary>Writes one line (CRLF) to one port. A closed port is skipped; a failed write is logged, never thrown.</summary>
+        private void SendToPort(SerialPort port, string msg)
+        {
+            try
+            {
+                lock (_serialWriteLock)
+                {
+                    if (port == null || !port.IsOpen) return;
+                    port.Write(msg + "\r\n");
+                }
+            }
+            catch (Exception ex)
+            {
+                Log.Warning($"Write '{msg}' to {port?.PortName} failed: {ex.Message}");
+            }
+        }
+
+        /// <summary>
+        /// Gathers what a board sends in its receive buffer and hands each complete line, without
+        /// its CR and surrounding whitespace, to managingValuesFromArduino. The lines are handled
+        /// on a pool thread, one batch per port at a time and in order, so the serial thread never
+        /// waits for the UI (managingValuesFromArduino logs through Invoke).
+        /// </summary>
+        private void DataReceivedHandler(object sender, SerialDataReceivedEventArgs e)
+        {
+            var sp = sender as SerialPort;
+            if (sp == null) return;
+            string portName = sp.PortName;
+            StringBuilder buf;
+            try
+            {
+                lock (_serialWriteLock)
+                {
+                    if (!sp.IsOpen) return;
+                    if (!_rxBuffers.TryGetValue(portName, out buf))
+                        _rxBuffers[portName] = buf = new StringBuilder(256);
+                    buf.Append(sp.ReadExisting());
+                }
+            }
+            catch (Exception ex)
+            {
+                Log.Warning($"Read from {portName} failed: {ex.Message}");
+                return;
+            }
+
+            Task.Run(() =>
+            {
+                // The buffer's own lock keeps the batches in order; the serial thread takes only
+                // _serialWriteLock, and only briefly.
+                lock (buf)
+                {
+                    string[] lines;
+                    lock (_serialWriteLock)
+                    {
+                        string text = buf.ToString();
+                        int end = text.LastIndexOf('\n');
+                        if (end < 0)
+                        {
+                            // Far longer than any line a board sends: noise, dropped.
+                            if (buf.Length > 4096) buf.Clear();
+                            return;
+                        }
+                        lines = text.Substring(0, end).Split('\n');
+                        buf.Remove(0, end + 1);
+                    }
+                    foreach (string raw in lines)
+                    {
+                        string line = raw.Trim();
+                        if (line.Length == 0) continue;
+                        try { managingValuesFromArduino(portName, line); }
+                        catch (Exception ex) { Log.Error(ex, $"[{portName}] handling '{line}' failed"); }
+                    }
+                }
+            });
+        }
+
         private void DisconnectAcp()
         {
             // Port teardown is handled by CloseAllComPorts.
@@ -531,6 +718,56 @@ namespace XPlaneConnectorExample
             sendSimWarArduino("adfset" + (tmpCom12 ? "1" : "0") + "\n");
             sendSimWarArduino("nav2set" + (tmpCom13 ? "1" : "0") + "\n");
         }
+        /// <summary>
+        /// Panel start-up, run after every subscription has been registered. Each panel gets full
+        /// brightness (led255) and, where it supports them, the output-enable and maximum-brightness
+        /// settings, then a firmware-version request.
+        /// </summary>
+        private void SendDeviceInitMessages()
+        {
+            sendSimWarArduino("a320ovh_led255");
+            sendSimWarArduino("a320ovh_oebright100");
+            sendSimWarArduino("a320ovh_maxbright10");
+            // This asks the overhead panel for its firmware version.
+            sendSimWarArduino("a320ovh_firmver");
+            sendSimWarArduino("a320rmp_led255");
+            sendSimWarArduino("a320rmp_oebright100");
+            // max_wake is sent only to the first and second RMP.
+            sendSimWarArduino("a320rmp_max_wake");
+            sendSimWarArduino("a320rmp_maxbright10");
+            sendSimWarArduino("a320rmp_firmver");
+            sendSimWarArduino("a320tcas_led255");
+            sendSimWarArduino("a320tcas_oebright100");
+            sendSimWarArduino("a320tcas_maxbright10");
+            sendSimWarArduino("a320tcas_firmver");
+            sendSimWarArduino("a320ecam_led255");
+            sendSimWarArduino("a320ecam_oebright100");
+            sendSimWarArduino("a320ecam_firmver");
+            sendSimWarArduino("a320gwl_led255");
+            sendSimWarArduino("a320gwl_oebright100");
+            sendSimWarArduino("a320gwl_firmver");
+            sendSimWarArduino("a320gwr_led255");
+            sendSimWarArduino("a320gwr_oebright100");
+            sendSimWarArduino("a320gwr_firmver");
+            // The two inboard panels and the weather-radar panel get only full brightness and a
+            // version request.
+            sendSimWarArduino("a320inl_led255");
+            sendSimWarArduino("a320inl_firmver");
+            sendSimWarArduino("a320inr_led255");
+            sendSimWarArduino("a320inr_firmver");
+            sendSimWarArduino("a320wxr_led255");
+            sendSimWarArduino("a320wxr_firmver");
+            sendSimWarArduino("a320rmp2_led255");
+            sendSimWarArduino("a320rmp2_oebright100");
+            sendSimWarArduino("a320rmp2_maxbright10");
+            sendSimWarArduino("a320rmp2_max_wake");
+            sendSimWarArduino("a320rmp2_firmver");
+            sendSimWarArduino("a320rmp3_led255");
+            sendSimWarArduino("a320rmp3_oebright100");
+            sendSimWarArduino("a320rmp3_maxbright10");
+            sendSimWarArduino("a320rmp3_firmver");
+        }
+
         /// <summary>
         /// The port argument only names the device in the error log; the commands go through
         /// sendSimWarArduino.

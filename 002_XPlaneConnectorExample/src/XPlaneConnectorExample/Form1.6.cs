@@ -61,6 +61,143 @@ namespace XPlaneConnectorExample
         }
 
         /// <summary>
+        /// The ILCP lamps of both sides follow the sim: PULL UP, GPWS, the Neo board's lamp (BUSS)
+        /// and ATC MSG, lit above 0.5 and sent only on change. The traffic selector's value is kept
+        /// for the encoder button (HandleIlcpData).
+        /// </summary>
+        private void AddIlcpSubscriptions()
+        {
+            foreach (IlcpSide s in new[] { _ilcp1, _ilcp2 })
+            {
+                var lamps = new[] { (s.PullUpLight, IlcpLed.PullUp), (s.GpwsLight, IlcpLed.Gpws), (s.BussLight, IlcpLed.Neo), (IlcpAtcMsgLight, IlcpLed.AtcMsg) };
+                foreach (var (dataref, led) in lamps)
+                    SubDr(new DataRefElement { DataRef = dataref, Units = "Float", Frequency = 5 }, 5, (el, val) =>
+                    {
+                        lock (_ilcpLock)
+                        {
+                            if (s.Leds[(int)led] == val > 0.5f) return;
+                            s.Leds[(int)led] = val > 0.5f;
+                        }
+                        SendIlcpLed(s, led);
+                    });
+                SubDr(new DataRefElement { DataRef = s.TrafSelRef, Units = "Float", Frequency = 5 }, 5,
+                    (el, val) => { lock (_ilcpLock) s.TrafSel = val; });
+            }
+        }
+
+        /// <summary>
+        /// One line from an ILCP board: "&lt;prefix&gt;&lt;control&gt; PRESSED|RELEASED" or
+        /// "&lt;prefix&gt;pot&lt;N&gt;_&lt;raw&gt;", the right side's prefixes ending in "r_". ATC MSG and GPWS
+        /// send their commands on press; PFD/ND XFR is held while pressed; the contacts sys1/sys3
+        /// set the console/floor switch (0 / 2, the middle 1 when neither); pots 1-4 set PFD, ND and
+        /// WX brightness and the loudspeaker volume. The traffic selector's encoder button: a tap
+        /// (let go within IlcpTapMs) pushes the selector when it is pulled and pulls it otherwise;
+        /// held IlcpLongPressMs it pulls. The Neo board's button holds BUSS while pressed.
+        /// </summary>
+        private void HandleIlcpData(string data)
+        {
+            IlcpSide s = data.StartsWith(_ilcp2.Prefix, StringComparison.Ordinal) ||
+                         data.StartsWith(_ilcp2.NeoPrefix, StringComparison.Ordinal) ? _ilcp2 : _ilcp1;
+            bool neo = data.StartsWith(s.NeoPrefix, StringComparison.Ordinal);
+            string prefix = neo ? s.NeoPrefix : s.Prefix;
+            if (!data.StartsWith(prefix, StringComparison.Ordinal)) return;
+            string rest = data.Substring(prefix.Length);
+            string control = rest.Split(' ')[0];
+            bool pressed = rest.EndsWith(" PRESSED", StringComparison.OrdinalIgnoreCase);
+            bool released = rest.EndsWith(" RELEASED", StringComparison.OrdinalIgnoreCase);
+
+            if (neo)
+            {
+                // A release counts only after its press (not one left over from before a reconnect).
+                lock (_ilcpLock)
+                {
+                    if (control != "buss") return;
+                    if (pressed) s.NeoDownText = data;
+                    else if (released && s.NeoDownText != null) s.NeoDownText = null;
+                    else return;
+                }
+                SetDr(s.BussRef, pressed ? 1f : 0f);
+                return;
+            }
+
+            if (control.StartsWith("pot", StringComparison.Ordinal))
+            {
+                int u = control.IndexOf('_');
+                if (u > 3 && int.TryParse(control.Substring(3, u - 3), out int potN) && potN >= 1 && potN <= 4 &&
+                    int.TryParse(control.Substring(u + 1), out int raw))
+                    SetDr(new[] { s.PfdBrtRef, s.NdBrtRef, s.WxBrtRef, s.LoudRef }[potN - 1], MapPotToRange(raw, 0f, 1f, 0.01f));
+                return;
+            }
+
+            switch (control)
+            {
+                case "atcmsg":
+                    if (pressed) SendCmd(new XPlaneCommand(s.AtcMsgCmd, s.Name + " ATC MSG"));
+                    return;
+                case "gpws":
+                    if (pressed) SendCmd(new XPlaneCommand(s.GpwsCmd, s.Name + " GPWS"));
+                    return;
+                case "pfdndxfr":
+                    if (pressed || released) SetDr(s.PfdNdXfrRef, pressed ? 1f : 0f);
+                    return;
+                case "sys1":
+                case "sys3":
+                    if (!pressed && !released) return;
+                    int pos;
+                    // Both contacts are tracked, so a quick flip from one end to the other (the new
+                    // press before the old release) still ends at the right position.
+                    lock (_ilcpLock)
+                    {
+                        if (control == "sys1") s.Sys1 = pressed; else s.Sys3 = pressed;
+                        pos = s.Sys1 ? 0 : s.Sys3 ? 2 : 1;
+                    }
+                    SetDr(s.ConsoleFloorRef, pos);
+                    return;
+                case "encbtn":
+                    if (pressed)
+                    {
+                        lock (_ilcpLock)
+                        {
+                            s.EncBtnDownText = data;
+                            s.EncBtnHeld = false;
+                            s.EncBtnPulling = false;
+                            s.EncBtnTapTimer?.Dispose();
+                            s.EncBtnTimer?.Dispose();
+                            // Past IlcpTapMs the press is no tap any more; at IlcpLongPressMs it pulls.
+                            s.EncBtnTapTimer = new System.Threading.Timer(_ =>
+                            {
+                                lock (_ilcpLock) s.EncBtnHeld = s.EncBtnDownText != null;
+                            }, null, IlcpTapMs, Timeout.Infinite);
+                            s.EncBtnTimer = new System.Threading.Timer(_ =>
+                            {
+                                lock (_ilcpLock)
+                                {
+                                    if (s.EncBtnDownText == null || s.EncBtnPulling) return;
+                                    s.EncBtnPulling = true;
+                                }
+                                SendCmd(new XPlaneCommand(s.TrafSelPullCmd, s.Name + " TRAF SEL pull"));
+                            }, null, IlcpLongPressMs, Timeout.Infinite);
+                        }
+                    }
+                    else if (released)
+                    {
+                        string cmd;
+                        lock (_ilcpLock)
+                        {
+                            if (s.EncBtnDownText == null) return;
+                            s.EncBtnDownText = null;
+                            s.EncBtnTapTimer?.Dispose();
+                            s.EncBtnTimer?.Dispose();
+                            if (s.EncBtnHeld || s.EncBtnPulling) return;
+                            cmd = s.TrafSel < IlcpTrafSelLimit ? s.TrafSelPushCmd : s.TrafSelPullCmd;
+                        }
+                        SendCmd(new XPlaneCommand(cmd, s.Name + " TRAF SEL"));
+                    }
+                    return;
+            }
+        }
+
+        /// <summary>
         /// The key is the switch name followed by " PRESSED". The value is the dataref to write and
         /// the value to write to it. Several keys share a dataref, one per position.
         /// </summary>
