@@ -1,0 +1,13 @@
+using System;
+using System.Windows.Forms;
+
+namespace SELNOTO;
+
+static class Program
+{
+    [STAThread]
+    static void Main()
+    {
+        Application.Run(new frmUSB());
+    }
+}
