@@ -212,6 +212,7 @@ namespace XPlaneConnectorExample
         /// </summary>
         private void OpenComPorts()
         {
+            StartMonoSerialPoll();
             try
             {
                 var s = RalleRel.Properties.Settings.Default;
@@ -277,6 +278,25 @@ namespace XPlaneConnectorExample
                 Log.Error(ex, "OpenComPorts failed.");
                 Logging("Panel search failed: " + ex.Message);
             }
+        }
+
+        // Mono on Linux never raises SerialPort.DataReceived, so there the open ports (panels and
+        // ACPs alike) are polled for received bytes, which go to DataReceivedHandler as the event would.
+        private System.Threading.Timer _monoSerialPoll;
+
+        private void StartMonoSerialPoll()
+        {
+            if (_monoSerialPoll != null || Environment.OSVersion.Platform != PlatformID.Unix) return;
+            _monoSerialPoll = new System.Threading.Timer(_ =>
+            {
+                SerialPort[] open;
+                lock (_serialWriteLock) open = connectedPorts.Where(p => p != null && p.IsOpen).ToArray();
+                foreach (SerialPort port in open)
+                {
+                    try { if (port.BytesToRead > 0) DataReceivedHandler(port, null); }
+                    catch (Exception) { /* closed meanwhile */ }
+                }
+            }, null, 20, 20);
         }
 
         /// <summary>
