@@ -1025,8 +1025,13 @@ namespace XPlaneConnectorExample
             if (_autoConnectRequested)
             {
                 _isConnected = false;
-                this.WindowState = FormWindowState.Minimized;
-                this.Hide();
+                // Queued until the form has been shown: a Hide() inside OnLoad is undone by the
+                // Show that follows it.
+                BeginInvoke(new Action(() =>
+                {
+                    this.WindowState = FormWindowState.Minimized;
+                    this.Hide();
+                }));
             }
         }
     }
