@@ -399,6 +399,13 @@ namespace XPlaneConnectorExample
             ConnectAcpDevicesAsync();
             // The list is cleared first so it holds only the names subscribed in this arming.
             lock (_aircraftDataRefNames) _aircraftDataRefNames.Clear();
+            // The panels were blanked at the last disconnect, so the last-sent caches start again
+            // from "never sent" and every lamp, display and backlight value goes out anew.
+            foreach (var f in typeof(Form1).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Where(f => f.FieldType == typeof(float?)))
+                f.SetValue(this, null);
+            _lastRmpIntegByte = _lastGWIntegByte = -1;
+            _lastSentXpdrPayload = null;
+            lock (_gwLightCache) _gwLightCache.Clear();
             SubscribeAircraftDetection();
             SubscribeAircraftDataRefs();
             SendDeviceInitMessages();
