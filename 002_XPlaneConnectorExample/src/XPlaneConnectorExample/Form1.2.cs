@@ -29,6 +29,7 @@ namespace XPlaneConnectorExample
             try
             {
                 OpenComPorts();
+                if (isComPortOpen) SetConnectedUI(true); // Disconnect can close the panels before X-Plane is there
                 Serilog.Log.Information("COM ports opened (One-click).");
             }
             catch (Exception ex)
