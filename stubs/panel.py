@@ -99,7 +99,7 @@ def main():
     signal.signal(signal.SIGINT, cleanup)
     banner = 'Sim Gauges %s is ready to work. Firmware version %s.' % (name, args.fw)
     print('%s on %s (%s)' % (args.kind, port, os.ttyname(slave)), file=sys.stderr, flush=True)
-    received = b''
+    received = typed = b''
     inputs = [master, sys.stdin.fileno()]
     while True:
         for fd in select.select(inputs, [], [])[0]:
@@ -112,11 +112,13 @@ def main():
                     if line == prefix + 'firmver':
                         os.write(master, banner.encode('ascii') + b'\r\n')
             else:
-                typed = sys.stdin.readline()
-                if not typed:
+                chunk = os.read(fd, 4096)  # unbuffered: a buffered readline would hide the lines behind the first
+                if not chunk:
                     inputs.remove(fd)  # no more typing; keeps running until stopped
-                elif typed.strip():
-                    os.write(master, typed.strip().encode('ascii') + b'\r\n')
+                *lines, typed = (typed + chunk).split(b'\n')
+                for raw in lines:
+                    if raw.strip():
+                        os.write(master, raw.strip() + b'\r\n')
 
 
 if __name__ == '__main__':
