@@ -1,13 +1,18 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Drawing;
 using System.Globalization;
+using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
+using System.Windows.Forms;
 using XPlaneConnectorExample;
 using Xunit;
+using Settings = RalleRel.Properties.Settings;
 
 namespace Tests
 {
@@ -18,6 +23,155 @@ namespace Tests
         private const BindingFlags Any = BindingFlags.NonPublic | BindingFlags.Instance;
         private const string Acp1Banner = "Sim Gauges A320 ACP is ready to work. Firmware version 1.0.";
         private const string Acp2Banner = "Sim Gauges A320 ACP2 is ready to work. Firmware version 1.0.";
+        private static readonly string[] AcpSettings = { "AcpEnabled", "AcpPortName", "AcpPnpId", "Acp2Enabled", "Acp2PortName", "Acp2PnpId" };
+
+        /// <summary>Runs the test with the ACP settings cleared and the given global files (the ready flag,
+        /// X-Plane's install list) kept; all are put back afterwards.</summary>
+        private static void Keeping(Action test, params string[] files)
+        {
+            var s = Settings.Default;
+            var settings = AcpSettings.Select(n => s[n]).ToArray();
+            var contents = files.Select(f => File.Exists(f) ? File.ReadAllText(f) : null).ToArray();
+            try
+            {
+                s.AcpEnabled = s.Acp2Enabled = false;
+                s.AcpPortName = s.AcpPnpId = s.Acp2PortName = s.Acp2PnpId = "";
+                s.Save();
+                test();
+            }
+            finally
+            {
+                for (int i = 0; i < AcpSettings.Length; i++) s[AcpSettings[i]] = settings[i];
+                s.Save();
+                for (int i = 0; i < files.Length; i++)
+                    if (contents[i] == null) File.Delete(files[i]); else File.WriteAllText(files[i], contents[i]);
+            }
+        }
+
+        private static string PnpId(StandIns standIns, StandIn board) =>
+            File.ReadAllLines(Path.Combine(standIns.Folder, board.Port + ".device")).First(l => l.StartsWith("PNPDeviceID=")).Substring(12);
+
+        [Fact]
+        public void J13_SettingsMarkBusyPorts_TestFindsTheAcp_SaveStoresAndRestarts() => Keeping(() =>
+        {
+            using (var standIns = new StandIns())
+            {
+                var ovh = standIns.Panel("OVH");
+                var acps = new[] { standIns.Panel("ACP1"), standIns.Panel("ACP2") };
+                using (var app = new AppHarness())
+                {
+                    app.Ui(() => app.Field<Button>("arduinoConnect").PerformClick());
+                    Assert.True(AppHarness.WaitFor(() => app.Log.Contains("[" + ovh.Port + "] Detected ")), app.Log);
+
+                    // Hardware, then its menu's ACP Settings..., as a user clicks them.
+                    var hw = app.Ui(() => app.Field<Button>("btnHardware").RectangleToScreen(app.Field<Button>("btnHardware").ClientRectangle));
+                    Process.Start("xdotool", $"mousemove {hw.X + 20} {hw.Y + 10} click 1 sleep 0.5 mousemove {hw.X + 40} {hw.Bottom + 11} click 1").WaitForExit();
+                    AcpSettingsForm dlg = null;
+                    Assert.True(AppHarness.WaitFor(() => (dlg = app.Ui(() => Application.OpenForms.OfType<AcpSettingsForm>().FirstOrDefault())) != null));
+                    T F<T>(string name) => (T)typeof(AcpSettingsForm).GetField(name, Any).GetValue(dlg);
+                    var combos = new[] { F<ComboBox>("_cmbAcp1Port"), F<ComboBox>("_cmbAcp2Port") };
+                    var tests = new[] { F<Button>("_btnAcp1Test"), F<Button>("_btnAcp2Test") };
+                    var status = new[] { F<Label>("_lblAcp1Status"), F<Label>("_lblAcp2Status") };
+                    string Item(int i, string port) => app.Ui(() => combos[i].Items.Cast<string>().Single(t => t.StartsWith(port + " ")));
+                    void TestPorts(string port1, string port2, string expected)
+                    {
+                        app.Ui(() =>
+                        {
+                            combos[0].SelectedItem = Item(0, port1);
+                            combos[1].SelectedItem = Item(1, port2);
+                            foreach (var b in tests) b.PerformClick();
+                        });
+                        for (int i = 0; i < 2; i++)
+                            Assert.True(AppHarness.WaitFor(() => app.Ui(() => status[i].Text).Contains(expected), 20000), app.Ui(() => status[i].Text));
+                    }
+
+                    Assert.Equal(ovh.Port + " (in use) — USB Serial Device", Item(0, ovh.Port));
+                    Assert.Equal(acps[0].Port + " — USB-SERIAL CH340", Item(1, acps[0].Port));
+                    TestPorts(ovh.Port, ovh.Port, "Port is already in use");
+                    TestPorts(acps[1].Port, acps[0].Port, "No response (Timeout)"); // each ACP answers only its own firmver
+                    TestPorts(acps[0].Port, acps[1].Port, "✓ Connected — Sim Gauges A320 ACP");
+                    Assert.Contains("A320 ACP2 is ready", app.Ui(() => status[1].Text));
+
+                    // Save & Restart: this process's executable is started again and the app ends.
+                    int self = Process.GetCurrentProcess().Id;
+                    var restarted = System.Threading.Tasks.Task.Run(() =>
+                    {
+                        for (var clock = Stopwatch.StartNew(); clock.ElapsedMilliseconds < 15000; System.Threading.Thread.Sleep(10))
+                            foreach (var d in Directory.GetDirectories("/proc").Where(d => char.IsDigit(Path.GetFileName(d)[0])))
+                                try
+                                {
+                                    if (File.ReadAllText(d + "/stat").Split(' ')[3] == self.ToString() &&
+                                        File.ReadAllText(d + "/cmdline").Contains(Application.ExecutablePath))
+                                    {
+                                        Process.GetProcessById(int.Parse(Path.GetFileName(d))).Kill(); // here: the test runner again
+                                        return true;
+                                    }
+                                }
+                                catch (Exception e) when (e is IOException || e is ArgumentException) { } // gone meanwhile
+                        return false;
+                    });
+                    app.Ui(() => F<CheckBox>("_chkAcp1Enabled").Checked = F<CheckBox>("_chkAcp2Enabled").Checked = true);
+                    var save = app.Ui(() => F<Button>("_btnSave").RectangleToScreen(F<Button>("_btnSave").ClientRectangle));
+                    Process.Start("xdotool", $"mousemove {save.X + 20} {save.Y + 10} click 1").WaitForExit();
+                    Assert.True(AppHarness.WaitFor(() => !app.Running));
+                    Assert.True(restarted.Result);
+                }
+                var s = Settings.Default;
+                s.Reload();
+                Assert.Equal(new object[] { true, acps[0].Port, PnpId(standIns, acps[0]), true, acps[1].Port, PnpId(standIns, acps[1]) },
+                    AcpSettings.Select(n => s[n]).ToArray());
+            }
+        });
+
+        [Fact]
+        public void J15_AcpsFoundByPnpId_LedsFollowTheSim_PotsKeysAndSwitchReachIt()
+        {
+            string ready = "/usr/share/SelvaLin/xpready.txt";
+            string listing = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "x-plane_install_12.txt");
+            Keeping(() =>
+            {
+                using (var standIns = new StandIns())
+                {
+                    var acp1 = standIns.Panel("ACP1");
+                    var acp2 = standIns.Panel("ACP2");
+                    var xp = standIns.XPlane("--root", Path.Combine(standIns.Folder, "xp"));
+                    var s = Settings.Default;
+                    s.AcpEnabled = s.Acp2Enabled = true;
+                    s.AcpPnpId = PnpId(standIns, acp1);
+                    s.AcpPortName = "COM99"; // the ACP has moved since it was chosen
+                    s.Acp2PnpId = PnpId(standIns, acp2);
+                    s.Acp2PortName = acp2.Port;
+                    s.Save();
+                    File.WriteAllText(ready, "xplane aircraft ready=1\n");
+                    using (var app = new AppHarness())
+                    {
+                        Assert.True(AppHarness.WaitFor(() => app.Log.Contains("[" + acp1.Port + "] Detected A320 ACP FW 1.0")
+                            && app.Log.Contains("[" + acp2.Port + "] Detected A320 ACP2 FW 1.0"), 20000), app.Log);
+                        Assert.Equal(acp1.Port, s.AcpPortName);
+
+                        xp.Send("set AirbusFBW/ACP1Lights_Raw[0] 1");
+                        xp.Send("set AirbusFBW/ACP2RotaryLight_Raw[15] 1");
+                        xp.Send("set AirbusFBW/ACP1KnobPush[3] 1");
+                        Assert.True(acp1.WaitFor(l => l == "a320acp_led1on"), string.Join("\n", acp1.Lines));
+                        Assert.True(acp2.WaitFor(l => l == "a320acp2_led24on"), string.Join("\n", acp2.Lines));
+                        Assert.True(AppHarness.WaitFor(() => app.Field<float[]>("_acp1KnobPush")[3] == 1f));
+
+                        acp1.Send("a320acp_p_hf1 PRESSED");
+                        acp1.Send("a320acp_pot4_2048");
+                        acp2.Send("a320acp2_call_vhf1 PRESSED");
+                        acp1.Send("a320acp_switch_int PRESSED");
+                        foreach (var line in new[] { "DREF AirbusFBW/ACP1KnobPush[3] 0", "DREF AirbusFBW/ACP1RotaryPositions[0] 0.500122",
+                            "DREF sim/cockpit2/radios/actuators/audio_volume_com1 0.500122", "CMND AirbusFBW/ACP2/VHF1Press", "DREF ckpt/oh/1/intrad/anim 0" })
+                            Assert.True(xp.WaitFor(l => l == line), line + " not in:\n" + string.Join("\n", xp.Lines.Where(l => !l.StartsWith("RREF"))));
+
+                        xp.Send("icao A339"); // the A330 has the FBW switch
+                        Assert.True(AppHarness.WaitFor(() => app.Field<object>("_aircraft").ToString() == "A330"));
+                        acp2.Send("a320acp2_switch_rad PRESSED");
+                        Assert.True(xp.WaitFor(l => l == "DREF AirbusFBW/ACP2Switch 0"), string.Join("\n", xp.Lines.Where(l => l.Contains("ACP2"))));
+                    }
+                }
+            }, ready, listing);
+        }
 
         [Fact]
         public void BannerCheck_TellsAcp1FromAcp2()
