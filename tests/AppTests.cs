@@ -75,8 +75,11 @@ namespace Tests
                         app.Field<ComboBox>("comboBox2").SelectedItem = "Master Warning";
                     });
                 Settings.Default.Reload();
-                using (var app = new AppHarness())
+                var connect = typeof(Form1).GetMethod("SetConnectedUI", BindingFlags.NonPublic | BindingFlags.Instance);
+                // Restarted with X-Plane already ready: connected before Shown, which keeps that state.
+                using (var app = new AppHarness(f => connect.Invoke(f, new object[] { true })))
                 {
+                    Assert.True(app.Ui(() => app.Field<ComboBox>("comboBox1").Visible));
                     Assert.Equal("Chrono", app.Ui(() => app.Field<ComboBox>("comboBox1").SelectedItem));
                     Assert.Equal("Master Warning", app.Ui(() => app.Field<ComboBox>("comboBox2").SelectedItem));
                     Assert.Equal("Chrono", app.Field<string>("leftBlackKorry"));

@@ -1007,6 +1007,7 @@ namespace XPlaneConnectorExample
                 BeginInvoke(new Action(() => SetConnectedUI(connected)));
             else
             {
+                _isConnected = connected; // Form1_Shown puts the UI back in this state
                 // With auto-connect active, the Connect button stays disabled while connected.
                 arduinoConnect.Enabled = !connected || !_autoConnectRequested;
                 comboBox1.Visible = connected;
