@@ -156,6 +156,7 @@ namespace Tests
 
                 app.Ui(() => app.Field<Button>("button1").PerformClick());
                 Assert.True(AppHarness.WaitFor(() => !app.Running));
+                Assert.False(app.Field<NotifyIcon>("_tray").Visible); // a tray icon left behind keeps Mono from ending
             }
         }
 

@@ -852,9 +852,10 @@ namespace XPlaneConnectorExample
         }
         private void button1_Click_1(object sender, EventArgs e)
         {
-            // Ports are closed before exit so the shutdown commands are sent.
+            // Ports are closed before exit so the shutdown commands are sent. SafeExit also takes the
+            // tray icon away (left behind, it keeps the process from ending under Mono).
             CloseAllComPorts();
-            Application.Exit();
+            SafeExit();
         }
         private void CloseAllComPorts(object sender, EventArgs e)
         {
