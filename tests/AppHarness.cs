@@ -70,6 +70,9 @@ namespace Tests
 
         public void Dispose()
         {
+            // Under Mono, Application.Exit (the exit paths) ends the loop without FormClosed, where Form1
+            // stops its X-Plane monitors: left running, they would call into a closed form.
+            foreach (var monitor in new[] { "_xpm", "_readyMon" }) Field<IDisposable>(monitor)?.Dispose();
             // As SafeExit does: the tray icon goes before the window.
             if (_ui.IsAlive)
                 try { Ui(() => { Field<NotifyIcon>("_tray").Dispose(); Form.Close(); }); } catch (ObjectDisposedException) { }
