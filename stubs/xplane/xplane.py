@@ -30,6 +30,7 @@ import shutil
 import signal
 import socket
 import struct
+import subprocess
 import sys
 import threading
 import time
@@ -54,7 +55,9 @@ def log(line):
 
 
 def as_x_plane(root):
-    """Re-runs this script under a copy of the interpreter named X-Plane, unless it already is one."""
+    """Re-runs this script under a copy of the interpreter named X-Plane, unless it already is one. The copy
+    runs as a child that this process waits for: a Mono process names its own children by their full path,
+    so a test that starts the stand-in and hosts the app would not see it as X-Plane."""
     if os.path.basename(sys.executable) == 'X-Plane':
         return
     source = os.path.realpath(sys.executable)
@@ -63,7 +66,10 @@ def as_x_plane(root):
         shutil.copy2(source, exe)
     # The copy does not sit beside its standard library, so it is told where that is.
     os.environ['PYTHONHOME'] = sys.base_prefix + ':' + sys.base_exec_prefix
-    os.execv(exe, [exe, os.path.abspath(__file__)] + sys.argv[1:])
+    child = subprocess.Popen([exe, os.path.abspath(__file__)] + sys.argv[1:])
+    signal.signal(signal.SIGINT, signal.SIG_IGN)  # Ctrl-C reaches the child itself
+    signal.signal(signal.SIGTERM, lambda signum, frame: child.send_signal(signum))
+    sys.exit(child.wait())
 
 
 def register(root):
@@ -178,6 +184,8 @@ def main():
         dataref, value = item.rsplit('=', 1)
         table[dataref] = float(value)
     sock = socket.socket(socket.AF_INET, socket.SOCK_DGRAM)
+    # The app asks for its 200-odd subscriptions in one burst; the default buffer drops the tail of it.
+    sock.setsockopt(socket.SOL_SOCKET, socket.SO_RCVBUF, 1 << 22)
     sock.bind(('127.0.0.1', args.port))
     threading.Thread(target=receive, args=(sock,), daemon=True).start()
     threading.Thread(target=answer, args=(sock,), daemon=True).start()
