@@ -104,10 +104,13 @@ namespace Tests
 
             public void Dispose()
             {
-                if (App != null && App.Running)
-                    App.Ui(() => typeof(Form1).GetMethod("CloseAllComPorts", BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null).Invoke(App.Form, null));
-                App?.Dispose();
-                _si.Dispose();
+                try
+                {
+                    if (App != null && App.Running)
+                        App.Ui(() => typeof(Form1).GetMethod("CloseAllComPorts", BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null).Invoke(App.Form, null));
+                    App?.Dispose();
+                }
+                finally { _si.Dispose(); }
             }
         }
 
