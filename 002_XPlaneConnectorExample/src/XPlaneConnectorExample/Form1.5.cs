@@ -146,22 +146,7 @@ namespace XPlaneConnectorExample
 
             try
             {
-                // 9600 baud, 8N1, no handshake. Read and write timeouts reuse the IlcpLongPressMs
-                // value.
-                SerialPort sp = new SerialPort(portName, 9600, Parity.None, 8, StopBits.One)
-                {
-                    Handshake = Handshake.None,
-                    DtrEnable = true,
-                    RtsEnable = true,
-                    NewLine = "\r\n",
-                    ReadTimeout  = Form1.IlcpLongPressMs,
-                    WriteTimeout = Form1.IlcpLongPressMs,
-                    Encoding = Encoding.ASCII
-                };
-                // The handler is attached before Open so it is in place from the first byte
-                // received.
-                sp.DataReceived += DataReceivedHandler;
-                sp.Open();
+                SerialPort sp = OpenSerialPort(portName);
 
                 lock (_serialWriteLock)
                 {
@@ -204,6 +189,28 @@ namespace XPlaneConnectorExample
             }
         }
 
+        /// <summary>Opens a panel or ACP port with the boards' settings.</summary>
+        private SerialPort OpenSerialPort(string portName)
+        {
+            // 9600 baud, 8N1, no handshake. Read and write timeouts reuse the IlcpLongPressMs
+            // value.
+            SerialPort sp = new SerialPort(portName, 9600, Parity.None, 8, StopBits.One)
+            {
+                Handshake = Handshake.None,
+                DtrEnable = true,
+                RtsEnable = true,
+                NewLine = "\r\n",
+                ReadTimeout  = Form1.IlcpLongPressMs,
+                WriteTimeout = Form1.IlcpLongPressMs,
+                Encoding = Encoding.ASCII
+            };
+            // The handler is attached before Open so it is in place from the first byte
+            // received.
+            sp.DataReceived += DataReceivedHandler;
+            sp.Open();
+            return sp;
+        }
+
         /// <summary>
         /// Finds the panel boards by their USB description ("Sim Gauges …", through ComPortFinder),
         /// opens those not open yet and registers each as Unknown until its banner names it, then
@@ -239,19 +246,7 @@ namespace XPlaneConnectorExample
                     }
                     try
                     {
-                        // Same settings as the ACP ports; the handler is in place before the first byte.
-                        SerialPort sp = new SerialPort(portName, 9600, Parity.None, 8, StopBits.One)
-                        {
-                            Handshake = Handshake.None,
-                            DtrEnable = true,
-                            RtsEnable = true,
-                            NewLine = "\r\n",
-                            ReadTimeout  = Form1.IlcpLongPressMs,
-                            WriteTimeout = Form1.IlcpLongPressMs,
-                            Encoding = Encoding.ASCII
-                        };
-                        sp.DataReceived += DataReceivedHandler;
-                        sp.Open();
+                        SerialPort sp = OpenSerialPort(portName);
 
                         lock (_serialWriteLock)
                         {
