@@ -229,10 +229,14 @@ namespace Tests
         [Fact]
         public void FirmwareReachingTheBootloaderIsTooBig()
         {
+            // Programming writes a block of its own just below the bootloader (0x100): the firmware must end before it.
             StartPlugged("bl=100");
-            Load("PIC 18F4550;G1000;1;01.3;NEW BOARD", 320);
+            Load("PIC 18F4550;G1000;1;01.3;NEW BOARD", 256);
             Assert.Equal("Firmware too big, LOADING ABORTED, Please try again with another firmware", Assert.Single(messages));
             Assert.Equal(Choose, Upper.Text);
+            Load("PIC 18F4550;G1000;1;01.3;NEW BOARD", 192);
+            Assert.Single(messages);
+            Assert.Equal("PROGRAM BOARD", Upper.Text);
         }
 
         [Fact]

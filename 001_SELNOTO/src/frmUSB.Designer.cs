@@ -591,7 +591,7 @@ public class frmUSB : Form
                         INVIATO[6, 4] = (byte)((INDIRIZZO2 >> 16) & 0xFF);
                         INVIATO[6, 5] = (byte)((INDIRIZZO2 >> 24) & 0xFF);
 
-                        if (N_BLOCCHI * 64 > BL_START_ADDRESS)
+                        if (N_BLOCCHI * 64 > INDIRIZZO2)
                             Interaction.MsgBox("Firmware too big, LOADING ABORTED, Please try again with another firmware");
                         else
                         {
