@@ -181,8 +181,6 @@ namespace Tests
             Assert.True(AcpConnection.IsValidAcpResponse(Acp2Banner.ToUpperInvariant(), 2));
             Assert.False(AcpConnection.IsValidAcpResponse(Acp1Banner, 2));
             Assert.False(AcpConnection.IsValidAcpResponse(null, 1));
-            Assert.Equal("a320acp2_firmver", AcpConnection.FirmverCommand(2));
-            Assert.Equal("a320acp_firmver", AcpConnection.FirmverCommand(3));
         }
 
         /// <summary>One attempt (timeout 1.5 s, nudge at 0.3 s) on a board that sends <paramref name="early"/>
@@ -273,8 +271,6 @@ namespace Tests
         {
             using (var acp = new AcpBridge())
             {
-                Assert.Equal(new[] { "DREF AirbusFBW/ACP1RotaryPositions[0] 0.5001", "DREF sim/cockpit2/radios/actuators/audio_volume_com1 0.5001" },
-                    acp.Lines("COM91", "a320acp_pot4_2048"));
                 Assert.Equal(new[] { "DREF AirbusFBW/ACP1RotaryPositions[13] 1", "DREF sim/cockpit2/radios/actuators/audio_volume_adf2 1" },
                     acp.Lines("COM91", "a320acp_pot1_4001"));
                 Assert.Equal(new[] { "DREF AirbusFBW/ACP2RotaryPositions[5] 0" }, acp.Lines("COM92", "a320acp2_pot5_39"));

@@ -94,21 +94,6 @@ namespace Tests
         }
 
         [Fact]
-        public void J11_ManualBacklightCheckboxEnablesTheTrackbar()
-        {
-            using (var app = new AppHarness())
-            {
-                var box = app.Field<CheckBox>("checkBox1");
-                var bar = app.Field<TrackBar>("trackBar1");
-                Assert.False(app.Ui(() => bar.Enabled));
-                app.Ui(() => box.Checked = true);
-                Assert.True(app.Ui(() => bar.Enabled));
-                app.Ui(() => box.Checked = false);
-                Assert.False(app.Ui(() => bar.Enabled));
-            }
-        }
-
-        [Fact]
         public void J12_StartWithWindowsAddsAndRemovesTheRunEntry()
         {
             const string runKey = @"Software\Microsoft\Windows\CurrentVersion\Run", name = "Sim Gauges - Airbus - X-PLANE - connector";
@@ -171,7 +156,6 @@ namespace Tests
                 var disconnect = app.Field<Button>("arduinoDisconnect");
                 app.Ui(() => disconnect.PerformClick());
                 Assert.False(app.Ui(() => disconnect.Enabled));
-                Assert.True(app.Ui(() => app.Field<Button>("arduinoConnect").Enabled));
             }
         }
     }

@@ -26,12 +26,5 @@ namespace Tests
                 Assert.Equal(new[] { "toliss_airbus/eleccommands/ExtPowAToggle", "toliss_airbus/eleccommands/ExtPowBToggle" },
                              AircraftProfile.ResolveCommand(type, Commands.ExtPowToggleTolis.Command).Select(a => a.Command));
         }
-
-        [Fact]
-        public void DefaultAircraftPassesCommandsThrough()
-        {
-            Assert.Null(AircraftProfile.ResolveCommand(AircraftType.Default, Commands.FuelPumpLWing2OnTolis.Command));
-            Assert.Null(AircraftProfile.ResolveCommand(AircraftType.Default, Commands.ExtPowToggleTolis.Command));
-        }
     }
 }

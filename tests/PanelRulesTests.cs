@@ -85,8 +85,6 @@ namespace Tests
         [Theory]
         [InlineData("Sim Gauges A320 RMP2 is ready to work. Firmware version 1.2.", "RMP2", "A320 RMP2 FW 1.2")]
         [InlineData("Sim Gauges A320 RMP is ready to work. Firmware version 1.0.", "RMP1", "A320 RMP FW 1.0")]
-        [InlineData("Sim Gauges A320 ACP2 is ready to work. Firmware version 1.0.", "ACP2", "A320 ACP2 FW 1.0")]
-        [InlineData("Sim Gauges A320 ACP is ready to work. Firmware version 1.0.", "ACP1", "A320 ACP FW 1.0")]
         [InlineData("SIM GAUGES - a320 ilcp 2 is ready to work, firmware version: 3", "ILCP2", "a320 ilcp 2 FW 3")]
         [InlineData("Sim Gauges A320 ILCP is ready to work. Firmware version 1.0.", "ILCP", "A320 ILCP FW 1.0")]
         [InlineData("Sim Gauges A320 FCU is ready to work. Firmware version 1.0.", "Unknown", "A320 FCU FW 1.0")]

@@ -66,6 +66,8 @@ namespace Tests
                 Assert.True(Got(boards[i], prefixes[i] + "led128"), string.Join("\n", boards[i].Lines));
             for (int i = 0; i < boards.Length; i++) // the lines meant for the other kinds went nowhere near it
                 Assert.DoesNotContain(boards[i].Lines, l => l.EndsWith("_led128") && !l.StartsWith(prefixes[i]));
+            app.Ui(() => app.Field<CheckBox>("checkBox1").Checked = false);
+            Assert.False(app.Ui(() => app.Field<TrackBar>("trackBar1").Enabled));
         }
 
         [Fact]

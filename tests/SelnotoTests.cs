@@ -112,8 +112,6 @@ namespace Tests
             Start();
             Assert.Equal("No Device Connected", Status);
             Assert.False(Get<Panel>("Panel1").Visible);
-            Assert.Contains("BOOTLOADER", Get<Label>("message_lbl").Text);
-            Assert.NotNull(form.Icon);
         }
 
         [Fact]

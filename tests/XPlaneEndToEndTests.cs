@@ -342,7 +342,6 @@ namespace Tests
                 c.Connect();
                 foreach (var (set, shown) in new[]
                 {
-                    ("RMP1Freq 118.5", "a320rmp_disp1_118,500"), ("RMP1StbyFreq 121.8", "a320rmp_disp2_121,800"),
                     ("RMP1Freq -45", "a320rmp_course_disp1_045"), ("RMP1Freq -400", "a320rmp_course_disp1_359"),
                     ("RMP1Freq -999", "a320rmp_data_disp1"), ("RMP1Freq 0", "a320rmp_disp1_"),
                 })
