@@ -18,41 +18,21 @@ namespace Tests
 {
     /// <summary>The ACP jobs (J13 settings dialog, J15 bridge) through the app with ACP stand-ins, then
     /// the rules they rest on: AcpConnection's banner check, pot mapping and dead zones, knob-push toggles.</summary>
-    public class AcpTests
+    public class AcpTests : IDisposable
     {
         private const BindingFlags Any = BindingFlags.NonPublic | BindingFlags.Instance;
         private const string Acp1Banner = "Sim Gauges A320 ACP is ready to work. Firmware version 1.0.";
         private const string Acp2Banner = "Sim Gauges A320 ACP2 is ready to work. Firmware version 1.0.";
         private static readonly string[] AcpSettings = { "AcpEnabled", "AcpPortName", "AcpPnpId", "Acp2Enabled", "Acp2PortName", "Acp2PnpId" };
+        private readonly MachineFiles machine = new MachineFiles(); // no ACP configured, no ready flag, no X-Plane listed
 
-        /// <summary>Runs the test with the ACP settings cleared and the given global files (the ready flag,
-        /// X-Plane's install list) kept; all are put back afterwards.</summary>
-        private static void Keeping(Action test, params string[] files)
-        {
-            var s = Settings.Default;
-            var settings = AcpSettings.Select(n => s[n]).ToArray();
-            var contents = files.Select(f => File.Exists(f) ? File.ReadAllText(f) : null).ToArray();
-            try
-            {
-                s.AcpEnabled = s.Acp2Enabled = false;
-                s.AcpPortName = s.AcpPnpId = s.Acp2PortName = s.Acp2PnpId = "";
-                s.Save();
-                test();
-            }
-            finally
-            {
-                for (int i = 0; i < AcpSettings.Length; i++) s[AcpSettings[i]] = settings[i];
-                s.Save();
-                for (int i = 0; i < files.Length; i++)
-                    if (contents[i] == null) File.Delete(files[i]); else File.WriteAllText(files[i], contents[i]);
-            }
-        }
+        public void Dispose() => machine.Dispose();
 
         private static string PnpId(StandIns standIns, StandIn board) =>
             File.ReadAllLines(Path.Combine(standIns.Folder, board.Port + ".device")).First(l => l.StartsWith("PNPDeviceID=")).Substring(12);
 
         [Fact]
-        public void J13_SettingsMarkBusyPorts_TestFindsTheAcp_SaveStoresAndRestarts() => Keeping(() =>
+        public void J13_SettingsMarkBusyPorts_TestFindsTheAcp_SaveStoresAndRestarts()
         {
             using (var standIns = new StandIns())
             {
@@ -121,56 +101,51 @@ namespace Tests
                 Assert.Equal(new object[] { true, acps[0].Port, PnpId(standIns, acps[0]), true, acps[1].Port, PnpId(standIns, acps[1]) },
                     AcpSettings.Select(n => s[n]).ToArray());
             }
-        });
+        }
 
         [Fact]
         public void J15_AcpsFoundByPnpId_LedsFollowTheSim_PotsKeysAndSwitchReachIt()
         {
-            string ready = "/usr/share/SelvaLin/xpready.txt";
-            string listing = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "x-plane_install_12.txt");
-            Keeping(() =>
+            using (var standIns = new StandIns())
             {
-                using (var standIns = new StandIns())
+                var acp1 = standIns.Panel("ACP1");
+                var acp2 = standIns.Panel("ACP2");
+                var xp = standIns.XPlane("--root", Path.Combine(standIns.Folder, "xp"));
+                var s = Settings.Default;
+                s.AcpEnabled = s.Acp2Enabled = true;
+                s.AcpPnpId = PnpId(standIns, acp1);
+                s.AcpPortName = "COM99"; // the ACP has moved since it was chosen
+                s.Acp2PnpId = PnpId(standIns, acp2);
+                s.Acp2PortName = acp2.Port;
+                s.Save();
+                File.WriteAllText(RalleRel.ReadyFile.GetPath(), "xplane aircraft ready=1\n"); // as the plugin writes it
+                using (var app = new AppHarness())
                 {
-                    var acp1 = standIns.Panel("ACP1");
-                    var acp2 = standIns.Panel("ACP2");
-                    var xp = standIns.XPlane("--root", Path.Combine(standIns.Folder, "xp"));
-                    var s = Settings.Default;
-                    s.AcpEnabled = s.Acp2Enabled = true;
-                    s.AcpPnpId = PnpId(standIns, acp1);
-                    s.AcpPortName = "COM99"; // the ACP has moved since it was chosen
-                    s.Acp2PnpId = PnpId(standIns, acp2);
-                    s.Acp2PortName = acp2.Port;
-                    s.Save();
-                    File.WriteAllText(ready, "xplane aircraft ready=1\n");
-                    using (var app = new AppHarness())
-                    {
-                        Assert.True(AppHarness.WaitFor(() => app.Log.Contains("[" + acp1.Port + "] Detected A320 ACP FW 1.0")
-                            && app.Log.Contains("[" + acp2.Port + "] Detected A320 ACP2 FW 1.0"), 20000), app.Log);
-                        Assert.Equal(acp1.Port, s.AcpPortName);
+                    Assert.True(AppHarness.WaitFor(() => app.Log.Contains("[" + acp1.Port + "] Detected A320 ACP FW 1.0")
+                        && app.Log.Contains("[" + acp2.Port + "] Detected A320 ACP2 FW 1.0"), 20000), app.Log);
+                    Assert.Equal(acp1.Port, s.AcpPortName);
 
-                        xp.Send("set AirbusFBW/ACP1Lights_Raw[0] 1");
-                        xp.Send("set AirbusFBW/ACP2RotaryLight_Raw[15] 1");
-                        xp.Send("set AirbusFBW/ACP1KnobPush[3] 1");
-                        Assert.True(acp1.WaitFor(l => l == "a320acp_led1on"), string.Join("\n", acp1.Lines));
-                        Assert.True(acp2.WaitFor(l => l == "a320acp2_led24on"), string.Join("\n", acp2.Lines));
-                        Assert.True(AppHarness.WaitFor(() => app.Field<float[]>("_acp1KnobPush")[3] == 1f));
+                    xp.Send("set AirbusFBW/ACP1Lights_Raw[0] 1");
+                    xp.Send("set AirbusFBW/ACP2RotaryLight_Raw[15] 1");
+                    xp.Send("set AirbusFBW/ACP1KnobPush[3] 1");
+                    Assert.True(acp1.WaitFor(l => l == "a320acp_led1on"), string.Join("\n", acp1.Lines));
+                    Assert.True(acp2.WaitFor(l => l == "a320acp2_led24on"), string.Join("\n", acp2.Lines));
+                    Assert.True(AppHarness.WaitFor(() => app.Field<float[]>("_acp1KnobPush")[3] == 1f));
 
-                        acp1.Send("a320acp_p_hf1 PRESSED");
-                        acp1.Send("a320acp_pot4_2048");
-                        acp2.Send("a320acp2_call_vhf1 PRESSED");
-                        acp1.Send("a320acp_switch_int PRESSED");
-                        foreach (var line in new[] { "DREF AirbusFBW/ACP1KnobPush[3] 0", "DREF AirbusFBW/ACP1RotaryPositions[0] 0.500122",
-                            "DREF sim/cockpit2/radios/actuators/audio_volume_com1 0.500122", "CMND AirbusFBW/ACP2/VHF1Press", "DREF ckpt/oh/1/intrad/anim 0" })
-                            Assert.True(xp.WaitFor(l => l == line), line + " not in:\n" + string.Join("\n", xp.Lines.Where(l => !l.StartsWith("RREF"))));
+                    acp1.Send("a320acp_p_hf1 PRESSED");
+                    acp1.Send("a320acp_pot4_2048");
+                    acp2.Send("a320acp2_call_vhf1 PRESSED");
+                    acp1.Send("a320acp_switch_int PRESSED");
+                    foreach (var line in new[] { "DREF AirbusFBW/ACP1KnobPush[3] 0", "DREF AirbusFBW/ACP1RotaryPositions[0] 0.500122",
+                        "DREF sim/cockpit2/radios/actuators/audio_volume_com1 0.500122", "CMND AirbusFBW/ACP2/VHF1Press", "DREF ckpt/oh/1/intrad/anim 0" })
+                        Assert.True(xp.WaitFor(l => l == line), line + " not in:\n" + string.Join("\n", xp.Lines.Where(l => !l.StartsWith("RREF"))));
 
-                        xp.Send("icao A339"); // the A330 has the FBW switch
-                        Assert.True(AppHarness.WaitFor(() => app.Field<object>("_aircraft").ToString() == "A330"));
-                        acp2.Send("a320acp2_switch_rad PRESSED");
-                        Assert.True(xp.WaitFor(l => l == "DREF AirbusFBW/ACP2Switch 0"), string.Join("\n", xp.Lines.Where(l => l.Contains("ACP2"))));
-                    }
+                    xp.Send("icao A339"); // the A330 has the FBW switch
+                    Assert.True(AppHarness.WaitFor(() => app.Field<object>("_aircraft").ToString() == "A330"));
+                    acp2.Send("a320acp2_switch_rad PRESSED");
+                    Assert.True(xp.WaitFor(l => l == "DREF AirbusFBW/ACP2Switch 0"), string.Join("\n", xp.Lines.Where(l => l.Contains("ACP2"))));
                 }
-            }, ready, listing);
+            }
         }
 
         [Fact]

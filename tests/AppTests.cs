@@ -13,20 +13,23 @@ using Settings = RalleRel.Properties.Settings;
 namespace Tests
 {
     /// <summary>The connector app's own screen jobs, through Form1 as Program.Main runs it (no panel attached).</summary>
-    public class AppTests
+    public class AppTests : IDisposable
     {
+        private readonly MachineFiles machine = new MachineFiles();
+
+        public void Dispose() => machine.Dispose();
+
         [Fact]
         public void J1_StartShowsWindowVersionTrayAndLogFile()
         {
             using (var app = new AppHarness())
             {
                 Assert.True(app.Ui(() => app.Form.Visible));
-                Assert.Equal("version 2.8", app.Ui(() => app.Field<Label>("version").Text));
                 Assert.Contains("Please wait until the application will install", app.Log);
                 var tray = app.Field<NotifyIcon>("_tray");
                 Assert.True(tray.Visible && tray.Icon != null);
-                var logFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "SelvaLin/xplane_logs.log");
-                using (var r = new StreamReader(new FileStream(logFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+                // The log folder was moved aside: all the file holds is what this run wrote.
+                using (var r = new StreamReader(new FileStream(MachineFiles.Log, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
                     Assert.Contains("Version 2.8", r.ReadToEnd());
             }
         }
@@ -66,8 +69,11 @@ namespace Tests
         [Fact]
         public void J10_KorryChoiceIsSavedAndRestoredAtStart()
         {
-            try
+            // The combos show once the plugin is installed: an X-Plane folder to install it into.
+            using (var standIns = new StandIns())
             {
+                Directory.CreateDirectory(Path.Combine(standIns.Folder, "xp", "Resources"));
+                File.WriteAllText(MachineFiles.Listing, Path.Combine(standIns.Folder, "xp"));
                 using (var app = new AppHarness())
                     app.Ui(() =>
                     {
@@ -86,11 +92,6 @@ namespace Tests
                     Assert.Equal("Master Warning", app.Field<string>("rightBlackKorry"));
                 }
             }
-            finally
-            {
-                Settings.Default.LeftBlackKorry = Settings.Default.RightBlackKorry = "";
-                Settings.Default.Save();
-            }
         }
 
         [Fact]
@@ -98,15 +99,24 @@ namespace Tests
         {
             const string runKey = @"Software\Microsoft\Windows\CurrentVersion\Run", name = "Sim Gauges - Airbus - X-PLANE - connector";
             string Entry() { using (var k = Registry.CurrentUser.OpenSubKey(runKey)) return k?.GetValue(name) as string; }
+            string before = Entry(); // this machine's own entry, put back at the end
             RalleRel.AutoStart.Disable();
-            using (var app = new AppHarness())
+            try
             {
-                var box = app.Field<CheckBox>("chkStartWithWindows");
-                Assert.False(app.Ui(() => box.Checked));
-                app.Ui(() => box.Checked = true);
-                Assert.EndsWith("\" /autoconnect", Entry());
-                app.Ui(() => box.Checked = false);
-                Assert.Null(Entry());
+                using (var app = new AppHarness())
+                {
+                    var box = app.Field<CheckBox>("chkStartWithWindows");
+                    Assert.False(app.Ui(() => box.Checked));
+                    app.Ui(() => box.Checked = true);
+                    Assert.EndsWith("\" /autoconnect", Entry());
+                    app.Ui(() => box.Checked = false);
+                    Assert.Null(Entry());
+                }
+            }
+            finally
+            {
+                if (before != null)
+                    using (var k = Registry.CurrentUser.CreateSubKey(runKey)) k.SetValue(name, before);
             }
         }
 

@@ -19,6 +19,7 @@ namespace Tests
     public class PanelRulesTests : IDisposable
     {
         private const BindingFlags Any = BindingFlags.NonPublic | BindingFlags.Instance;
+        private readonly MachineFiles machine = new MachineFiles(); // Form1 writes its log
         private readonly Form1 form = new Form1();
         private readonly List<(int Master, SerialPort Port)> boards = new List<(int, SerialPort)>();
 
@@ -31,6 +32,7 @@ namespace Tests
         {
             foreach (var b in boards) { b.Port.Close(); close(b.Master); }
             form.Dispose();
+            machine.Dispose();
         }
 
         private object Field(string name) => typeof(Form1).GetField(name, Any).GetValue(form);

@@ -13,6 +13,7 @@ namespace Tests
     /// board), and ComPortFinder's matching on the same stand-ins.</summary>
     public class PanelsEndToEndTests : IDisposable
     {
+        private readonly MachineFiles machine = new MachineFiles(); // no ready flag, no ACP configured: the boards are all panels
         private readonly StandIns standIns = new StandIns();
         private AppHarness app;
 
@@ -20,6 +21,7 @@ namespace Tests
         {
             app?.Dispose();
             standIns.Dispose();
+            machine.Dispose();
         }
 
         /// <summary>Starts the boards, then the app, and presses Connect; returns once every board is detected.</summary>
@@ -33,9 +35,7 @@ namespace Tests
             return boards;
         }
 
-        /// <summary>The app, with no ACP configured: the boards are all panels.</summary>
-        private void StartApp() =>
-            app = new AppHarness(f => RalleRel.Properties.Settings.Default.AcpEnabled = RalleRel.Properties.Settings.Default.Acp2Enabled = false);
+        private void StartApp() => app = new AppHarness();
 
         private void Click(string button) => app.Ui(() => app.Field<Button>(button).PerformClick());
 

@@ -17,19 +17,18 @@ using Settings = RalleRel.Properties.Settings;
 namespace Tests
 {
     /// <summary>The X-Plane jobs (J2, J4-J8, J10) through Form1 as Program.Main runs it, with the X-Plane
-    /// stand-in and stand-in boards, then the rules they rest on. Port 49000, the ready flag and the X-Plane
-    /// listing belong to the machine: each test waits for the port and puts the two files back.</summary>
+    /// stand-in and stand-in boards, then the rules they rest on. Port 49000 and the files the app keeps
+    /// (MachineFiles) belong to the machine: each test waits for the port and starts with no ready flag and no
+    /// X-Plane listed but its stand-in's own folder.</summary>
     public class XPlaneEndToEndTests : IDisposable
     {
-        private static readonly string Flag = ReadyFile.GetPath();
-        private static readonly string Listing = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "x-plane_install_12.txt");
         private static readonly Dictionary<string, string> Prefix = new Dictionary<string, string>
         {
             { "OVH", "a320ovh_" }, { "RMP1", "a320rmp_" }, { "RMP2", "a320rmp2_" }, { "RMP3", "a320rmp3_" }, { "ECAM", "a320ecam_" },
             { "TCAS", "a320tcas_" }, { "GWL", "a320gwl_" }, { "GWR", "a320gwr_" }, { "INL", "a320inl_" }, { "INR", "a320inr_" },
             { "WXR", "a320wxr_" }, { "ILCP", "a320ilcp" },
         };
-        private readonly byte[] _flag, _listing;
+        private readonly MachineFiles _machine;
 
         public XPlaneEndToEndTests()
         {
@@ -41,16 +40,10 @@ namespace Tests
                 try { new UdpClient(new IPEndPoint(IPAddress.Loopback, 49000)).Close(); return true; }
                 catch (SocketException) { return false; }
             }, 300000), "127.0.0.1:49000 stays busy");
-            _flag = File.Exists(Flag) ? File.ReadAllBytes(Flag) : null;
-            _listing = File.Exists(Listing) ? File.ReadAllBytes(Listing) : null;
-            ReadyFile.WriteFlag(0);
+            _machine = new MachineFiles();
         }
 
-        public void Dispose()
-        {
-            foreach (var (path, bytes) in new[] { (Flag, _flag), (Listing, _listing) })
-                if (bytes == null) File.Delete(path); else File.WriteAllBytes(path, bytes);
-        }
+        public void Dispose() => _machine.Dispose();
 
         /// <summary>Stand-in boards in a fresh working folder, the X-Plane stand-in and the app.</summary>
         private sealed class Cockpit : IDisposable
@@ -117,8 +110,7 @@ namespace Tests
         [Fact]
         public void J2_PluginInstalledIntoTheXPlaneFolder_ErrorLineWithoutOne()
         {
-            File.WriteAllText(Listing, "");
-            using (var app = new AppHarness())
+            using (var app = new AppHarness()) // no X-Plane listed
                 Assert.Contains("Error while installing/updating/checking Sim Gauges plugin.", app.Log);
             using (var c = new Cockpit())
             {
@@ -265,34 +257,24 @@ namespace Tests
         public void J10_KorryChoiceDecidesWhatMulti47And48Send()
         {
             var s = Settings.Default;
-            string left = s.LeftBlackKorry, right = s.RightBlackKorry;
-            try
+            using (var c = new Cockpit("OVH"))
             {
-                using (var c = new Cockpit("OVH"))
+                c.Connect();
+                foreach (var (l, r, lsim, rsim) in new[]
                 {
-                    c.Connect();
-                    foreach (var (l, r, lsim, rsim) in new[]
-                    {
-                        ("Chrono", "Master Warning", "CMND AirbusFBW/CaptChronoButton", "CMND AirbusFBW/CaptWarnPush"),
-                        ("Master Caution", "Yellow Elec Pump", "CMND AirbusFBW/CaptCautPush", "DREF AirbusFBW/HydOHPArray[3] 1"),
-                    })
-                    {
-                        c.App.Ui(() => { c.App.Field<ComboBox>("comboBox1").SelectedItem = l; c.App.Field<ComboBox>("comboBox2").SelectedItem = r; });
-                        c.Mark();
-                        c.Boards["OVH"].Send("a320ovh_multi4_7 PRESSED");
-                        Assert.True(c.Got(c.XPlane, lsim), lsim);
-                        c.Boards["OVH"].Send("a320ovh_multi4_8 PRESSED");
-                        Assert.True(c.Got(c.XPlane, rsim), rsim);
-                        s.Reload();
-                        Assert.Equal((l, r), (s.LeftBlackKorry, s.RightBlackKorry));
-                    }
+                    ("Chrono", "Master Warning", "CMND AirbusFBW/CaptChronoButton", "CMND AirbusFBW/CaptWarnPush"),
+                    ("Master Caution", "Yellow Elec Pump", "CMND AirbusFBW/CaptCautPush", "DREF AirbusFBW/HydOHPArray[3] 1"),
+                })
+                {
+                    c.App.Ui(() => { c.App.Field<ComboBox>("comboBox1").SelectedItem = l; c.App.Field<ComboBox>("comboBox2").SelectedItem = r; });
+                    c.Mark();
+                    c.Boards["OVH"].Send("a320ovh_multi4_7 PRESSED");
+                    Assert.True(c.Got(c.XPlane, lsim), lsim);
+                    c.Boards["OVH"].Send("a320ovh_multi4_8 PRESSED");
+                    Assert.True(c.Got(c.XPlane, rsim), rsim);
+                    s.Reload();
+                    Assert.Equal((l, r), (s.LeftBlackKorry, s.RightBlackKorry));
                 }
-            }
-            finally
-            {
-                s.LeftBlackKorry = left;
-                s.RightBlackKorry = right;
-                s.Save();
             }
         }
 
