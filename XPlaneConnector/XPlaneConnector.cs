@@ -142,7 +142,9 @@ namespace XPlaneConnector
                 byte[] data;
                 try { data = client.Receive(ref from); }
                 catch (SocketException) { if (client.Client == null) return; continue; }
-                catch (ObjectDisposedException) { return; }
+                // Closed by Stop: Mono's UdpClient lets go of its socket before it counts as disposed, so a
+                // Receive in between finds no socket.
+                catch (Exception e) when (e is ObjectDisposedException || e is NullReferenceException) { return; }
                 if (data.Length < 5 || Encoding.ASCII.GetString(data, 0, 4) != "RREF") continue;
 
                 for (int offset = 5; offset + 8 <= data.Length; offset += 8)
