@@ -118,7 +118,7 @@ namespace Tests
                 s.Acp2PnpId = PnpId(standIns, acp2);
                 s.Acp2PortName = acp2.Port;
                 s.Save();
-                File.WriteAllText(RalleRel.ReadyFile.GetPath(), "xplane aircraft ready=1\n"); // as the plugin writes it
+                RalleRel.ReadyFile.WriteFlag(1); // as the plugin raises it
                 using (var app = new AppHarness())
                 {
                     Assert.True(AppHarness.WaitFor(() => app.Log.Contains("[" + acp1.Port + "] Detected A320 ACP FW 1.0")
