@@ -444,7 +444,7 @@ public class frmUSB : Form
                 HIDDLLInterface.hidWriteEx(VendorID, ProductID, ref BufferOut[0]);
             }
 
-            for (INDICE = 0; INDICE <= 64; INDICE++)
+            for (INDICE = 1; INDICE <= 64; INDICE++)
                 BufferOut[INDICE] = 255;
             BufferOut[61] = (byte)DATI[0];
             BufferOut[62] = (byte)DATI[1];
@@ -496,7 +496,7 @@ public class frmUSB : Form
                 FILE_LOADED = true;
                 var filename = f.FileName;
                 var lines = File.ReadAllLines(filename);
-                if (! lines[0].Contains(";"))
+                if (lines[0].Split(';').Length < 5)
                 {
                     ERRORE_TXT = "- Error in .SELNOTO FILE" + "\r\n";
                     ERRORE = 1;

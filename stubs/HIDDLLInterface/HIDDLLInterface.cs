@@ -65,7 +65,7 @@ public static class HIDDLLInterface
     public static unsafe bool hidWriteEx(int vendorID, int productID, ref byte data)
     {
         var handle = hidGetHandle(vendorID, productID);
-        if (handle == 0) return false;
+        if (handle == 0 || data != 0) return false; // the boards number no reports: only report ID 0 goes out
         var report = new byte[64];
         fixed (byte* p = &data)
             for (var i = 0; i < 64; i++) report[i] = p[i + 1];
