@@ -189,6 +189,10 @@ namespace Tests
                     c.Boards[board].Send(line);
                     Assert.True(c.Got(c.XPlane, sim), line + " → " + sim);
                 }
+                // T.O. CONFIG: the press asks for the test, the release for nothing (checked at the end).
+                c.Boards["ECAM"].Send("a320ecam_multi1_0 PRESSED");
+                c.Boards["ECAM"].Send("a320ecam_multi1_0 RELEASED");
+                Assert.True(c.Got(c.XPlane, "CMND AirbusFBW/TOConfigPress"));
                 // The traffic selector reads pulled (0): a tap pushes it, a press held past IlcpLongPressMs pulls it.
                 var ilcp = c.Boards["ILCP"];
                 ilcp.Send("a320ilcp_encbtn PRESSED");
@@ -199,6 +203,7 @@ namespace Tests
                 ilcp.Send("a320ilcp_encbtn RELEASED");
                 Thread.Sleep(500);
                 Assert.Equal(new[] { "CMND AirbusFBW/PushTrafSelCapt", "CMND AirbusFBW/PullTrafSelCapt" }, c.New(c.XPlane).Where(l => l.Contains("TrafSel")));
+                Assert.DoesNotContain("CMND AirbusFBW/EmerCancel", c.New(c.XPlane));
             }
         }
 
@@ -287,7 +292,7 @@ namespace Tests
                 // The middle value of each shows as the one before it (rounded), so it sends nothing.
                 foreach (var (board, shown, sets, lines) in new[]
                 {
-                    ("OVH", "a320ovh_disp1dot_", new[] { "AirbusFBW/BatVolts[0] 28.04", "AirbusFBW/BatVolts[0] 27.96", "AirbusFBW/BatVolts[0] 27.5" }, new[] { "28.0", "27.5" }),
+                    ("OVH", "a320ovh_disp1dot_", new[] { "AirbusFBW/BatVolts[0] 28.04", "AirbusFBW/BatVolts[0] 27.96", "AirbusFBW/BatVolts[0] 27.5" }, new[] { "280", "275" }),
                     ("TCAS", "a320tcas_disp1_", new[] { "sim/cockpit/radios/transponder_code 2000", "AirbusFBW/XPDRString 4", "sim/cockpit/radios/transponder_code 2000.3", "sim/cockpit/radios/transponder_code 7000" }, new[] { "2000", "7000" }),
                     ("RMP1", "a320rmp_led", new[] { "AirbusFBW/PanelBrightnessLevel 0.5", "AirbusFBW/PanelBrightnessLevel 0.501", "AirbusFBW/PanelBrightnessLevel 1" }, new[] { "128", "255" }),
                 })

@@ -212,10 +212,10 @@ namespace RalleRel
                     // plik PI_SELVALIN_script.py
                     string sourcePIFile = Path.Combine(sourceFolder, "PI_SELVALIN_script.py");
                     string destPIFile = Path.Combine(xplanePluginsDir, "PI_SELVALIN_script.py");
-                    if (File.Exists(destPIFile))
+                    if (File.Exists(destPIFile) && File.Exists(sourcePIFile))
                     {
                         // Deleting first means that if the copy below fails, no old script is left
-                        // behind in place of the new one.
+                        // behind in place of the new one. Without a source, the installed one stays.
                         File.Delete(destPIFile);
                     }
                     if (File.Exists(sourcePIFile))

@@ -19,6 +19,7 @@ namespace RalleRel
         private readonly System.Threading.Timer _debounce;
         private readonly System.Threading.Timer _poll;
         private volatile bool _fired;
+        private readonly object _fireLock = new object();
 
         /// <summary>
         /// onReady fires at most once per Start; pollMs and debounceMs are in milliseconds.
@@ -90,9 +91,10 @@ namespace RalleRel
                 int v = ReadyFile.ReadFlag(out _);
                 if (v == 1)
                 {
-                    // The flag is set before the callback, so later ticks return early even while
-                    // onReady is still running.
-                    _fired = true;
+                    // The flag is checked and set under a lock before the callback, so the poll
+                    // and the debounce timer can't both fire, and later ticks return early even
+                    // while onReady is still running.
+                    lock (_fireLock) { if (_fired) return; _fired = true; }
                     // This runs on a thread-pool thread, except when called from Start, so Windows
                     // Forms callers must marshal to the UI thread.
                     _onReady?.Invoke();
@@ -101,6 +103,8 @@ namespace RalleRel
             catch
             {
                 // ignoré : le polling reprendra
+                // A failed onReady clears the flag too, so the next tick calls it again.
+                _fired = false;
             }
         }
 

@@ -117,6 +117,8 @@ namespace XPlaneConnectorExample
                 Font     = new Font("Segoe UI", 9f),
             };
             grp1.Controls.Add(_lblAcp1Status);
+            // A test result holds only for the port it was made on.
+            _cmbAcp1Port.SelectedIndexChanged += (_, __) => { _lblAcp1Status.Text = "Status: —"; _lblAcp1Status.ForeColor = DefaultForeColor; };
 
             // ── ACP 2 ─────────────────────────────────────────────────────────
             var grp2 = new GroupBox
@@ -172,6 +174,7 @@ namespace XPlaneConnectorExample
                 Font     = new Font("Segoe UI", 9f),
             };
             grp2.Controls.Add(_lblAcp2Status);
+            _cmbAcp2Port.SelectedIndexChanged += (_, __) => { _lblAcp2Status.Text = "Status: —"; _lblAcp2Status.ForeColor = DefaultForeColor; };
 
             // ── Always-visible note ───────────────────────────────────────────
             var lblNote = new Label
@@ -504,8 +507,17 @@ namespace XPlaneConnectorExample
                 return;
             }
 
-            // The test counts as passed only if the status label contains "✓". Any later status
-            // text, or no test at all, brings up the "Save anyway?" prompt.
+            if (_chkAcp1Enabled.Checked && _chkAcp2Enabled.Checked &&
+                _cmbAcp1Port.SelectedItem.ToString() == _cmbAcp2Port.SelectedItem.ToString())
+            {
+                MessageBox.Show("ACP 1 and ACP 2 cannot use the same COM port.", "Validation Error",
+                    MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return;
+            }
+
+            // The test counts as passed only if the status label contains "✓" for the selected
+            // port. Any later status text, another port, or no test at all, brings up the "Save
+            // anyway?" prompt.
             if (_chkAcp1Enabled.Checked && _cmbAcp1Port.SelectedItem != null &&
                 !_lblAcp1Status.Text.Contains("✓"))
             {

@@ -41,13 +41,13 @@ namespace XPlaneConnectorExample
                     payload = _xpdrCode.ToString("D" + d); // zero-pad to D digits
                 }
 
-                // The compare and store happen under the lock, so an unchanged payload is never
-                // resent.
+                // The compare, store and send happen under the lock, so an unchanged payload is
+                // never resent and the panel gets the codes in the order stored.
                 if (payload == _lastSentXpdrPayload) return;
                 _lastSentXpdrPayload = payload;
-            }
 
-            sendEvraLixArduino($"a320tcas_disp1_{payload}");
+                sendEvraLixArduino($"a320tcas_disp1_{payload}");
+            }
         }
     }
 }

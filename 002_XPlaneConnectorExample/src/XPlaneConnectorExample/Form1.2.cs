@@ -148,12 +148,13 @@ namespace XPlaneConnectorExample
 
         private void TryConnectAndSubscribe()
         {
-            try { connector.Start(); } catch { /* ignore */ }
+            // A failure is logged and leaves the UI as it was: nothing flows from X-Plane.
+            try { connector.Start(); } catch (Exception ex) { Serilog.Log.Error(ex, "connector.Start() failed."); return; }
             // This can be reached from the startup check, the monitor and one-click, but
             // subscriptions are armed only once per session.
             if (!_aircraftSubsArmed)
             {
-                try { EnsureAircraftSubscriptions(); } catch { }
+                try { EnsureAircraftSubscriptions(); } catch (Exception ex) { Serilog.Log.Error(ex, "EnsureAircraftSubscriptions() failed."); return; }
             }
             SetConnectedUI(true);
         }
@@ -218,14 +219,14 @@ namespace XPlaneConnectorExample
                     payload = _xpdrCode.ToString("D" + digits);
                 }
 
-                // The check and the update share the lock, so two threads cannot both send the
-                // same payload; the send itself happens outside the lock.
+                // The check, the update and the send share the lock, so two threads cannot both
+                // send the same payload, and the panel gets the codes in the order recorded.
                 if (payload == _lastSentXpdrPayload)
                     return;           // unchanged → nothing to send
                 _lastSentXpdrPayload = payload;
-            }
 
-            sendSimWarArduino("a320tcas_disp1_" + payload);
+                sendSimWarArduino("a320tcas_disp1_" + payload);
+            }
         }
 
         /*___________________________________________________________*/

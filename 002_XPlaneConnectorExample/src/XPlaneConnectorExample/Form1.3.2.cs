@@ -73,10 +73,8 @@ namespace XPlaneConnectorExample
                         lastBatVolts1 = value;
 
                         Serilog.Log.Information("batvol : " + value.ToString());
-                        // The "0.0" format uses the current culture. Under a comma-decimal culture
-                        // 28.0 becomes "28,0", and the replace turns it into "280". Under a dot
-                        // culture "28.0" passes through unchanged.
-                        string formatted = value.ToString("0.0").Replace(",", "");
+                        // The display places the dot itself: 28.0 is sent as "280" on any culture.
+                        string formatted = value.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture).Replace(".", "");
                         string commandString = "a320ovh_disp1dot_" + formatted;
                         sendEvraLixArduino(commandString);
 
@@ -99,7 +97,7 @@ namespace XPlaneConnectorExample
                         lastBatVolts2 = value;
                         
                         Serilog.Log.Information("bat2vol : " + value.ToString());
-                        string formatted = value.ToString("0.0").Replace(",", "");
+                        string formatted = value.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture).Replace(".", "");
                         string commandString = "a320ovh_disp2dot_" + formatted;
                         sendEvraLixArduino(commandString);
 
@@ -1347,10 +1345,6 @@ namespace XPlaneConnectorExample
                 {
                     tmpTolisA320OVH_WING_dolny = v;
                     Serilog.Log.Information($"TolisA320OVH_WING_dolny: {v}");
-                    // This line runs before the three-state checks, so for LED 49 the on/off
-                    // command can go out twice for one change.
-                    sendEvraLixArduino(v == 1 ? "a320ovh_led49on" : "a320ovh_led49off");
-
                     if (v == 0.6f)
                     {
                         sendEvraLixArduino("a320ovh_led49on");

@@ -60,9 +60,8 @@ namespace XPlaneConnectorExample
                     {
                         lastBatVolts1 = value;
                         Serilog.Log.Information("batvol : " + Convert.ToString(value));
-                        // ToString uses the current culture. With a comma separator, 28.4 is sent
-                        // as "284"; with a dot separator, it stays "28.4".
-                        string fmt = value.ToString("0.0").Replace(",", "");
+                        // The display places the dot itself: 28.4 is sent as "284" on any culture.
+                        string fmt = value.ToString("0.0", CultureInfo.InvariantCulture).Replace(".", "");
                         string msg = "a320ovh_disp1dot_" + fmt;
                         sendEvraLixArduino(msg);
                     }
@@ -83,9 +82,8 @@ namespace XPlaneConnectorExample
                     {
                         lastBatVolts2 = value;
                         Serilog.Log.Information("bat2vol : " + Convert.ToString(value));
-                        // Culture-dependent formatting as for battery 1: 27.5 becomes "275" under
-                        // a comma separator and "27.5" under a dot.
-                        string fmt = value.ToString("0.0").Replace(",", "");
+                        // Bare digits as for battery 1: 27.5 becomes "275".
+                        string fmt = value.ToString("0.0", CultureInfo.InvariantCulture).Replace(".", "");
                         string msg = "a320ovh_disp2dot_" + fmt;
                         sendEvraLixArduino(msg);
                     }
@@ -1255,19 +1253,7 @@ namespace XPlaneConnectorExample
                 {
                     tmpTolisA320OVH_WING_dolny = v;
                     Serilog.Log.Information(string.Format("TolisA320OVH_WING_dolny: {0}", v));
-                    // Any value other than exactly 1 sends led49off here, and the block below may
-                    // then turn the lamp on again. For 0.6f, the board gets led49off, then led49on
-                    // and oebright240. For 1, it gets led49on twice and then oebright100.
-                    if (v == 1)
-                    {
-                        sendEvraLixArduino("a320ovh_led49on");
-                    }
-                    else
-                    {
-                        sendEvraLixArduino("a320ovh_led49off");
-                    }
-                    // Same three-state rule as the other annunciators, applied after the on/off
-                    // send above.
+                    // Same three-state rule as the other annunciators: one on or off per change.
                     if (v == 0.6f)
                     {
                         sendEvraLixArduino("a320ovh_led49on");
@@ -1284,7 +1270,6 @@ namespace XPlaneConnectorExample
                     }
                 }
             });
-            // The _gorny value uses only the three-state block, unlike the _dolny handler above.
             var rWING_g = XPlaneConnector.DataRefs.DataRefs.TolisA320OVH_WING_gorny;
             SubDr(rWING_g, 25, (element, v) =>
             {

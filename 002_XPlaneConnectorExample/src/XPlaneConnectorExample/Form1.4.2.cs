@@ -706,7 +706,7 @@ namespace XPlaneConnectorExample
                             else
                             {
                                 // Already on: lower off threshold and a small hysteresis band.
-                                if (rawVal <= 80) ovhLevel = 0;                       // PWM_NOISE_FLOOR + hysteresis
+                                if (rawVal <= 80) { ovhLevel = 0; _ovhEma = -1.0; }   // PWM_NOISE_FLOOR + hysteresis; unseeds the filter
                                 else if (rawVal >= 4000) ovhLevel = 255;
                                 else
                                 {
@@ -1136,9 +1136,8 @@ namespace XPlaneConnectorExample
                     {
                         connector.SendCommand(Commands.TolisA320_ECAM_rcl);
                     }
-                    else if (data == "a320ecam_multi1_0 RELEASED") // EMER CANCEL
+                    else if (data == "a320ecam_multi1_0 RELEASED") // TO CONFIG released: nothing to send
                     {
-                        connector.SendCommand(Commands.TolisA320_ECAM_emer);
                     }
 
                     else if (data == "a320ecam_multi2_0 PRESSED") // L

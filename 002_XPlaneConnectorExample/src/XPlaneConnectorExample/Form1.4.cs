@@ -799,8 +799,8 @@ namespace XPlaneConnectorExample
                                         // A negative _ovhEma marks the filter as not yet seeded,
                                         // so the first sample is taken as is. After that, each
                                         // sample moves the average 35 % of the way towards the new
-                                        // value. The average is not reset when the light goes
-                                        // dark, so a later turn-on filters from the last value.
+                                        // value. Going dark unseeds it, so a later turn-on starts
+                                        // from the knob, not from the last lit value.
                                         if (_ovhEma < 0) _ovhEma = raw; else _ovhEma = _ovhEma + ALPHA_ON * (raw - _ovhEma);
                                         targetLevel = (int)Math.Round(_ovhEma * 255.0, MidpointRounding.AwayFromZero);
                                         // The second if on this line is a separate statement, so
@@ -817,6 +817,7 @@ namespace XPlaneConnectorExample
                                     if (rawValue <= START_ON_ADC)
                                     {
                                         targetLevel = 0;
+                                        _ovhEma = -1.0;
                                     }
                                     else if (rawValue >= ADC_MAX_ADC)
                                     {
@@ -1271,9 +1272,8 @@ namespace XPlaneConnectorExample
 
                         else if (data == "a320ecam_multi1_0 RELEASED")
                         {
-                            // Releasing input 0 sends the EMER command, while pressing it sends TO
-                            // CONFIG.
-                            SendCmd(Commands.TolisA320_ECAM_emer);
+                            // Releasing TO CONFIG sends nothing: the press sent the command, and
+                            // EMER CANC has a key of its own (multi1_5).
                         }
 
                         //ECAM MISC

@@ -597,9 +597,10 @@ namespace XPlaneConnectorExample
             arduinoDisconnect.Enabled = false;
 
             var when = DateTime.Now;
-            // Iterates over a snapshot so the list can be cleared after the loop without changing
-            // the collection during enumeration.
-            var toClose = connectedPorts.ToList();
+            // Iterates over a snapshot, taken under the lock that guards adding, so its ports can be
+            // dropped after the loop without changing the collection during enumeration.
+            SerialPort[] toClose;
+            lock (_serialWriteLock) toClose = connectedPorts.ToArray();
 
             foreach (var port in toClose)
             {
@@ -625,8 +626,13 @@ namespace XPlaneConnectorExample
                 }
             }
 
-            connectedPorts.Clear();
-            _rxBuffers.Clear();
+            // Only the snapshot's ports are dropped: a port that an ACP connect pass added
+            // meanwhile stays tracked.
+            lock (_serialWriteLock)
+            {
+                connectedPorts.RemoveAll(p => toClose.Contains(p));
+                _rxBuffers.Clear();
+            }
             DisconnectAcp();
 
             try

@@ -862,8 +862,11 @@ namespace XPlaneConnectorExample
         {
             arduinoDisconnect.Enabled = false;
             DateTime startTime = DateTime.Now;
-            // Iterates over a snapshot, so the list can be cleared afterwards.
-            foreach (SerialPort serialPort in connectedPorts.ToList())
+            // Iterates over a snapshot, taken under the lock that guards adding, so its ports can
+            // be dropped afterwards.
+            SerialPort[] toClose;
+            lock (_serialWriteLock) toClose = connectedPorts.ToArray();
+            foreach (SerialPort serialPort in toClose)
             {
                 if (serialPort != null && serialPort.IsOpen)
                 {
@@ -884,10 +887,13 @@ namespace XPlaneConnectorExample
                     }
                 }
             }
-            // Cleared after the loop, so ports that failed to close are dropped from the list as
-            // well.
-            connectedPorts.Clear();
-            _rxBuffers.Clear();
+            // The snapshot's ports are dropped after the loop, those that failed to close as well;
+            // a port that an ACP connect pass added meanwhile stays tracked.
+            lock (_serialWriteLock)
+            {
+                connectedPorts.RemoveAll(p => toClose.Contains(p));
+                _rxBuffers.Clear();
+            }
             DisconnectAcp();
 
             try

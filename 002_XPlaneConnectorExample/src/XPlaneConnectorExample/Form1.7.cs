@@ -84,6 +84,7 @@ namespace XPlaneConnectorExample
             {
                 var ctx = new ContextMenuStrip();
                 ctx.Items.Add("ACP Settings...", null, (_, __) => OpenAcpSettings());
+                ctx.Closed += (_, __) => BeginInvoke(new Action(ctx.Dispose));
                 ctx.Show(btnHardware, new Point(0, btnHardware.Height));
             };
 
@@ -590,16 +591,16 @@ namespace XPlaneConnectorExample
 
         private void TryConnectAndSubscribe()
         {
-            // Start runs on every ready signal. An exception from a connector that is already
-            // running is swallowed so the subscription step below still runs.
-            try { connector.Start(); } catch { /* idempotencja */ }
+            // Start runs on every ready signal and does nothing on a running connector. A failure
+            // is logged and leaves the UI as it was: nothing flows from X-Plane.
+            try { connector.Start(); } catch (Exception ex) { Serilog.Log.Error(ex, "connector.Start() failed."); return; }
 
             // Subscriptions are set up once per simulator session. The flag is cleared when the
             // X-Plane process exits, so the next session subscribes again.
             if (!_aircraftSubsArmed)
             {
                 try { EnsureAircraftSubscriptions(); }
-                catch { }
+                catch (Exception ex) { Serilog.Log.Error(ex, "EnsureAircraftSubscriptions() failed."); return; }
             }
             SetConnectedUI(true);
         }

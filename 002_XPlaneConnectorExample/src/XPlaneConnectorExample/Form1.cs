@@ -535,6 +535,8 @@ if (File.Exists(iconPath))
             {
                 var menu = new ContextMenuStrip();
                 menu.Items.Add("ACP Settings...", null, (_, __) => OpenAcpSettings());
+                // Disposed once closed, after the clicked item has run.
+                menu.Closed += (_, __) => BeginInvoke(new Action(menu.Dispose));
                 menu.Show(btnHardware, new Point(0, btnHardware.Height));
             };
 
