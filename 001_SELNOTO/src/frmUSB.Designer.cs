@@ -496,7 +496,7 @@ public class frmUSB : Form
                 FILE_LOADED = true;
                 var filename = f.FileName;
                 var lines = File.ReadAllLines(filename);
-                if (lines[0].Split(';').Length < 5)
+                if (lines.Length == 0 || lines[0].Split(';').Length < 5)
                 {
                     ERRORE_TXT = "- Error in .SELNOTO FILE" + "\r\n";
                     ERRORE = 1;
