@@ -508,7 +508,7 @@ namespace XPlaneConnectorExample
             }
 
             if (_chkAcp1Enabled.Checked && _chkAcp2Enabled.Checked &&
-                _cmbAcp1Port.SelectedItem.ToString() == _cmbAcp2Port.SelectedItem.ToString())
+                ExtractComPort(_cmbAcp1Port.SelectedItem.ToString()) == ExtractComPort(_cmbAcp2Port.SelectedItem.ToString()))
             {
                 MessageBox.Show("ACP 1 and ACP 2 cannot use the same COM port.", "Validation Error",
                     MessageBoxButtons.OK, MessageBoxIcon.Warning);
