@@ -16,8 +16,8 @@ public class frmUSB : Form
 {
     public frmUSB()
     {
-        Load += new EventHandler(Form1_Load);
-        FormClosed += new FormClosedEventHandler(Form1_FormClosed);
+        Load += new EventHandler(frmUSB_Load);
+        FormClosed += new FormClosedEventHandler(frmUSB_FormClosed);
 
         INVIATO[0, 0] = 15;
         INVIATO[0, 1] = 2;
@@ -175,7 +175,7 @@ public class frmUSB : Form
     [AccessedThroughProperty("LinkLabel1")]
     private LinkLabel _LinkLabel1;
 
-    private void Form1_Load(object sender, EventArgs e)
+    private void frmUSB_Load(object sender, EventArgs e)
     {
         Form frm = this;
         HIDDLLInterface.ConnectToHID(ref frm);
@@ -239,7 +239,7 @@ public class frmUSB : Form
         DgV1.ClearSelection();
     }
 
-    private void Form1_FormClosed(object sender, FormClosedEventArgs e)
+    private void frmUSB_FormClosed(object sender, FormClosedEventArgs e)
     {
         HIDDLLInterface.DisconnectFromHID();
     }
@@ -469,7 +469,7 @@ public class frmUSB : Form
         ProgressBar1.Value = N_BLOCCHI - CONTATORE;
     }
 
-    private void DISCONNECT_BTN_Click(object sender, EventArgs e)
+    private void RECONNECT_BTN_Click(object sender, EventArgs e)
     {
         INDEX = 7;
         SCRIVI();
@@ -480,7 +480,7 @@ public class frmUSB : Form
     {
         ERRORE = 0;
         ERRORE_TXT = "";
-        if ((UPPER_BTN.Text ?? "") == ("CHOOSE THE FIRMWARE TO LOAD" ?? ""))
+        if (UPPER_BTN.Text == "CHOOSE THE FIRMWARE TO LOAD")
         {
             DATI.Clear();
             var f = new OpenFileDialog();
@@ -558,14 +558,13 @@ public class frmUSB : Form
                                 CONVERTI(RIGA);
                         }
 
-                        N_BLOCCHI = (int)Math.Round(Math.Ceiling(DATI.Count / 64d));
+                        N_BLOCCHI = (int)Math.Ceiling(DATI.Count / 64d);
                         N_BYTES = DATI.Count;
 
                         if (N_BLOCCHI * 64 > DATI.Count)
                         {
-                            var loopTo = N_BLOCCHI * 64 - 1;
-                            for (var i = DATI.Count; i <= loopTo; i++)
-                                DATI.Add((uint)0xFF);
+                            for (var i = DATI.Count; i <= N_BLOCCHI * 64 - 1; i++)
+                                DATI.Add(0xFF);
                         }
 
                         INDIRIZZO = (N_BLOCCHI - 1) * 64;
@@ -604,21 +603,21 @@ public class frmUSB : Form
                 }
             }
         }
-        else if ((UPPER_BTN.Text ?? "") == ("PROGRAM BOARD" ?? ""))
+        else if (UPPER_BTN.Text == "PROGRAM BOARD")
         {
             var DumpDATA = true;
             if (UPPER_BTN.BackColor == System.Drawing.Color.DarkOrange)
             {
-                var msg = MessageBox.Show("Are you sure you want to downgrade your device?", "SELNOTO - DEVICES UPDATE SW", MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk);
-                if (msg == DialogResult.Yes)
+                var answer = MessageBox.Show("Are you sure you want to downgrade your device?", "SELNOTO - DEVICES UPDATE SW", MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk);
+                if (answer == DialogResult.Yes)
                     DumpDATA = true;
                 else
                     DumpDATA = false;
             }
             else if (UPPER_BTN.BackColor == System.Drawing.Color.LightCyan)
             {
-                var msg = MessageBox.Show("Your device has this firmware version already installed. Do you want to reinstall?", "SELNOTO - DEVICES UPDATE SW", MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk);
-                if (msg == DialogResult.Yes)
+                var answer = MessageBox.Show("Your device has this firmware version already installed. Do you want to reinstall?", "SELNOTO - DEVICES UPDATE SW", MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk);
+                if (answer == DialogResult.Yes)
                     DumpDATA = true;
                 else
                     DumpDATA = false;
@@ -734,7 +733,7 @@ public class frmUSB : Form
         SuspendLayout();
         // RECONNECT_BTN
         RECONNECT_BTN.Enabled = false;
-        RECONNECT_BTN.Font = new Font("Microsoft Sans Serif", 14.25f, FontStyle.Bold, GraphicsUnit.Point, Conversions.ToByte(0));
+        RECONNECT_BTN.Font = new Font("Microsoft Sans Serif", 14.25f, FontStyle.Bold, GraphicsUnit.Point, 0);
         RECONNECT_BTN.Location = new Point(323, 195);
         RECONNECT_BTN.Margin = new Padding(4);
         RECONNECT_BTN.Name = "RECONNECT_BTN";
@@ -789,7 +788,7 @@ public class frmUSB : Form
         DgV1.AllowUserToResizeRows = false;
         DataGridViewCellStyle1.Alignment = DataGridViewContentAlignment.MiddleCenter;
         DataGridViewCellStyle1.BackColor = SystemColors.Control;
-        DataGridViewCellStyle1.Font = new Font("Microsoft Sans Serif", 7.8f, FontStyle.Regular, GraphicsUnit.Point, Conversions.ToByte(0));
+        DataGridViewCellStyle1.Font = new Font("Microsoft Sans Serif", 7.8f, FontStyle.Regular, GraphicsUnit.Point, 0);
         DataGridViewCellStyle1.ForeColor = SystemColors.WindowText;
         DataGridViewCellStyle1.SelectionBackColor = SystemColors.Highlight;
         DataGridViewCellStyle1.SelectionForeColor = SystemColors.HighlightText;
@@ -842,7 +841,7 @@ public class frmUSB : Form
         ProgressBar1.TabIndex = 2;
         // UPPER_BTN
         UPPER_BTN.Enabled = false;
-        UPPER_BTN.Font = new Font("Microsoft Sans Serif", 14.25f, FontStyle.Bold, GraphicsUnit.Point, Conversions.ToByte(0));
+        UPPER_BTN.Font = new Font("Microsoft Sans Serif", 14.25f, FontStyle.Bold, GraphicsUnit.Point, 0);
         UPPER_BTN.Location = new Point(13, 195);
         UPPER_BTN.Margin = new Padding(4);
         UPPER_BTN.Name = "UPPER_BTN";
@@ -857,7 +856,7 @@ public class frmUSB : Form
         // START_TMR
         START_TMR.Enabled = true;
         // message_lbl
-        message_lbl.Font = new Font("Microsoft Sans Serif", 10.8f, FontStyle.Bold, GraphicsUnit.Point, Conversions.ToByte(0));
+        message_lbl.Font = new Font("Microsoft Sans Serif", 10.8f, FontStyle.Bold, GraphicsUnit.Point, 0);
         message_lbl.Location = new Point(0, 0);
         message_lbl.Name = "message_lbl";
         message_lbl.Size = new Size(632, 365);
@@ -866,7 +865,7 @@ public class frmUSB : Form
         message_lbl.TextAlign = ContentAlignment.MiddleCenter;
         // LinkLabel1
         LinkLabel1.AutoSize = true;
-        LinkLabel1.Font = new Font("Microsoft Sans Serif", 10.8f, FontStyle.Bold, GraphicsUnit.Point, Conversions.ToByte(0));
+        LinkLabel1.Font = new Font("Microsoft Sans Serif", 10.8f, FontStyle.Bold, GraphicsUnit.Point, 0);
         LinkLabel1.Location = new Point(160, 248);
         LinkLabel1.Name = "LinkLabel1";
         LinkLabel1.Size = new Size(287, 24);
@@ -1004,7 +1003,7 @@ public class frmUSB : Form
         [MethodImpl(MethodImplOptions.Synchronized)]
         set
         {
-            EventHandler withEventClauseLocalVar = new EventHandler(DISCONNECT_BTN_Click);
+            EventHandler withEventClauseLocalVar = new EventHandler(RECONNECT_BTN_Click);
             if (_RECONNECT_BTN is not null)
                 _RECONNECT_BTN.Click -= withEventClauseLocalVar;
             _RECONNECT_BTN = value;
