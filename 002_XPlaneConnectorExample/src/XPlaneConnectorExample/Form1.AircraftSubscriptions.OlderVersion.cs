@@ -76,7 +76,7 @@ namespace XPlaneConnectorExample
                         // The display places the dot itself: 28.0 is sent as "280" on any culture.
                         string formatted = value.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture).Replace(".", "");
                         string commandString = "a320ovh_disp1dot_" + formatted;
-                        sendEvraLixArduino(commandString);
+                        sendSimWarArduino(commandString);
 
 
                     }
@@ -99,7 +99,7 @@ namespace XPlaneConnectorExample
                         Serilog.Log.Information("bat2vol : " + value.ToString());
                         string formatted = value.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture).Replace(".", "");
                         string commandString = "a320ovh_disp2dot_" + formatted;
-                        sendEvraLixArduino(commandString);
+                        sendSimWarArduino(commandString);
 
 
                     }
@@ -126,21 +126,21 @@ namespace XPlaneConnectorExample
                         // brightness command. 0.6 selects oebright240 and 1 selects oebright100,
                         // so the most recent light to turn on sets that level for the whole
                         // overhead.
-                        sendEvraLixArduino("a320ovh_led23on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led23on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (value == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led23on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led23on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (value == 0)
                     {
                         // Turning a light off sends no brightness command, so the level set by the
                         // last light that came on stays in force.
-                        sendEvraLixArduino("a320ovh_led23off");
+                        sendSimWarArduino("a320ovh_led23off");
                         return;
                     }
                 }
@@ -158,19 +158,19 @@ namespace XPlaneConnectorExample
 
                     if (value == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led0on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led0on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (value == 1f)
                     {
-                        sendEvraLixArduino("a320ovh_led0on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led0on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (value == 0f)
                     {
-                        sendEvraLixArduino("a320ovh_led0off");
+                        sendSimWarArduino("a320ovh_led0off");
                         return;
                     }
                 }
@@ -186,19 +186,19 @@ namespace XPlaneConnectorExample
 
                     if (value == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led31on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led31on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (value == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led31on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led31on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (value == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led31off");
+                        sendSimWarArduino("a320ovh_led31off");
                         return;
                     }
                 }
@@ -213,19 +213,19 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information($"TolisA320OVH_IR3_gorny: {value}");
                     if (value == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led1on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led1on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (value == 1f)
                     {
-                        sendEvraLixArduino("a320ovh_led1on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led1on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (value == 0f)
                     {
-                        sendEvraLixArduino("a320ovh_led1off");
+                        sendSimWarArduino("a320ovh_led1off");
                         return;
                     }
                 }
@@ -240,19 +240,19 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information($"TolisA320OVH_IR2_dolny: {value}");
                     if (value == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led30on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led30on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (value == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led30on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led30on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (value == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led30off");
+                        sendSimWarArduino("a320ovh_led30off");
                         return;
                     }
                 }
@@ -267,19 +267,19 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information($"TolisA320OVH_IR2_gorny: {value}");
                     if (value == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led2on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led2on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (value == 1f)
                     {
-                        sendEvraLixArduino("a320ovh_led2on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led2on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (value == 0f)
                     {
-                        sendEvraLixArduino("a320ovh_led2off");
+                        sendSimWarArduino("a320ovh_led2off");
                         return;
                     }
                 }
@@ -295,19 +295,19 @@ namespace XPlaneConnectorExample
                     
                     if (value == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led3on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led3on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (value == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led3on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led3on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (value == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led3off");
+                        sendSimWarArduino("a320ovh_led3off");
                         return;
                     }
                 }
@@ -322,19 +322,19 @@ namespace XPlaneConnectorExample
                     
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led29on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led29on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led29on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led29on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led29off");
+                        sendSimWarArduino("a320ovh_led29off");
                         return;
                     }
                 }
@@ -347,19 +347,19 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information($"TolisA320OVH_LTK1_gorny: {v}");
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led4on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led4on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led4on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led4on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led4off");
+                        sendSimWarArduino("a320ovh_led4off");
                         return;
                     }
                 }
@@ -372,19 +372,19 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information($"TolisA320OVH_LTK2_dolny: {v}");
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led28on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led28on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led28on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led28on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led28off");
+                        sendSimWarArduino("a320ovh_led28off");
                         return;
                     }
                 }
@@ -397,19 +397,19 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information($"TolisA320OVH_LTK2_gorny: {v}");
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led5on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led5on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led5on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led5on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led5off");
+                        sendSimWarArduino("a320ovh_led5off");
                         return;
                     }
                 }
@@ -422,19 +422,19 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information($"TolisA320OVH_CTR_L_dolny: {v}");
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led27on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led27on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led27on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led27on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led27off");
+                        sendSimWarArduino("a320ovh_led27off");
                         return;
                     }
                 }
@@ -447,19 +447,19 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information($"TolisA320OVH_CTR_L_gorny: {v}");
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led6on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led6on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led6on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led6on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led6off");
+                        sendSimWarArduino("a320ovh_led6off");
                         return;
                     }
                 }
@@ -472,19 +472,19 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information($"TolisA320OVH_CTR_R_dolny: {v}");
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led25on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led25on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led25on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led25on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led25off");
+                        sendSimWarArduino("a320ovh_led25off");
                         return;
                     }
                 }
@@ -497,19 +497,19 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information($"TolisA320OVH_CTR_R_gorny: {v}");
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led7on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led7on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led7on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led7on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led7off");
+                        sendSimWarArduino("a320ovh_led7off");
                         return;
                     }
                 }
@@ -522,19 +522,19 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information($"TolisA320OVH_RTK1_dolny: {v}");
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led24on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led24on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led24on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led24on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led24off");
+                        sendSimWarArduino("a320ovh_led24off");
                         return;
                     }
                 }
@@ -547,19 +547,19 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information($"TolisA320OVH_RTK1_gorny: {v}");
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led9on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led9on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led9on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led9on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led9off");
+                        sendSimWarArduino("a320ovh_led9off");
                         return;
                     }
                 }
@@ -572,19 +572,19 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information($"TolisA320OVH_RTK2_dolny: {v}");
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led22on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led22on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led22on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led22on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led22off");
+                        sendSimWarArduino("a320ovh_led22off");
                         return;
                     }
                 }
@@ -597,19 +597,19 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information($"TolisA320OVH_RTK2_gorny: {v}");
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led8on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led8on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led8on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led8on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led8off");
+                        sendSimWarArduino("a320ovh_led8off");
                         return;
                     }
                 }
@@ -622,19 +622,19 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information($"TolisA320OVH_TERR_dolny: {value}");
                     if (value == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led47on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led47on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (value == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led47on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led47on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (value == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led47off");
+                        sendSimWarArduino("a320ovh_led47off");
                         return;
                     }
                 }
@@ -647,19 +647,19 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information($"TolisA320OVH_TERR_gorny: {value}");
                     if (value == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led10on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led10on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (value == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led10on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led10on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (value == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led10off");
+                        sendSimWarArduino("a320ovh_led10off");
                         return;
                     }
                 }
@@ -672,19 +672,19 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information($"TolisA320OVH_SYS_dolny: {value}");
                     if (value == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led38on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led38on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (value == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led38on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led38on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (value == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led38off");
+                        sendSimWarArduino("a320ovh_led38off");
                         return;
                     }
                 }
@@ -697,19 +697,19 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information($"TolisA320OVH_SYS_gorny: {value}");
                     if (value == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led11on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led11on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (value == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led11on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led11on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (value == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led11off");
+                        sendSimWarArduino("a320ovh_led11off");
                         return;
                     }
                 }
@@ -722,19 +722,19 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information($"TolisA320OVH_GS_dolny: {value}");
                     if (value == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led36on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led36on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (value == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led36on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led36on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (value == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led36off");
+                        sendSimWarArduino("a320ovh_led36off");
                         return;
                     }
                 }
@@ -747,19 +747,19 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information($"TolisA320OVH_FLAP_dolny: {value}");
                     if (value == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led37on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led37on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (value == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led37on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led37on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (value == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led37off");
+                        sendSimWarArduino("a320ovh_led37off");
                         return;
                     }
                 }
@@ -772,19 +772,19 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information($"TolisA320OVH_BAT1_dolny: {v}");
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led33on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led33on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led33on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led33on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led33off");
+                        sendSimWarArduino("a320ovh_led33off");
                         return;
                     }
                 }
@@ -797,19 +797,19 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information($"TolisA320OVH_BAT1_gorny: {v}");
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led12on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led12on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led12on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led12on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led12off");
+                        sendSimWarArduino("a320ovh_led12off");
                         return;
                     }
                 }
@@ -822,19 +822,19 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information($"TolisA320OVH_BAT2_dolny: {v}");
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led34on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led34on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led34on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led34on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led34off");
+                        sendSimWarArduino("a320ovh_led34off");
                         return;
                     }
                 }
@@ -847,19 +847,19 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information($"TolisA320OVH_BAT2_gorny: {v}");
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led13on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led13on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led13on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led13on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led13off");
+                        sendSimWarArduino("a320ovh_led13off");
                         return;
                     }
                 }
@@ -872,19 +872,19 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information($"TolisA320OVH_ENG1_dolny: {v}");
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led50on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led50on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led50on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led50on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led50off");
+                        sendSimWarArduino("a320ovh_led50off");
                         return;
                     }
                 }
@@ -897,19 +897,19 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information($"TolisA320OVH_ENG1_gorny: {v}");
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led15on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led15on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led15on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led15on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led15off");
+                        sendSimWarArduino("a320ovh_led15off");
                         return;
                     }
                 }
@@ -922,19 +922,19 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information($"TolisA320OVH_ENG2_dolny: {v}");
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led51on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led51on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led51on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led51on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led51off");
+                        sendSimWarArduino("a320ovh_led51off");
                         return;
                     }
                 }
@@ -947,19 +947,19 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information($"TolisA320OVH_ENG2_gorny: {v}");
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led16on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led16on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led16on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led16on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led16off");
+                        sendSimWarArduino("a320ovh_led16off");
                         return;
                     }
                 }
@@ -972,19 +972,19 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information($"TolisA320OVH_PACK1_dolny: {v}");
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led35on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led35on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led35on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led35on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led35off");
+                        sendSimWarArduino("a320ovh_led35off");
                         return;
                     }
                 }
@@ -997,19 +997,19 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information($"TolisA320OVH_PACK1_gorny: {v}");
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led17on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led17on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led17on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led17on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led17off");
+                        sendSimWarArduino("a320ovh_led17off");
                         return;
                     }
                 }
@@ -1022,19 +1022,19 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information($"TolisA320OVH_PACK2_dolny: {v}");
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led39on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led39on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led39on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led39on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led39off");
+                        sendSimWarArduino("a320ovh_led39off");
                         return;
                     }
                 }
@@ -1047,19 +1047,19 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information($"TolisA320OVH_PACK2_gorny: {v}");
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led19on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led19on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led19on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led19on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led19off");
+                        sendSimWarArduino("a320ovh_led19off");
                         return;
                     }
                 }
@@ -1072,19 +1072,19 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information($"TolisA320OVH_APU_BLEED_dolny: {v}");
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led52on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led52on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led52on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led52on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led52off");
+                        sendSimWarArduino("a320ovh_led52off");
                         return;
                     }
                 }
@@ -1097,19 +1097,19 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information($"TolisA320OVH_APU_BLEED_gorny: {v}");
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led18on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led18on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led18on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led18on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led18off");
+                        sendSimWarArduino("a320ovh_led18off");
                         return;
                     }
                 }
@@ -1122,19 +1122,19 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information($"TolisA320OVH_MASTER_SW_dolny: {v}");
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led53on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led53on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led53on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led53on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led53off");
+                        sendSimWarArduino("a320ovh_led53off");
                         return;
                     }
                 }
@@ -1147,19 +1147,19 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information($"TolisA320OVH_MASTER_SW_gorny: {v}");
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led20on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led20on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led20on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led20on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led20off");
+                        sendSimWarArduino("a320ovh_led20off");
                         return;
                     }
                 }
@@ -1172,19 +1172,19 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information($"TolisA320OVH_emerexit,: {value}");
                     if (value == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led21on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led21on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (value == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led21on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led21on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (value == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led21off");
+                        sendSimWarArduino("a320ovh_led21off");
                         return;
                     }
                 }
@@ -1197,19 +1197,19 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information($"TolisA320OVH_XFEED_gorny: {v}");
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led62on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led62on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led62on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led62on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led62off");
+                        sendSimWarArduino("a320ovh_led62off");
                         return;
                     }
                 }
@@ -1222,19 +1222,19 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information($"TolisA320OVH_XFEED_dolny: {v}");
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led26on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led26on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led26on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led26on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led26off");
+                        sendSimWarArduino("a320ovh_led26off");
                         return;
                     }
                 }
@@ -1247,19 +1247,19 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information($"TolisA320OVH_EXTPWR_dolny: {v}");
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led48on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led48on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led48on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led48on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led48off");
+                        sendSimWarArduino("a320ovh_led48off");
                         return;
                     }
                 }
@@ -1272,19 +1272,19 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information($"TolisA320OVH_EXTPWR_gorny: {v}");
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led61on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led61on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led61on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led61on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led61off");
+                        sendSimWarArduino("a320ovh_led61off");
                         return;
                     }
                 }
@@ -1297,19 +1297,19 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information($"TolisA320OVH_START_dolny: {v}");
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led54on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led54on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led54on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led54on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led54off");
+                        sendSimWarArduino("a320ovh_led54off");
                         return;
                     }
                 }
@@ -1322,19 +1322,19 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information($"TolisA320OVH_START_gorny: {v}");
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led63on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led63on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led63on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led63on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led63off");
+                        sendSimWarArduino("a320ovh_led63off");
                         return;
                     }
                 }
@@ -1347,19 +1347,19 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information($"TolisA320OVH_WING_dolny: {v}");
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led49on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led49on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led49on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led49on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led49off");
+                        sendSimWarArduino("a320ovh_led49off");
                         return;
                     }
                 }
@@ -1372,19 +1372,19 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information($"TolisA320OVH_WING_gorny: {v}");
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led14on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led14on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led14on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led14on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led14off");
+                        sendSimWarArduino("a320ovh_led14off");
                         return;
                     }
                 }
@@ -1397,19 +1397,19 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information($"TolisA320OVH_firetest_apu: {v}");
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led59on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led59on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led59on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led59on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led59off");
+                        sendSimWarArduino("a320ovh_led59off");
                         return;
                     }
                 }
@@ -1422,19 +1422,19 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information($"TolisA320OVH_firetest_eng1: {v}");
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led60on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led60on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led60on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led60on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led60off");
+                        sendSimWarArduino("a320ovh_led60off");
                         return;
                     }
                 }
@@ -1447,19 +1447,19 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information($"TolisA320OVH_firetest_eng2: {v}");
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led58on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led58on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led58on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led58on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led58off");
+                        sendSimWarArduino("a320ovh_led58off");
                         return;
                     }
                 }
@@ -1472,19 +1472,19 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information($"TolisA320OVH_CREW_dolny: {v}");
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led32on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led32on");
+                        sendSimWarArduino("a320ovh_oebright240");
                         return;
                     }
                     if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led32on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led32on");
+                        sendSimWarArduino("a320ovh_oebright100");
                         return;
                     }
                     if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led32off");
+                        sendSimWarArduino("a320ovh_led32off");
                         return;
                     }
                 }
@@ -1513,9 +1513,9 @@ namespace XPlaneConnectorExample
                     tmpTolisA320RMP_VHF1 = v;
 
                     if (v == 0)
-                        sendEvraLixArduino("a320rmp_led1off");
+                        sendSimWarArduino("a320rmp_led1off");
                     else
-                        sendEvraLixArduino("a320rmp_led1on");
+                        sendSimWarArduino("a320rmp_led1on");
                 }
             });
 
@@ -1526,9 +1526,9 @@ namespace XPlaneConnectorExample
                     tmpTolisA320RMP_VHF2 = v;
 
                     if (v == 0)
-                        sendEvraLixArduino("a320rmp_led2off");
+                        sendSimWarArduino("a320rmp_led2off");
                     else
-                        sendEvraLixArduino("a320rmp_led2on");
+                        sendSimWarArduino("a320rmp_led2on");
                 }
             });
 
@@ -1539,9 +1539,9 @@ namespace XPlaneConnectorExample
                     tmpTolisA320RMP_VHF3 = v;
 
                     if (v == 0)
-                        sendEvraLixArduino("a320rmp_led3off");
+                        sendSimWarArduino("a320rmp_led3off");
                     else
-                        sendEvraLixArduino("a320rmp_led3on");
+                        sendSimWarArduino("a320rmp_led3on");
                 }
             });
 
@@ -1552,9 +1552,9 @@ namespace XPlaneConnectorExample
                     tmpTolisA320RMP_HF1 = v;
 
                     if (v == 0)
-                        sendEvraLixArduino("a320rmp_led4off");
+                        sendSimWarArduino("a320rmp_led4off");
                     else
-                        sendEvraLixArduino("a320rmp_led4on");
+                        sendSimWarArduino("a320rmp_led4on");
                 }
             });
 
@@ -1565,9 +1565,9 @@ namespace XPlaneConnectorExample
                     tmpTolisA320RMP_HF2 = v;
 
                     if (v == 0)
-                        sendEvraLixArduino("a320rmp_led5off");
+                        sendSimWarArduino("a320rmp_led5off");
                     else
-                        sendEvraLixArduino("a320rmp_led5on");
+                        sendSimWarArduino("a320rmp_led5on");
                 }
             });
 
@@ -1579,9 +1579,9 @@ namespace XPlaneConnectorExample
                     tmpTolisA320RMP_sel = value;
 
                     if (value == 0)
-                        sendEvraLixArduino("a320rmp_led0off");
+                        sendSimWarArduino("a320rmp_led0off");
                     else
-                        sendEvraLixArduino("a320rmp_led0on");
+                        sendSimWarArduino("a320rmp_led0on");
                 }
             });
 
@@ -1592,9 +1592,9 @@ namespace XPlaneConnectorExample
                     tmpTolisA320RMP_am = value;
 
                     if (value == 0)
-                        sendEvraLixArduino("a320rmp_led6off");
+                        sendSimWarArduino("a320rmp_led6off");
                     else
-                        sendEvraLixArduino("a320rmp_led6on");
+                        sendSimWarArduino("a320rmp_led6on");
                 }
             });
 
@@ -1605,9 +1605,9 @@ namespace XPlaneConnectorExample
                     tmpTolisA320RMP_nav = value;
 
                     if (value == 0)
-                        sendEvraLixArduino("a320rmp_led7off");
+                        sendSimWarArduino("a320rmp_led7off");
                     else
-                        sendEvraLixArduino("a320rmp_led7on");
+                        sendSimWarArduino("a320rmp_led7on");
                 }
             });
 
@@ -1618,9 +1618,9 @@ namespace XPlaneConnectorExample
                     tmpTolisA320RMP_vor = value;
 
                     if (value == 0)
-                        sendEvraLixArduino("a320rmp_led8off");
+                        sendSimWarArduino("a320rmp_led8off");
                     else
-                        sendEvraLixArduino("a320rmp_led8on");
+                        sendSimWarArduino("a320rmp_led8on");
                 }
             });
 
@@ -1631,9 +1631,9 @@ namespace XPlaneConnectorExample
                     tmpTolisA320RMP_ils = value;
 
                     if (value == 0)
-                        sendEvraLixArduino("a320rmp_led9off");
+                        sendSimWarArduino("a320rmp_led9off");
                     else
-                        sendEvraLixArduino("a320rmp_led9on");
+                        sendSimWarArduino("a320rmp_led9on");
                 }
             });
 
@@ -1644,9 +1644,9 @@ namespace XPlaneConnectorExample
                     tmpTolisA320RMP_adf = value;
 
                     if (value == 0)
-                        sendEvraLixArduino("a320rmp_led11off");
+                        sendSimWarArduino("a320rmp_led11off");
                     else
-                        sendEvraLixArduino("a320rmp_led11on");
+                        sendSimWarArduino("a320rmp_led11on");
                 }
             });
 
@@ -1657,9 +1657,9 @@ namespace XPlaneConnectorExample
                     tmpTolisA320RMP_bfo = value;
 
                     if (value == 0)
-                        sendEvraLixArduino("a320rmp_led12off");
+                        sendSimWarArduino("a320rmp_led12off");
                     else
-                        sendEvraLixArduino("a320rmp_led12on");
+                        sendSimWarArduino("a320rmp_led12on");
                 }
             });
             connector.Subscribe(DataRefs.DataRefs.TolisA320_RMP_power1, 25, (element, Value) =>
@@ -1674,7 +1674,7 @@ namespace XPlaneConnectorExample
                 if (tmpTolisA320_RMP_power1 == 1)
                 {
                     // wlacz podswietlenie ostatnim znanym jasnoscia
-                    sendEvraLixArduino("a320rmp_led" + _lastRmpIntegByte);
+                    sendSimWarArduino("a320rmp_led" + _lastRmpIntegByte);
                     return;
                 }
                 // Power off sends brightness 0 instead of an off command, so the backlight goes
@@ -1682,7 +1682,7 @@ namespace XPlaneConnectorExample
                 if (tmpTolisA320_RMP_power1 == 0)
                 {
                     // wylacz podswietlenie
-                    sendEvraLixArduino("a320rmp_led0");
+                    sendSimWarArduino("a320rmp_led0");
                     return;
                 }
             });
@@ -1706,7 +1706,7 @@ namespace XPlaneConnectorExample
                 // previous figure.
                 if (!ok)
                 {
-                    sendEvraLixArduino("a320rmp_disp2_");
+                    sendSimWarArduino("a320rmp_disp2_");
                     return;
                 }
 
@@ -1714,7 +1714,7 @@ namespace XPlaneConnectorExample
                 // instead of a number.
                 if (Math.Abs(dbl - (-999.0)) < 1e-6)
                 {
-                    sendEvraLixArduino("a320rmp_data_disp2");  // null
+                    sendSimWarArduino("a320rmp_data_disp2");  // null
                     return;
                 }
 
@@ -1729,7 +1729,7 @@ namespace XPlaneConnectorExample
                     if (degs < 0) degs = 0;
                     if (degs > 359) degs = 359;
 
-                    sendEvraLixArduino("a320rmp_course_disp2_" + degs.ToString("000", System.Globalization.CultureInfo.InvariantCulture));
+                    sendSimWarArduino("a320rmp_course_disp2_" + degs.ToString("000", System.Globalization.CultureInfo.InvariantCulture));
                     return;
                 }
 
@@ -1737,14 +1737,14 @@ namespace XPlaneConnectorExample
                 // also lands here and not as course 000.
                 if (Math.Abs(dbl) < 1e-6)
                 {
-                    sendEvraLixArduino("a320rmp_disp2_");
+                    sendSimWarArduino("a320rmp_disp2_");
                     return;
                 }
 
                 // The panel expects a comma decimal separator with exactly three decimals. For
                 // example, 118.7 is sent as "118,700" and 121.725 as "121,725".
                 string to_send = dbl.ToString("0.000", System.Globalization.CultureInfo.InvariantCulture).Replace('.', ',');
-                sendEvraLixArduino("a320rmp_disp2_" + to_send);
+                sendSimWarArduino("a320rmp_disp2_" + to_send);
             });
             connector.Subscribe(DataRefs.DataRefs.TolisA320_RMP_ACTIVE, 25, (element, Value) =>
             {
@@ -1761,7 +1761,7 @@ namespace XPlaneConnectorExample
 
                 if (!ok)
                 {
-                    sendEvraLixArduino("a320rmp_disp1_");
+                    sendSimWarArduino("a320rmp_disp1_");
                     return;
                 }
 
@@ -1770,7 +1770,7 @@ namespace XPlaneConnectorExample
                 // with three decimals and a comma.
                 if (Math.Abs(dbl - (-999.0)) < 1e-6)
                 {
-                    sendEvraLixArduino("a320rmp_data_disp1");  // null
+                    sendSimWarArduino("a320rmp_data_disp1");  // null
                     return;
                 }
 
@@ -1782,18 +1782,18 @@ namespace XPlaneConnectorExample
                     if (degs < 0) degs = 0;
                     if (degs > 359) degs = 359;
 
-                    sendEvraLixArduino("a320rmp_course_disp1_" + degs.ToString("000", System.Globalization.CultureInfo.InvariantCulture));
+                    sendSimWarArduino("a320rmp_course_disp1_" + degs.ToString("000", System.Globalization.CultureInfo.InvariantCulture));
                     return;
                 }
 
                 if (Math.Abs(dbl) < 1e-6)
                 {
-                    sendEvraLixArduino("a320rmp_disp1_");
+                    sendSimWarArduino("a320rmp_disp1_");
                     return;
                 }
 
                 string to_send = dbl.ToString("0.000", System.Globalization.CultureInfo.InvariantCulture).Replace('.', ',');
-                sendEvraLixArduino("a320rmp_disp1_" + to_send);
+                sendSimWarArduino("a320rmp_disp1_" + to_send);
             });
             connector.Subscribe(DataRefs.DataRefs.TolisA320_TCAS_XPDR, 25, (element, Value) =>
             {
@@ -1824,8 +1824,8 @@ namespace XPlaneConnectorExample
                 if (!tmpTolisA320RMP2_VHF1.HasValue || tmpTolisA320RMP2_VHF1.Value != v)
                 {
                     tmpTolisA320RMP2_VHF1 = v;
-                    if (v == 0) sendEvraLixArduino("a320rmp2_led1off");
-                    else sendEvraLixArduino("a320rmp2_led1on");
+                    if (v == 0) sendSimWarArduino("a320rmp2_led1off");
+                    else sendSimWarArduino("a320rmp2_led1on");
                 }
             });
 
@@ -1834,8 +1834,8 @@ namespace XPlaneConnectorExample
                 if (!tmpTolisA320RMP2_VHF2.HasValue || tmpTolisA320RMP2_VHF2.Value != v)
                 {
                     tmpTolisA320RMP2_VHF2 = v;
-                    if (v == 0) sendEvraLixArduino("a320rmp2_led2off");
-                    else sendEvraLixArduino("a320rmp2_led2on");
+                    if (v == 0) sendSimWarArduino("a320rmp2_led2off");
+                    else sendSimWarArduino("a320rmp2_led2on");
                 }
             });
 
@@ -1844,8 +1844,8 @@ namespace XPlaneConnectorExample
                 if (!tmpTolisA320RMP2_VHF3.HasValue || tmpTolisA320RMP2_VHF3.Value != v)
                 {
                     tmpTolisA320RMP2_VHF3 = v;
-                    if (v == 0) sendEvraLixArduino("a320rmp2_led3off");
-                    else sendEvraLixArduino("a320rmp2_led3on");
+                    if (v == 0) sendSimWarArduino("a320rmp2_led3off");
+                    else sendSimWarArduino("a320rmp2_led3on");
                 }
             });
 
@@ -1854,8 +1854,8 @@ namespace XPlaneConnectorExample
                 if (!tmpTolisA320RMP2_HF1.HasValue || tmpTolisA320RMP2_HF1.Value != v)
                 {
                     tmpTolisA320RMP2_HF1 = v;
-                    if (v == 0) sendEvraLixArduino("a320rmp2_led4off");
-                    else sendEvraLixArduino("a320rmp2_led4on");
+                    if (v == 0) sendSimWarArduino("a320rmp2_led4off");
+                    else sendSimWarArduino("a320rmp2_led4on");
                 }
             });
 
@@ -1864,8 +1864,8 @@ namespace XPlaneConnectorExample
                 if (!tmpTolisA320RMP2_HF2.HasValue || tmpTolisA320RMP2_HF2.Value != v)
                 {
                     tmpTolisA320RMP2_HF2 = v;
-                    if (v == 0) sendEvraLixArduino("a320rmp2_led5off");
-                    else sendEvraLixArduino("a320rmp2_led5on");
+                    if (v == 0) sendSimWarArduino("a320rmp2_led5off");
+                    else sendSimWarArduino("a320rmp2_led5on");
                 }
             });
 
@@ -1874,8 +1874,8 @@ namespace XPlaneConnectorExample
                 if (!tmpTolisA320RMP2_sel.HasValue || tmpTolisA320RMP2_sel.Value != value)
                 {
                     tmpTolisA320RMP2_sel = value;
-                    if (value == 0) sendEvraLixArduino("a320rmp2_led0off");
-                    else sendEvraLixArduino("a320rmp2_led0on");
+                    if (value == 0) sendSimWarArduino("a320rmp2_led0off");
+                    else sendSimWarArduino("a320rmp2_led0on");
                 }
             });
 
@@ -1884,8 +1884,8 @@ namespace XPlaneConnectorExample
                 if (!tmpTolisA320RMP2_am.HasValue || tmpTolisA320RMP2_am.Value != value)
                 {
                     tmpTolisA320RMP2_am = value;
-                    if (value == 0) sendEvraLixArduino("a320rmp2_led6off");
-                    else sendEvraLixArduino("a320rmp2_led6on");
+                    if (value == 0) sendSimWarArduino("a320rmp2_led6off");
+                    else sendSimWarArduino("a320rmp2_led6on");
                 }
             });
 
@@ -1894,8 +1894,8 @@ namespace XPlaneConnectorExample
                 if (!tmpTolisA320RMP2_nav.HasValue || tmpTolisA320RMP2_nav.Value != value)
                 {
                     tmpTolisA320RMP2_nav = value;
-                    if (value == 0) sendEvraLixArduino("a320rmp2_led7off");
-                    else sendEvraLixArduino("a320rmp2_led7on");
+                    if (value == 0) sendSimWarArduino("a320rmp2_led7off");
+                    else sendSimWarArduino("a320rmp2_led7on");
                 }
             });
 
@@ -1904,8 +1904,8 @@ namespace XPlaneConnectorExample
                 if (!tmpTolisA320RMP2_vor.HasValue || tmpTolisA320RMP2_vor.Value != value)
                 {
                     tmpTolisA320RMP2_vor = value;
-                    if (value == 0) sendEvraLixArduino("a320rmp2_led8off");
-                    else sendEvraLixArduino("a320rmp2_led8on");
+                    if (value == 0) sendSimWarArduino("a320rmp2_led8off");
+                    else sendSimWarArduino("a320rmp2_led8on");
                 }
             });
 
@@ -1914,8 +1914,8 @@ namespace XPlaneConnectorExample
                 if (!tmpTolisA320RMP2_ils.HasValue || tmpTolisA320RMP2_ils.Value != value)
                 {
                     tmpTolisA320RMP2_ils = value;
-                    if (value == 0) sendEvraLixArduino("a320rmp2_led9off");
-                    else sendEvraLixArduino("a320rmp2_led9on");
+                    if (value == 0) sendSimWarArduino("a320rmp2_led9off");
+                    else sendSimWarArduino("a320rmp2_led9on");
                 }
             });
 
@@ -1924,8 +1924,8 @@ namespace XPlaneConnectorExample
                 if (!tmpTolisA320RMP2_adf.HasValue || tmpTolisA320RMP2_adf.Value != value)
                 {
                     tmpTolisA320RMP2_adf = value;
-                    if (value == 0) sendEvraLixArduino("a320rmp2_led11off");
-                    else sendEvraLixArduino("a320rmp2_led11on");
+                    if (value == 0) sendSimWarArduino("a320rmp2_led11off");
+                    else sendSimWarArduino("a320rmp2_led11on");
                 }
             });
 
@@ -1934,8 +1934,8 @@ namespace XPlaneConnectorExample
                 if (!tmpTolisA320RMP2_bfo.HasValue || tmpTolisA320RMP2_bfo.Value != value)
                 {
                     tmpTolisA320RMP2_bfo = value;
-                    if (value == 0) sendEvraLixArduino("a320rmp2_led12off");
-                    else sendEvraLixArduino("a320rmp2_led12on");
+                    if (value == 0) sendSimWarArduino("a320rmp2_led12off");
+                    else sendSimWarArduino("a320rmp2_led12on");
                 }
             });
 
@@ -1945,8 +1945,8 @@ namespace XPlaneConnectorExample
                 Serilog.Log.Information("TolisA320_RMP2_power1" + tmpTolisA320_RMP2_power1);
                 // The second RMP shares _lastRmpIntegByte with the first, so both come back at the
                 // same dimming level.
-                if (tmpTolisA320_RMP2_power1 == 1) { sendEvraLixArduino("a320rmp2_led" + _lastRmpIntegByte); return; }
-                if (tmpTolisA320_RMP2_power1 == 0) sendEvraLixArduino("a320rmp2_led0");
+                if (tmpTolisA320_RMP2_power1 == 1) { sendSimWarArduino("a320rmp2_led" + _lastRmpIntegByte); return; }
+                if (tmpTolisA320_RMP2_power1 == 0) sendSimWarArduino("a320rmp2_led0");
             });
 
             connector.Subscribe(DataRefs.DataRefs.TolisA320_RMP2_STANDBY, 25, (element, Value) =>
@@ -1955,21 +1955,21 @@ namespace XPlaneConnectorExample
                 double dbl;
                 bool ok = double.TryParse(s.Replace(',', '.').Trim(), System.Globalization.NumberStyles.Float,
                                           System.Globalization.CultureInfo.InvariantCulture, out dbl);
-                if (!ok) { sendEvraLixArduino("a320rmp2_disp2_"); return; }
+                if (!ok) { sendSimWarArduino("a320rmp2_disp2_"); return; }
 
                 // Same sequence as the first RMP's standby display, with the a320rmp2_ prefix:
                 // sentinel, then course, then blank on zero, then the frequency with a comma.
-                if (Math.Abs(dbl - (-999.0)) < 1e-6) { sendEvraLixArduino("a320rmp2_data_disp2"); return; }
+                if (Math.Abs(dbl - (-999.0)) < 1e-6) { sendSimWarArduino("a320rmp2_data_disp2"); return; }
                 if (dbl < -0.0005)
                 {
                     int degs = (int)Math.Floor(Math.Abs(dbl) + 1e-9);
                     if (degs < 0) degs = 0;
                     if (degs > 359) degs = 359;
-                    sendEvraLixArduino("a320rmp2_course_disp2_" + degs.ToString("000", System.Globalization.CultureInfo.InvariantCulture));
+                    sendSimWarArduino("a320rmp2_course_disp2_" + degs.ToString("000", System.Globalization.CultureInfo.InvariantCulture));
                     return;
                 }
-                if (Math.Abs(dbl) < 1e-6) { sendEvraLixArduino("a320rmp2_disp2_"); return; }
-                sendEvraLixArduino("a320rmp2_disp2_" + dbl.ToString("0.000", System.Globalization.CultureInfo.InvariantCulture).Replace('.', ','));
+                if (Math.Abs(dbl) < 1e-6) { sendSimWarArduino("a320rmp2_disp2_"); return; }
+                sendSimWarArduino("a320rmp2_disp2_" + dbl.ToString("0.000", System.Globalization.CultureInfo.InvariantCulture).Replace('.', ','));
             });
 
             connector.Subscribe(DataRefs.DataRefs.TolisA320_RMP2_ACTIVE, 25, (element, Value) =>
@@ -1978,22 +1978,22 @@ namespace XPlaneConnectorExample
                 double dbl;
                 bool ok = double.TryParse(s.Replace(',', '.').Trim(), System.Globalization.NumberStyles.Float,
                                           System.Globalization.CultureInfo.InvariantCulture, out dbl);
-                if (!ok) { sendEvraLixArduino("a320rmp2_disp1_"); return; }
+                if (!ok) { sendSimWarArduino("a320rmp2_disp1_"); return; }
 
                 // Mirrors the first RMP's active display for the second RMP. The order of the
                 // checks matters, because the sentinel -999 would otherwise be caught by the
                 // negative-course branch and shown as 359.
-                if (Math.Abs(dbl - (-999.0)) < 1e-6) { sendEvraLixArduino("a320rmp2_data_disp1"); return; }
+                if (Math.Abs(dbl - (-999.0)) < 1e-6) { sendSimWarArduino("a320rmp2_data_disp1"); return; }
                 if (dbl < -0.0005)
                 {
                     int degs = (int)Math.Floor(Math.Abs(dbl) + 1e-9);
                     if (degs < 0) degs = 0;
                     if (degs > 359) degs = 359;
-                    sendEvraLixArduino("a320rmp2_course_disp1_" + degs.ToString("000", System.Globalization.CultureInfo.InvariantCulture));
+                    sendSimWarArduino("a320rmp2_course_disp1_" + degs.ToString("000", System.Globalization.CultureInfo.InvariantCulture));
                     return;
                 }
-                if (Math.Abs(dbl) < 1e-6) { sendEvraLixArduino("a320rmp2_disp1_"); return; }
-                sendEvraLixArduino("a320rmp2_disp1_" + dbl.ToString("0.000", System.Globalization.CultureInfo.InvariantCulture).Replace('.', ','));
+                if (Math.Abs(dbl) < 1e-6) { sendSimWarArduino("a320rmp2_disp1_"); return; }
+                sendSimWarArduino("a320rmp2_disp1_" + dbl.ToString("0.000", System.Globalization.CultureInfo.InvariantCulture).Replace('.', ','));
             });
 
             // --- ŚCIEMNIANIE PANELI: sledz DataRef podswietlenia X-Plane (RMP_INTEG: 0..1)
@@ -2015,14 +2015,14 @@ namespace XPlaneConnectorExample
                 // all eight sends, so an unchanged byte sends nothing to any of them.
                 if (b != _lastRmpIntegByte)
                 {
-                    sendEvraLixArduino("a320rmp_led" + b);
-                    sendEvraLixArduino("a320rmp2_led" + b);
-                    sendEvraLixArduino("a320rmp3_led" + b);
-                    sendEvraLixArduino("a320ecam_led" + b);
-                    sendEvraLixArduino("a320tcas_led" + b);
-                    sendEvraLixArduino("a320wxr_led" + b);
-                    sendEvraLixArduino("a320inl_led" + b);
-                    sendEvraLixArduino("a320inr_led" + b);
+                    sendSimWarArduino("a320rmp_led" + b);
+                    sendSimWarArduino("a320rmp2_led" + b);
+                    sendSimWarArduino("a320rmp3_led" + b);
+                    sendSimWarArduino("a320ecam_led" + b);
+                    sendSimWarArduino("a320tcas_led" + b);
+                    sendSimWarArduino("a320wxr_led" + b);
+                    sendSimWarArduino("a320inl_led" + b);
+                    sendSimWarArduino("a320inr_led" + b);
                     // The power callbacks read this byte, so it also sets the level used when an
                     // RMP is powered back on.
                     _lastRmpIntegByte = b;
@@ -2051,8 +2051,8 @@ namespace XPlaneConnectorExample
                 // Both warning panels get the same byte, and it is resent only when it changes.
                 if (b != _lastGWIntegByte)
                 {
-                    sendEvraLixArduino("a320gwl_led" + b);
-                    sendEvraLixArduino("a320gwr_led" + b);
+                    sendSimWarArduino("a320gwl_led" + b);
+                    sendSimWarArduino("a320gwr_led" + b);
                     _lastGWIntegByte = b;
                 }
             });
@@ -2064,8 +2064,8 @@ namespace XPlaneConnectorExample
                 if (!tmpTolisA320ECAM_eng.HasValue || tmpTolisA320ECAM_eng.Value != Value)
                 {
                     tmpTolisA320ECAM_eng = Value;
-                    if (Value == 0) sendEvraLixArduino("a320ecam_led0off");
-                    else sendEvraLixArduino("a320ecam_led0on");
+                    if (Value == 0) sendSimWarArduino("a320ecam_led0off");
+                    else sendSimWarArduino("a320ecam_led0on");
                 }
             });
             connector.Subscribe(DataRefs.DataRefs.TolisA320_ECAM_bleed, 25, (element, Value) =>
@@ -2073,8 +2073,8 @@ namespace XPlaneConnectorExample
                 if (!tmpTolisA320ECAM_bleed.HasValue || tmpTolisA320ECAM_bleed.Value != Value)
                 {
                     tmpTolisA320ECAM_bleed = Value;
-                    if (Value == 0) sendEvraLixArduino("a320ecam_led3off");
-                    else sendEvraLixArduino("a320ecam_led3on");
+                    if (Value == 0) sendSimWarArduino("a320ecam_led3off");
+                    else sendSimWarArduino("a320ecam_led3on");
                 }
             });
             connector.Subscribe(DataRefs.DataRefs.TolisA320_ECAM_press, 25, (element, Value) =>
@@ -2082,8 +2082,8 @@ namespace XPlaneConnectorExample
                 if (!tmpTolisA320ECAM_press.HasValue || tmpTolisA320ECAM_press.Value != Value)
                 {
                     tmpTolisA320ECAM_press = Value;
-                    if (Value == 0) sendEvraLixArduino("a320ecam_led5off");
-                    else sendEvraLixArduino("a320ecam_led5on");
+                    if (Value == 0) sendSimWarArduino("a320ecam_led5off");
+                    else sendSimWarArduino("a320ecam_led5on");
                 }
             });
             connector.Subscribe(DataRefs.DataRefs.TolisA320_ECAM_hyd, 25, (element, Value) =>
@@ -2091,8 +2091,8 @@ namespace XPlaneConnectorExample
                 if (!tmpTolisA320ECAM_hyd.HasValue || tmpTolisA320ECAM_hyd.Value != Value)
                 {
                     tmpTolisA320ECAM_hyd = Value;
-                    if (Value == 0) sendEvraLixArduino("a320ecam_led11off");
-                    else sendEvraLixArduino("a320ecam_led11on");
+                    if (Value == 0) sendSimWarArduino("a320ecam_led11off");
+                    else sendSimWarArduino("a320ecam_led11on");
                 }
             });
             connector.Subscribe(DataRefs.DataRefs.TolisA320_ECAM_apu, 25, (element, Value) =>
@@ -2100,8 +2100,8 @@ namespace XPlaneConnectorExample
                 if (!tmpTolisA320ECAM_apu.HasValue || tmpTolisA320ECAM_apu.Value != Value)
                 {
                     tmpTolisA320ECAM_apu = Value;
-                    if (Value == 0) sendEvraLixArduino("a320ecam_led1off");
-                    else sendEvraLixArduino("a320ecam_led1on");
+                    if (Value == 0) sendSimWarArduino("a320ecam_led1off");
+                    else sendSimWarArduino("a320ecam_led1on");
                 }
             });
             connector.Subscribe(DataRefs.DataRefs.TolisA320_ECAM_elec, 25, (element, Value) =>
@@ -2109,8 +2109,8 @@ namespace XPlaneConnectorExample
                 if (!tmpTolisA320ECAM_elec.HasValue || tmpTolisA320ECAM_elec.Value != Value)
                 {
                     tmpTolisA320ECAM_elec = Value;
-                    if (Value == 0) sendEvraLixArduino("a320ecam_led13off");
-                    else sendEvraLixArduino("a320ecam_led13on");
+                    if (Value == 0) sendSimWarArduino("a320ecam_led13off");
+                    else sendSimWarArduino("a320ecam_led13on");
                 }
             });
             connector.Subscribe(DataRefs.DataRefs.TolisA320_ECAM_fuel, 25, (element, Value) =>
@@ -2118,8 +2118,8 @@ namespace XPlaneConnectorExample
                 if (!tmpTolisA320ECAM_fuel.HasValue || tmpTolisA320ECAM_fuel.Value != Value)
                 {
                     tmpTolisA320ECAM_fuel = Value;
-                    if (Value == 0) sendEvraLixArduino("a320ecam_led9off");
-                    else sendEvraLixArduino("a320ecam_led9on");
+                    if (Value == 0) sendSimWarArduino("a320ecam_led9off");
+                    else sendSimWarArduino("a320ecam_led9on");
                 }
             });
             connector.Subscribe(DataRefs.DataRefs.TolisA320_ECAM_cond, 25, (element, Value) =>
@@ -2127,8 +2127,8 @@ namespace XPlaneConnectorExample
                 if (!tmpTolisA320ECAM_cond.HasValue || tmpTolisA320ECAM_cond.Value != Value)
                 {
                     tmpTolisA320ECAM_cond = Value;
-                    if (Value == 0) sendEvraLixArduino("a320ecam_led4off");
-                    else sendEvraLixArduino("a320ecam_led4on");
+                    if (Value == 0) sendSimWarArduino("a320ecam_led4off");
+                    else sendSimWarArduino("a320ecam_led4on");
                 }
             });
             connector.Subscribe(DataRefs.DataRefs.TolisA320_ECAM_door, 25, (element, Value) =>
@@ -2136,8 +2136,8 @@ namespace XPlaneConnectorExample
                 if (!tmpTolisA320ECAM_door.HasValue || tmpTolisA320ECAM_door.Value != Value)
                 {
                     tmpTolisA320ECAM_door = Value;
-                    if (Value == 0) sendEvraLixArduino("a320ecam_led6off");
-                    else sendEvraLixArduino("a320ecam_led6on");
+                    if (Value == 0) sendSimWarArduino("a320ecam_led6off");
+                    else sendSimWarArduino("a320ecam_led6on");
                 }
             });
             connector.Subscribe(DataRefs.DataRefs.TolisA320_ECAM_wheel, 25, (element, Value) =>
@@ -2145,8 +2145,8 @@ namespace XPlaneConnectorExample
                 if (!tmpTolisA320ECAM_wheel.HasValue || tmpTolisA320ECAM_wheel.Value != Value)
                 {
                     tmpTolisA320ECAM_wheel = Value;
-                    if (Value == 0) sendEvraLixArduino("a320ecam_led12off");
-                    else sendEvraLixArduino("a320ecam_led12on");
+                    if (Value == 0) sendSimWarArduino("a320ecam_led12off");
+                    else sendSimWarArduino("a320ecam_led12on");
                 }
             });
             connector.Subscribe(DataRefs.DataRefs.TolisA320_ECAM_fctl, 25, (element, Value) =>
@@ -2154,8 +2154,8 @@ namespace XPlaneConnectorExample
                 if (!tmpTolisA320ECAM_fctl.HasValue || tmpTolisA320ECAM_fctl.Value != Value)
                 {
                     tmpTolisA320ECAM_fctl = Value;
-                    if (Value == 0) sendEvraLixArduino("a320ecam_led10off");
-                    else sendEvraLixArduino("a320ecam_led10on");
+                    if (Value == 0) sendSimWarArduino("a320ecam_led10off");
+                    else sendSimWarArduino("a320ecam_led10on");
                 }
             });
             connector.Subscribe(DataRefs.DataRefs.TolisA320_ECAM_clrl, 25, (element, Value) =>
@@ -2163,8 +2163,8 @@ namespace XPlaneConnectorExample
                 if (!tmpTolisA320ECAM_clrl.HasValue || tmpTolisA320ECAM_clrl.Value != Value)
                 {
                     tmpTolisA320ECAM_clrl = Value;
-                    if (Value == 0) sendEvraLixArduino("a320ecam_led2off");
-                    else sendEvraLixArduino("a320ecam_led2on");
+                    if (Value == 0) sendSimWarArduino("a320ecam_led2off");
+                    else sendSimWarArduino("a320ecam_led2on");
                 }
             });
             connector.Subscribe(DataRefs.DataRefs.TolisA320_ECAM_clrr, 25, (element, Value) =>
@@ -2172,8 +2172,8 @@ namespace XPlaneConnectorExample
                 if (!tmpTolisA320ECAM_clrr.HasValue || tmpTolisA320ECAM_clrr.Value != Value)
                 {
                     tmpTolisA320ECAM_clrr = Value;
-                    if (Value == 0) sendEvraLixArduino("a320ecam_led8off");
-                    else sendEvraLixArduino("a320ecam_led8on");
+                    if (Value == 0) sendSimWarArduino("a320ecam_led8off");
+                    else sendSimWarArduino("a320ecam_led8on");
                 }
             });
             connector.Subscribe(DataRefs.DataRefs.TolisA320_ECAM_sts, 25, (element, Value) =>
@@ -2181,8 +2181,8 @@ namespace XPlaneConnectorExample
                 if (!tmpTolisA320ECAM_sts.HasValue || tmpTolisA320ECAM_sts.Value != Value)
                 {
                     tmpTolisA320ECAM_sts = Value;
-                    if (Value == 0) sendEvraLixArduino("a320ecam_led7off");
-                    else sendEvraLixArduino("a320ecam_led7on");
+                    if (Value == 0) sendSimWarArduino("a320ecam_led7off");
+                    else sendSimWarArduino("a320ecam_led7on");
                 }
             });
 
@@ -2194,8 +2194,8 @@ namespace XPlaneConnectorExample
                     tmpTolisA320_GW_MW = Value;
                     // Master warning drives two LEDs on each side (0 and 1 on the left and right
                     // panels), so all four switch together.
-                    if (Value == 0) { sendEvraLixArduino("a320gwl_led0off"); sendEvraLixArduino("a320gwl_led1off"); sendEvraLixArduino("a320gwr_led0off"); sendEvraLixArduino("a320gwr_led1off"); }
-                    else { sendEvraLixArduino("a320gwl_led0on"); sendEvraLixArduino("a320gwl_led1on"); sendEvraLixArduino("a320gwr_led0on"); sendEvraLixArduino("a320gwr_led1on"); }
+                    if (Value == 0) { sendSimWarArduino("a320gwl_led0off"); sendSimWarArduino("a320gwl_led1off"); sendSimWarArduino("a320gwr_led0off"); sendSimWarArduino("a320gwr_led1off"); }
+                    else { sendSimWarArduino("a320gwl_led0on"); sendSimWarArduino("a320gwl_led1on"); sendSimWarArduino("a320gwr_led0on"); sendSimWarArduino("a320gwr_led1on"); }
                 }
             });
 
@@ -2206,8 +2206,8 @@ namespace XPlaneConnectorExample
                 {
                     tmpTolisA320_GW_MC = Value;
                     // Master caution uses LEDs 4 and 5 on both the left and right panels.
-                    if (Value == 0) { sendEvraLixArduino("a320gwl_led4off"); sendEvraLixArduino("a320gwl_led5off"); sendEvraLixArduino("a320gwr_led4off"); sendEvraLixArduino("a320gwr_led5off"); }
-                    else { sendEvraLixArduino("a320gwl_led4on"); sendEvraLixArduino("a320gwl_led5on"); sendEvraLixArduino("a320gwr_led4on"); sendEvraLixArduino("a320gwr_led5on"); }
+                    if (Value == 0) { sendSimWarArduino("a320gwl_led4off"); sendSimWarArduino("a320gwl_led5off"); sendSimWarArduino("a320gwr_led4off"); sendSimWarArduino("a320gwr_led5off"); }
+                    else { sendSimWarArduino("a320gwl_led4on"); sendSimWarArduino("a320gwl_led5on"); sendSimWarArduino("a320gwr_led4on"); sendSimWarArduino("a320gwr_led5on"); }
                 }
             });
 
@@ -2218,8 +2218,8 @@ namespace XPlaneConnectorExample
                 {
                     tmpTolisA320_GW_SS = Value;
                     // One cached value drives LED 2 on both the left and right panels.
-                    if (Value == 0) { sendEvraLixArduino("a320gwl_led2off"); sendEvraLixArduino("a320gwr_led2off"); }
-                    else { sendEvraLixArduino("a320gwl_led2on"); sendEvraLixArduino("a320gwr_led2on"); }
+                    if (Value == 0) { sendSimWarArduino("a320gwl_led2off"); sendSimWarArduino("a320gwr_led2off"); }
+                    else { sendSimWarArduino("a320gwl_led2on"); sendSimWarArduino("a320gwr_led2on"); }
                 }
             });
             connector.Subscribe(DataRefs.DataRefs.TolisA320_GW_SS2, 25, (element, Value) =>
@@ -2230,55 +2230,55 @@ namespace XPlaneConnectorExample
                     // hide each other's changes.
                     tmpTolisA320_GW_SS2 = Value;
                     if (Value == 0) {
-                        sendEvraLixArduino("a320gwl_led3off"); sendEvraLixArduino("a320gwr_led3off");
+                        sendSimWarArduino("a320gwl_led3off"); sendSimWarArduino("a320gwr_led3off");
                     }
-                    else { sendEvraLixArduino("a320gwr_led3on"); sendEvraLixArduino("a320gwl_led3on"); }
+                    else { sendSimWarArduino("a320gwr_led3on"); sendSimWarArduino("a320gwl_led3on"); }
                 }
             });
             // Panel start-up runs after every subscription has been registered. Each panel gets
             // full brightness (led255) and, where it supports them, the output-enable and
             // maximum-brightness settings, then a firmware-version request.
-            sendEvraLixArduino("a320ovh_led255");
-            sendEvraLixArduino("a320ovh_oebright100");
-            sendEvraLixArduino("a320ovh_maxbright10");
+            sendSimWarArduino("a320ovh_led255");
+            sendSimWarArduino("a320ovh_oebright100");
+            sendSimWarArduino("a320ovh_maxbright10");
             // This asks the overhead panel for its firmware version.
-            sendEvraLixArduino("a320ovh_firmver");
-            sendEvraLixArduino("a320rmp_led255");
-            sendEvraLixArduino("a320rmp_oebright100");
+            sendSimWarArduino("a320ovh_firmver");
+            sendSimWarArduino("a320rmp_led255");
+            sendSimWarArduino("a320rmp_oebright100");
             // max_wake is sent only to the first and second RMP.
-            sendEvraLixArduino("a320rmp_max_wake");
-            sendEvraLixArduino("a320rmp_maxbright10");
-            sendEvraLixArduino("a320rmp_firmver");
-            sendEvraLixArduino("a320tcas_led255");
-            sendEvraLixArduino("a320tcas_oebright100");
-            sendEvraLixArduino("a320tcas_maxbright10");
-            sendEvraLixArduino("a320tcas_firmver");
-            sendEvraLixArduino("a320ecam_led255");
-            sendEvraLixArduino("a320ecam_oebright100");
-            sendEvraLixArduino("a320ecam_firmver");
-            sendEvraLixArduino("a320gwl_led255");
-            sendEvraLixArduino("a320gwL_oebright100");
-            sendEvraLixArduino("a320gwl_firmver");
-            sendEvraLixArduino("a320gwr_led255");
-            sendEvraLixArduino("a320gwr_oebright100");
-            sendEvraLixArduino("a320gwr_firmver");
+            sendSimWarArduino("a320rmp_max_wake");
+            sendSimWarArduino("a320rmp_maxbright10");
+            sendSimWarArduino("a320rmp_firmver");
+            sendSimWarArduino("a320tcas_led255");
+            sendSimWarArduino("a320tcas_oebright100");
+            sendSimWarArduino("a320tcas_maxbright10");
+            sendSimWarArduino("a320tcas_firmver");
+            sendSimWarArduino("a320ecam_led255");
+            sendSimWarArduino("a320ecam_oebright100");
+            sendSimWarArduino("a320ecam_firmver");
+            sendSimWarArduino("a320gwl_led255");
+            sendSimWarArduino("a320gwL_oebright100");
+            sendSimWarArduino("a320gwl_firmver");
+            sendSimWarArduino("a320gwr_led255");
+            sendSimWarArduino("a320gwr_oebright100");
+            sendSimWarArduino("a320gwr_firmver");
             // The two inboard panels and the weather-radar panel get only full brightness and a
             // version request.
-            sendEvraLixArduino("a320inl_led255");
-            sendEvraLixArduino("a320inl_firmver");
-            sendEvraLixArduino("a320inr_led255");
-            sendEvraLixArduino("a320inr_firmver");
-            sendEvraLixArduino("a320wxr_led255");
-            sendEvraLixArduino("a320wxr_firmver");
-            sendEvraLixArduino("a320rmp2_led255");
-            sendEvraLixArduino("a320rmp2_oebright100");
-            sendEvraLixArduino("a320rmp2_maxbright10");
-            sendEvraLixArduino("a320rmp2_max_wake");
-            sendEvraLixArduino("a320rmp2_firmver");
-            sendEvraLixArduino("a320rmp3_led255");
-            sendEvraLixArduino("a320rmp3_oebright100");
-            sendEvraLixArduino("a320rmp3_maxbright10");
-            sendEvraLixArduino("a320rmp3_firmver");
+            sendSimWarArduino("a320inl_led255");
+            sendSimWarArduino("a320inl_firmver");
+            sendSimWarArduino("a320inr_led255");
+            sendSimWarArduino("a320inr_firmver");
+            sendSimWarArduino("a320wxr_led255");
+            sendSimWarArduino("a320wxr_firmver");
+            sendSimWarArduino("a320rmp2_led255");
+            sendSimWarArduino("a320rmp2_oebright100");
+            sendSimWarArduino("a320rmp2_maxbright10");
+            sendSimWarArduino("a320rmp2_max_wake");
+            sendSimWarArduino("a320rmp2_firmver");
+            sendSimWarArduino("a320rmp3_led255");
+            sendSimWarArduino("a320rmp3_oebright100");
+            sendSimWarArduino("a320rmp3_maxbright10");
+            sendSimWarArduino("a320rmp3_firmver");
             // Armed is set only after everything above has run, so the guard at the top lets a
             // later call through if this point was never reached.
             _aircraftSubsArmed = true;

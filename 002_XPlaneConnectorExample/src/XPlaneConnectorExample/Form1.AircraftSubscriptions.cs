@@ -63,7 +63,7 @@ namespace XPlaneConnectorExample
                         // The display places the dot itself: 28.4 is sent as "284" on any culture.
                         string fmt = value.ToString("0.0", CultureInfo.InvariantCulture).Replace(".", "");
                         string msg = "a320ovh_disp1dot_" + fmt;
-                        sendEvraLixArduino(msg);
+                        sendSimWarArduino(msg);
                     }
                 }
 
@@ -85,7 +85,7 @@ namespace XPlaneConnectorExample
                         // Bare digits as for battery 1: 27.5 becomes "275".
                         string fmt = value.ToString("0.0", CultureInfo.InvariantCulture).Replace(".", "");
                         string msg = "a320ovh_disp2dot_" + fmt;
-                        sendEvraLixArduino(msg);
+                        sendSimWarArduino(msg);
                     }
                 }
             });
@@ -110,22 +110,22 @@ namespace XPlaneConnectorExample
                     // was.
                     if (value == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led23on");
+                        sendSimWarArduino("a320ovh_led23on");
                         // The brightness command carries no LED number. Whichever lamp changed
                         // last decides the brightness sent: 240 for the 0.6 state, 100 for the 1
                         // state.
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (value == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led23on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led23on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (value == 0)
                     {
                         // 0 turns the lamp off without a brightness command; the last brightness
                         // sent stays in effect.
-                        sendEvraLixArduino("a320ovh_led23off");
+                        sendSimWarArduino("a320ovh_led23off");
                     }
                 }
             });
@@ -141,17 +141,17 @@ namespace XPlaneConnectorExample
 
                     if (value == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led0on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led0on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (value == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led0on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led0on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (value == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led0off");
+                        sendSimWarArduino("a320ovh_led0off");
                     }
                 }
             });
@@ -164,17 +164,17 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information(string.Format("TolisA320OVH_IR3_dolny: {0}", value));
                     if (value == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led31on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led31on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (value == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led31on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led31on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (value == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led31off");
+                        sendSimWarArduino("a320ovh_led31off");
                     }
 
                 }
@@ -190,17 +190,17 @@ namespace XPlaneConnectorExample
 
                     if (value == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led1on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led1on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (value == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led1on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led1on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (value == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led1off");
+                        sendSimWarArduino("a320ovh_led1off");
                     }
 
 
@@ -215,17 +215,17 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information(string.Format("TolisA320OVH_IR2_dolny: {0}", value));
                     if (value == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led30on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led30on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (value == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led30on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led30on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (value == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led30off");
+                        sendSimWarArduino("a320ovh_led30off");
                     }
                 }
             });
@@ -238,17 +238,17 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information(string.Format("TolisA320OVH_IR2_gorny: {0}", value));
                     if (value == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led2on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led2on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (value == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led2on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led2on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (value == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led2off");
+                        sendSimWarArduino("a320ovh_led2off");
                     }
                 }
             });
@@ -262,17 +262,17 @@ namespace XPlaneConnectorExample
 
                     if (value == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led3on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led3on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (value == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led3on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led3on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (value == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led3off");
+                        sendSimWarArduino("a320ovh_led3off");
                     }
                 }
             });
@@ -285,17 +285,17 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information(string.Format("TolisA320OVH_LTK1_dolny: {0}", v));
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led29on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led29on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led29on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led29on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led29off");
+                        sendSimWarArduino("a320ovh_led29off");
                     }
                 }
             });
@@ -308,17 +308,17 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information(string.Format("TolisA320OVH_LTK1_gorny: {0}", v));
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led4on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led4on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led4on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led4on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led4off");
+                        sendSimWarArduino("a320ovh_led4off");
                     }
                 }
             });
@@ -331,17 +331,17 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information(string.Format("TolisA320OVH_LTK2_dolny: {0}", v));
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led28on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led28on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led28on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led28on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led28off");
+                        sendSimWarArduino("a320ovh_led28off");
                     }
                 }
             });
@@ -354,17 +354,17 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information(string.Format("TolisA320OVH_LTK2_gorny: {0}", v));
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led5on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led5on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led5on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led5on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led5off");
+                        sendSimWarArduino("a320ovh_led5off");
                     }
                 }
             });
@@ -377,17 +377,17 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information(string.Format("TolisA320OVH_CTR_L_dolny: {0}", v));
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led27on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led27on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led27on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led27on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led27off");
+                        sendSimWarArduino("a320ovh_led27off");
                     }
                 }
             });
@@ -401,17 +401,17 @@ namespace XPlaneConnectorExample
 
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led6on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led6on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (v == 1.0f)
                     {
-                        sendEvraLixArduino("a320ovh_led6on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led6on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led6off");
+                        sendSimWarArduino("a320ovh_led6off");
                     }
                 }
             });
@@ -424,17 +424,17 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information(string.Format("TolisA320OVH_CTR_R_dolny: {0}", v));
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led25on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led25on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (v == 1f)
                     {
-                        sendEvraLixArduino("a320ovh_led25on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led25on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led25off");
+                        sendSimWarArduino("a320ovh_led25off");
                     }
                 }
             });
@@ -448,17 +448,17 @@ namespace XPlaneConnectorExample
 
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led7on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led7on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (v == 1f)
                     {
-                        sendEvraLixArduino("a320ovh_led7on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led7on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led7off");
+                        sendSimWarArduino("a320ovh_led7off");
                     }
                 }
             });
@@ -471,17 +471,17 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information(string.Format("TolisA320OVH_RTK1_dolny: {0}", v));
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led24on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led24on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led24on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led24on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led24off");
+                        sendSimWarArduino("a320ovh_led24off");
                     }
                 }
 
@@ -495,17 +495,17 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information(string.Format("TolisA320OVH_RTK1_gorny: {0}", v));
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led9on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led9on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led9on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led9on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led9off");
+                        sendSimWarArduino("a320ovh_led9off");
                     }
                 }
             });
@@ -518,17 +518,17 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information(string.Format("TolisA320OVH_RTK2_dolny: {0}", v));
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led22on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led22on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led22on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led22on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led22off");
+                        sendSimWarArduino("a320ovh_led22off");
                     }
                 }
 
@@ -542,17 +542,17 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information(string.Format("TolisA320OVH_RTK2_gorny: {0}", v));
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led8on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led8on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led8on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led8on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led8off");
+                        sendSimWarArduino("a320ovh_led8off");
                     }
                 }
             });
@@ -566,17 +566,17 @@ namespace XPlaneConnectorExample
 
                     if (value == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led47on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led47on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (value == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led47on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led47on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (value == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led47off");
+                        sendSimWarArduino("a320ovh_led47off");
                     }
                 }
             });
@@ -589,17 +589,17 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information(string.Format("TolisA320OVH_TERR_gorny: {0}", value));
                     if (value == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led10on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led10on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (value == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led10on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led10on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (value == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led10off");
+                        sendSimWarArduino("a320ovh_led10off");
                     }
                 }
             });
@@ -612,17 +612,17 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information(string.Format("TolisA320OVH_SYS_dolny: {0}", value));
                     if (value == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led38on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led38on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (value == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led38on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led38on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (value == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led38off");
+                        sendSimWarArduino("a320ovh_led38off");
                     }
                 }
             });
@@ -635,17 +635,17 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information(string.Format("TolisA320OVH_SYS_gorny: {0}", value));
                     if (value == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led11on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led11on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (value == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led11on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led11on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (value == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led11off");
+                        sendSimWarArduino("a320ovh_led11off");
                     }
 
 
@@ -660,17 +660,17 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information(string.Format("TolisA320OVH_GS_dolny: {0}", value));
                     if (value == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led36on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led36on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (value == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led36on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led36on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (value == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led36off");
+                        sendSimWarArduino("a320ovh_led36off");
                     }
                 }
             });
@@ -684,17 +684,17 @@ namespace XPlaneConnectorExample
 
                     if (value == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led37on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led37on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (value == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led37on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led37on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (value == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led37off");
+                        sendSimWarArduino("a320ovh_led37off");
                     }
                 }
             });
@@ -708,17 +708,17 @@ namespace XPlaneConnectorExample
 
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led33on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led33on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led33on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led33on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led33off");
+                        sendSimWarArduino("a320ovh_led33off");
                     }
                 }
             });
@@ -733,17 +733,17 @@ namespace XPlaneConnectorExample
 
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led12on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led12on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led12on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led12on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led12off");
+                        sendSimWarArduino("a320ovh_led12off");
                     }
 
 
@@ -759,17 +759,17 @@ namespace XPlaneConnectorExample
 
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led34on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led34on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led34on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led34on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led34off");
+                        sendSimWarArduino("a320ovh_led34off");
                     }
                 }
 
@@ -783,17 +783,17 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information(string.Format("TolisA320OVH_BAT2_gorny: {0}", v));
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led13on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led13on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led13on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led13on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led13off");
+                        sendSimWarArduino("a320ovh_led13off");
                     }
                 }
             });
@@ -806,17 +806,17 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information(string.Format("TolisA320OVH_ENG1_dolny: {0}", v));
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led50on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led50on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led50on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led50on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led50off");
+                        sendSimWarArduino("a320ovh_led50off");
                     }
                 }
 
@@ -830,17 +830,17 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information(string.Format("TolisA320OVH_ENG1_gorny: {0}", v));
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led15on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led15on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led15on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led15on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led15off");
+                        sendSimWarArduino("a320ovh_led15off");
                     }
                 }
             });
@@ -853,17 +853,17 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information(string.Format("TolisA320OVH_ENG2_dolny: {0}", v));
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led51on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led51on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led51on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led51on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led51off");
+                        sendSimWarArduino("a320ovh_led51off");
                     }
                 }
 
@@ -877,17 +877,17 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information(string.Format("TolisA320OVH_ENG2_gorny: {0}", v));
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led16on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led16on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led16on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led16on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led16off");
+                        sendSimWarArduino("a320ovh_led16off");
                     }
                 }
 
@@ -901,17 +901,17 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information(string.Format("TolisA320OVH_PACK1_dolny: {0}", v));
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led35on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led35on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led35on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led35on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led35off");
+                        sendSimWarArduino("a320ovh_led35off");
                     }
                 }
             });
@@ -924,17 +924,17 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information(string.Format("TolisA320OVH_PACK1_gorny: {0}", v));
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led17on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led17on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led17on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led17on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led17off");
+                        sendSimWarArduino("a320ovh_led17off");
                     }
                 }
             });
@@ -947,17 +947,17 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information(string.Format("TolisA320OVH_PACK2_dolny: {0}", v));
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led39on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led39on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led39on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led39on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led39off");
+                        sendSimWarArduino("a320ovh_led39off");
                     }
                 }
 
@@ -971,17 +971,17 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information(string.Format("TolisA320OVH_PACK2_gorny: {0}", v));
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led19on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led19on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led19on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led19on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led19off");
+                        sendSimWarArduino("a320ovh_led19off");
                     }
                 }
             });
@@ -994,17 +994,17 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information(string.Format("TolisA320OVH_APU_BLEED_dolny: {0}", v));
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led52on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led52on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led52on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led52on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led52off");
+                        sendSimWarArduino("a320ovh_led52off");
                     }
                 }
             });
@@ -1017,17 +1017,17 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information(string.Format("TolisA320OVH_APU_BLEED_gorny: {0}", v));
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led18on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led18on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led18on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led18on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led18off");
+                        sendSimWarArduino("a320ovh_led18off");
                     }
                 }
 
@@ -1041,17 +1041,17 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information(string.Format("TolisA320OVH_MASTER_SW_dolny: {0}", v));
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led53on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led53on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led53on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led53on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led53off");
+                        sendSimWarArduino("a320ovh_led53off");
                     }
                 }
 
@@ -1065,17 +1065,17 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information(string.Format("TolisA320OVH_MASTER_SW_gorny: {0}", v));
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led20on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led20on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led20on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led20on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led20off");
+                        sendSimWarArduino("a320ovh_led20off");
                     }
                 }
 
@@ -1091,17 +1091,17 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information(string.Format("TolisA320OVH_emerexit,: {0}", value));
                     if (value == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led21on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led21on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (value == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led21on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led21on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (value == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led21off");
+                        sendSimWarArduino("a320ovh_led21off");
                     }
 
                 }
@@ -1116,17 +1116,17 @@ namespace XPlaneConnectorExample
 
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led62on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led62on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led62on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led62on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led62off");
+                        sendSimWarArduino("a320ovh_led62off");
                     }
                 }
             });
@@ -1139,17 +1139,17 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information(string.Format("TolisA320OVH_XFEED_dolny: {0}", v));
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led26on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led26on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led26on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led26on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led26off");
+                        sendSimWarArduino("a320ovh_led26off");
                     }
                 }
             });
@@ -1162,17 +1162,17 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information(string.Format("TolisA320OVH_EXTPWR_dolny: {0}", v));
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led48on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led48on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led48on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led48on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led48off");
+                        sendSimWarArduino("a320ovh_led48off");
                     }
                 }
             });
@@ -1185,17 +1185,17 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information(string.Format("TolisA320OVH_EXTPWR_gorny: {0}", v));
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led61on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led61on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led61on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led61on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led61off");
+                        sendSimWarArduino("a320ovh_led61off");
                     }
                 }
 
@@ -1209,17 +1209,17 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information(string.Format("TolisA320OVH_START_dolny: {0}", v));
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led54on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led54on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led54on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led54on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led54off");
+                        sendSimWarArduino("a320ovh_led54off");
                     }
                 }
             });
@@ -1232,17 +1232,17 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information(string.Format("TolisA320OVH_START_gorny: {0}", v));
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led63on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led63on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led63on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led63on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (v == 0f)
                     {
-                        sendEvraLixArduino("a320ovh_led63off");
+                        sendSimWarArduino("a320ovh_led63off");
                     }
                 }
             });
@@ -1256,17 +1256,17 @@ namespace XPlaneConnectorExample
                     // Same three-state rule as the other annunciators: one on or off per change.
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led49on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led49on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led49on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led49on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led49off");
+                        sendSimWarArduino("a320ovh_led49off");
                     }
                 }
             });
@@ -1279,17 +1279,17 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information(string.Format("TolisA320OVH_WING_gorny: {0}", v));
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led14on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led14on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led14on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led14on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led14off");
+                        sendSimWarArduino("a320ovh_led14off");
                     }
 
                 }
@@ -1305,17 +1305,17 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information(string.Format("TolisA320OVH_firetest_apu: {0}", v));
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led59on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led59on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led59on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led59on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led59off");
+                        sendSimWarArduino("a320ovh_led59off");
                     }
                 }
             });
@@ -1328,17 +1328,17 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information(string.Format("TolisA320OVH_firetest_eng1: {0}", v));
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led60on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led60on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led60on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led60on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led60off");
+                        sendSimWarArduino("a320ovh_led60off");
                     }
 
                 }
@@ -1352,17 +1352,17 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information(string.Format("TolisA320OVH_firetest_eng2: {0}", v));
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led58on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led58on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led58on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led58on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led58off");
+                        sendSimWarArduino("a320ovh_led58off");
                     }
 
                 }
@@ -1377,17 +1377,17 @@ namespace XPlaneConnectorExample
                     Serilog.Log.Information(string.Format("TolisA320OVH_CREW_dolny: {0}", v));
                     if (v == 0.6f)
                     {
-                        sendEvraLixArduino("a320ovh_led32on");
-                        sendEvraLixArduino("a320ovh_oebright240");
+                        sendSimWarArduino("a320ovh_led32on");
+                        sendSimWarArduino("a320ovh_oebright240");
                     }
                     else if (v == 1)
                     {
-                        sendEvraLixArduino("a320ovh_led32on");
-                        sendEvraLixArduino("a320ovh_oebright100");
+                        sendSimWarArduino("a320ovh_led32on");
+                        sendSimWarArduino("a320ovh_oebright100");
                     }
                     else if (v == 0)
                     {
-                        sendEvraLixArduino("a320ovh_led32off");
+                        sendSimWarArduino("a320ovh_led32off");
                     }
                 }
             });
@@ -1421,11 +1421,11 @@ namespace XPlaneConnectorExample
                     // overhead lamps.
                     if (v == 0)
                     {
-                        sendEvraLixArduino("a320rmp_led1off");
+                        sendSimWarArduino("a320rmp_led1off");
                     }
                     else
                     {
-                        sendEvraLixArduino("a320rmp_led1on");
+                        sendSimWarArduino("a320rmp_led1on");
                     }
 
                 }
@@ -1438,11 +1438,11 @@ namespace XPlaneConnectorExample
                     tmpTolisA320RMP_VHF2 = v;
                     if (v == 0)
                     {
-                        sendEvraLixArduino("a320rmp_led2off");
+                        sendSimWarArduino("a320rmp_led2off");
                     }
                     else
                     {
-                        sendEvraLixArduino("a320rmp_led2on");
+                        sendSimWarArduino("a320rmp_led2on");
                     }
 
 
@@ -1456,11 +1456,11 @@ namespace XPlaneConnectorExample
                     tmpTolisA320RMP_VHF3 = v;
                     if (v == 0)
                     {
-                        sendEvraLixArduino("a320rmp_led3off");
+                        sendSimWarArduino("a320rmp_led3off");
                     }
                     else
                     {
-                        sendEvraLixArduino("a320rmp_led3on");
+                        sendSimWarArduino("a320rmp_led3on");
                     }
 
                 }
@@ -1473,11 +1473,11 @@ namespace XPlaneConnectorExample
                     tmpTolisA320RMP_HF1 = v;
                     if (v == 0)
                     {
-                        sendEvraLixArduino("a320rmp_led4off");
+                        sendSimWarArduino("a320rmp_led4off");
                     }
                     else
                     {
-                        sendEvraLixArduino("a320rmp_led4on");
+                        sendSimWarArduino("a320rmp_led4on");
                     }
                 }
             });
@@ -1489,11 +1489,11 @@ namespace XPlaneConnectorExample
                     tmpTolisA320RMP_HF2 = v;
                     if (v == 0)
                     {
-                        sendEvraLixArduino("a320rmp_led5off");
+                        sendSimWarArduino("a320rmp_led5off");
                     }
                     else
                     {
-                        sendEvraLixArduino("a320rmp_led5on");
+                        sendSimWarArduino("a320rmp_led5on");
                     }
                 }
             });
@@ -1506,11 +1506,11 @@ namespace XPlaneConnectorExample
                     // Same two-state rule: exactly 0 is off, anything else is on.
                     if (value == 0)
                     {
-                        sendEvraLixArduino("a320rmp_led0off");
+                        sendSimWarArduino("a320rmp_led0off");
                     }
                     else
                     {
-                        sendEvraLixArduino("a320rmp_led0on");
+                        sendSimWarArduino("a320rmp_led0on");
                     }
                 }
             });
@@ -1522,11 +1522,11 @@ namespace XPlaneConnectorExample
                     tmpTolisA320RMP_am = value;
                     if (value == 0)
                     {
-                        sendEvraLixArduino("a320rmp_led6off");
+                        sendSimWarArduino("a320rmp_led6off");
                     }
                     else
                     {
-                        sendEvraLixArduino("a320rmp_led6on");
+                        sendSimWarArduino("a320rmp_led6on");
                     }
                 }
             });
@@ -1538,11 +1538,11 @@ namespace XPlaneConnectorExample
                     tmpTolisA320RMP_nav = value;
                     if (value == 0)
                     {
-                        sendEvraLixArduino("a320rmp_led7off");
+                        sendSimWarArduino("a320rmp_led7off");
                     }
                     else
                     {
-                        sendEvraLixArduino("a320rmp_led7on");
+                        sendSimWarArduino("a320rmp_led7on");
                     }
                 }
             });
@@ -1554,11 +1554,11 @@ namespace XPlaneConnectorExample
                     tmpTolisA320RMP_vor = value;
                     if (value == 0)
                     {
-                        sendEvraLixArduino("a320rmp_led8off");
+                        sendSimWarArduino("a320rmp_led8off");
                     }
                     else
                     {
-                        sendEvraLixArduino("a320rmp_led8on");
+                        sendSimWarArduino("a320rmp_led8on");
 
                     }
                 }
@@ -1571,11 +1571,11 @@ namespace XPlaneConnectorExample
                     tmpTolisA320RMP_ils = value;
                     if (value == 0)
                     {
-                        sendEvraLixArduino("a320rmp_led9off");
+                        sendSimWarArduino("a320rmp_led9off");
                     }
                     else
                     {
-                        sendEvraLixArduino("a320rmp_led9on");
+                        sendSimWarArduino("a320rmp_led9on");
                     }
                 }
             });
@@ -1587,11 +1587,11 @@ namespace XPlaneConnectorExample
                     tmpTolisA320RMP_adf = value;
                     if (value == 0)
                     {
-                        sendEvraLixArduino("a320rmp_led11off");
+                        sendSimWarArduino("a320rmp_led11off");
                     }
                     else
                     {
-                        sendEvraLixArduino("a320rmp_led11on");
+                        sendSimWarArduino("a320rmp_led11on");
                     }
                 }
             });
@@ -1603,11 +1603,11 @@ namespace XPlaneConnectorExample
                     tmpTolisA320RMP_bfo = value;
                     if (value == 0)
                     {
-                        sendEvraLixArduino("a320rmp_led12off");
+                        sendSimWarArduino("a320rmp_led12off");
                     }
                     else
                     {
-                        sendEvraLixArduino("a320rmp_led12on");
+                        sendSimWarArduino("a320rmp_led12on");
                     }
                 }
             });
@@ -1623,13 +1623,13 @@ namespace XPlaneConnectorExample
                     // There is no change check here. Every power update resends brightness. A
                     // value of 1 restores the last dimmer byte; if no dimmer update has arrived
                     // yet, that is the field's starting value.
-                    sendEvraLixArduino("a320rmp_led" + _lastRmpIntegByte);
+                    sendSimWarArduino("a320rmp_led" + _lastRmpIntegByte);
                 }
                 else if (tmpTolisA320_RMP_power1 == 0f)
                 {
                     // Power 0 sends brightness 0. Values other than exactly 0 and 1 send nothing
                     // but are still stored.
-                    sendEvraLixArduino("a320rmp_led0");
+                    sendSimWarArduino("a320rmp_led0");
                 }
             });
             var rRMP1STANDBY = XPlaneConnector.DataRefs.DataRefs.TolisA320_RMP_STANDBY;
@@ -1641,7 +1641,7 @@ namespace XPlaneConnectorExample
                 // "118.5". A string that still fails to parse blanks the display.
                 if (!double.TryParse(Convert.ToString(Value).Replace(',', '.').Trim(), System.Globalization.NumberStyles.Float, CultureInfo.InvariantCulture, out double stbVal))
                 {
-                    sendEvraLixArduino("a320rmp_disp2_");
+                    sendSimWarArduino("a320rmp_disp2_");
                     return;
                 }
                 else
@@ -1652,7 +1652,7 @@ namespace XPlaneConnectorExample
                         // -999 is negative, so this test has to stay ahead of the course branch.
                         // Below it, -999 would be shown as course 359 (floor 999, clamped) instead
                         // of the data token.
-                        sendEvraLixArduino("a320rmp_data_disp2");
+                        sendSimWarArduino("a320rmp_data_disp2");
                         return;
                     }
                     // Course mode
@@ -1667,7 +1667,7 @@ namespace XPlaneConnectorExample
                         // For example, -360 is shown as 359 rather than wrapping to 000.
                         if (course < 0) course = 0; if (course > 359) course = 359;
                         string cs = course.ToString("000", CultureInfo.InvariantCulture);
-                        sendEvraLixArduino("a320rmp_course_disp2_" + cs);
+                        sendSimWarArduino("a320rmp_course_disp2_" + cs);
                         return;
                     }
                     // Exact zero (within 1e-6) means cleared. The command is sent with nothing
@@ -1675,7 +1675,7 @@ namespace XPlaneConnectorExample
                     if (Math.Abs(stbVal) < 0.000001)
                     {
                         // Zero / cleared: send empty payload to blank
-                        sendEvraLixArduino("a320rmp_disp2_");
+                        sendSimWarArduino("a320rmp_disp2_");
                         return;
                     }
                     // Frequency formatting (xxx.xxx)
@@ -1684,7 +1684,7 @@ namespace XPlaneConnectorExample
                 // The frequency is formatted with three decimals and a comma. For example, 118.5
                 // is sent as "a320rmp_disp2_118,500". There is no change check, so every update
                 // resends the text.
-                sendEvraLixArduino("a320rmp_disp2_" + sStand);
+                sendSimWarArduino("a320rmp_disp2_" + sStand);
             });
             var rRMP1ACTIVE = XPlaneConnector.DataRefs.DataRefs.TolisA320_RMP_ACTIVE;
             SubDr(rRMP1ACTIVE, 25, (element, Value) =>
@@ -1692,7 +1692,7 @@ namespace XPlaneConnectorExample
                 string sStand;
                 if (!double.TryParse(Convert.ToString(Value).Replace(',', '.').Trim(), System.Globalization.NumberStyles.Float, CultureInfo.InvariantCulture, out double actVal))
                 {
-                    sendEvraLixArduino("a320rmp_disp1_");
+                    sendSimWarArduino("a320rmp_disp1_");
                     return;
                 }
                 else
@@ -1701,7 +1701,7 @@ namespace XPlaneConnectorExample
                     // before the negative-value course branch, or it would render as course 359.
                     if (Math.Abs(actVal + 999.0) < 1e-6)
                     {
-                        sendEvraLixArduino("a320rmp_data_disp1");
+                        sendSimWarArduino("a320rmp_data_disp1");
                         return;
                     }
                     // Course mode
@@ -1712,12 +1712,12 @@ namespace XPlaneConnectorExample
                         int course = (int)Math.Floor(Math.Abs(actVal) + 1e-9);
                         if (course < 0) course = 0; if (course > 359) course = 359;
                         string cs = course.ToString("000", CultureInfo.InvariantCulture);
-                        sendEvraLixArduino("a320rmp_course_disp1_" + cs);
+                        sendSimWarArduino("a320rmp_course_disp1_" + cs);
                         return;
                     }
                     if (Math.Abs(actVal) < 0.000001)
                     {
-                        sendEvraLixArduino("a320rmp_disp1_");
+                        sendSimWarArduino("a320rmp_disp1_");
                         return;
                     }
                     sStand = actVal.ToString("0.000", CultureInfo.InvariantCulture).Replace('.', ',');
@@ -1725,7 +1725,7 @@ namespace XPlaneConnectorExample
                 // Same formatting as the standby display: 121.8 is sent as
                 // "a320rmp_disp1_121,800". It is resent on every update because no previous value
                 // is kept.
-                sendEvraLixArduino("a320rmp_disp1_" + sStand);
+                sendSimWarArduino("a320rmp_disp1_" + sStand);
             });
 
             // === A320 TCAS (transpondér) ===
@@ -1766,11 +1766,11 @@ namespace XPlaneConnectorExample
                     // independently of RMP1.
                     if (v == 0)
                     {
-                        sendEvraLixArduino("a320rmp2_led1off");
+                        sendSimWarArduino("a320rmp2_led1off");
                     }
                     else
                     {
-                        sendEvraLixArduino("a320rmp2_led1on");
+                        sendSimWarArduino("a320rmp2_led1on");
                     }
 
                 }
@@ -1783,11 +1783,11 @@ namespace XPlaneConnectorExample
                     tmpTolisA320RMP2_VHF2 = v;
                     if (v == 0)
                     {
-                        sendEvraLixArduino("a320rmp2_led2off");
+                        sendSimWarArduino("a320rmp2_led2off");
                     }
                     else
                     {
-                        sendEvraLixArduino("a320rmp2_led2on");
+                        sendSimWarArduino("a320rmp2_led2on");
                     }
 
 
@@ -1801,11 +1801,11 @@ namespace XPlaneConnectorExample
                     tmpTolisA320RMP2_VHF3 = v;
                     if (v == 0)
                     {
-                        sendEvraLixArduino("a320rmp2_led3off");
+                        sendSimWarArduino("a320rmp2_led3off");
                     }
                     else
                     {
-                        sendEvraLixArduino("a320rmp2_led3on");
+                        sendSimWarArduino("a320rmp2_led3on");
                     }
 
                 }
@@ -1818,11 +1818,11 @@ namespace XPlaneConnectorExample
                     tmpTolisA320RMP2_HF1 = v;
                     if (v == 0)
                     {
-                        sendEvraLixArduino("a320rmp2_led4off");
+                        sendSimWarArduino("a320rmp2_led4off");
                     }
                     else
                     {
-                        sendEvraLixArduino("a320rmp2_led4on");
+                        sendSimWarArduino("a320rmp2_led4on");
                     }
                 }
             });
@@ -1834,11 +1834,11 @@ namespace XPlaneConnectorExample
                     tmpTolisA320RMP2_HF2 = v;
                     if (v == 0)
                     {
-                        sendEvraLixArduino("a320rmp2_led5off");
+                        sendSimWarArduino("a320rmp2_led5off");
                     }
                     else
                     {
-                        sendEvraLixArduino("a320rmp2_led5on");
+                        sendSimWarArduino("a320rmp2_led5on");
                     }
                 }
             });
@@ -1850,11 +1850,11 @@ namespace XPlaneConnectorExample
                     tmpTolisA320RMP2_sel = value;
                     if (value == 0)
                     {
-                        sendEvraLixArduino("a320rmp2_led0off");
+                        sendSimWarArduino("a320rmp2_led0off");
                     }
                     else
                     {
-                        sendEvraLixArduino("a320rmp2_led0on");
+                        sendSimWarArduino("a320rmp2_led0on");
                     }
                 }
             });
@@ -1866,11 +1866,11 @@ namespace XPlaneConnectorExample
                     tmpTolisA320RMP2_am = value;
                     if (value == 0)
                     {
-                        sendEvraLixArduino("a320rmp2_led6off");
+                        sendSimWarArduino("a320rmp2_led6off");
                     }
                     else
                     {
-                        sendEvraLixArduino("a320rmp2_led6on");
+                        sendSimWarArduino("a320rmp2_led6on");
                     }
                 }
             });
@@ -1882,11 +1882,11 @@ namespace XPlaneConnectorExample
                     tmpTolisA320RMP2_nav = value;
                     if (value == 0)
                     {
-                        sendEvraLixArduino("a320rmp2_led7off");
+                        sendSimWarArduino("a320rmp2_led7off");
                     }
                     else
                     {
-                        sendEvraLixArduino("a320rmp2_led7on");
+                        sendSimWarArduino("a320rmp2_led7on");
                     }
                 }
             });
@@ -1898,11 +1898,11 @@ namespace XPlaneConnectorExample
                     tmpTolisA320RMP2_vor = value;
                     if (value == 0)
                     {
-                        sendEvraLixArduino("a320rmp2_led8off");
+                        sendSimWarArduino("a320rmp2_led8off");
                     }
                     else
                     {
-                        sendEvraLixArduino("a320rmp2_led8on");
+                        sendSimWarArduino("a320rmp2_led8on");
 
                     }
                 }
@@ -1915,11 +1915,11 @@ namespace XPlaneConnectorExample
                     tmpTolisA320RMP2_ils = value;
                     if (value == 0)
                     {
-                        sendEvraLixArduino("a320rmp2_led9off");
+                        sendSimWarArduino("a320rmp2_led9off");
                     }
                     else
                     {
-                        sendEvraLixArduino("a320rmp2_led9on");
+                        sendSimWarArduino("a320rmp2_led9on");
                     }
                 }
             });
@@ -1931,11 +1931,11 @@ namespace XPlaneConnectorExample
                     tmpTolisA320RMP2_adf = value;
                     if (value == 0)
                     {
-                        sendEvraLixArduino("a320rmp2_led11off");
+                        sendSimWarArduino("a320rmp2_led11off");
                     }
                     else
                     {
-                        sendEvraLixArduino("a320rmp2_led11on");
+                        sendSimWarArduino("a320rmp2_led11on");
                     }
                 }
             });
@@ -1947,11 +1947,11 @@ namespace XPlaneConnectorExample
                     tmpTolisA320RMP2_bfo = value;
                     if (value == 0)
                     {
-                        sendEvraLixArduino("a320rmp2_led12off");
+                        sendSimWarArduino("a320rmp2_led12off");
                     }
                     else
                     {
-                        sendEvraLixArduino("a320rmp2_led12on");
+                        sendSimWarArduino("a320rmp2_led12on");
                     }
                 }
             });
@@ -1965,12 +1965,12 @@ namespace XPlaneConnectorExample
                 {
                     // RMP2 shares the RMP1 dimmer byte, so both panels come back at the same
                     // brightness.
-                    sendEvraLixArduino("a320rmp2_led" + _lastRmpIntegByte);
+                    sendSimWarArduino("a320rmp2_led" + _lastRmpIntegByte);
                 }
                 else if (tmpTolisA320_RMP2_power1 == 0f)
                 {
                     // Power 0 on RMP2 sends brightness 0 for that panel only.
-                    sendEvraLixArduino("a320rmp2_led0");
+                    sendSimWarArduino("a320rmp2_led0");
                 }
             });
             var rRMP2STANDBY = XPlaneConnector.DataRefs.DataRefs.TolisA320_RMP2_STANDBY;
@@ -1979,7 +1979,7 @@ namespace XPlaneConnectorExample
                 string sStand;
                 if (!double.TryParse(Convert.ToString(Value).Replace(',', '.').Trim(), System.Globalization.NumberStyles.Float, CultureInfo.InvariantCulture, out double stbVal))
                 {
-                    sendEvraLixArduino("a320rmp2_disp2_");
+                    sendSimWarArduino("a320rmp2_disp2_");
                     return;
                 }
                 else
@@ -1989,7 +1989,7 @@ namespace XPlaneConnectorExample
                     {
                         // Checked before the course branch so that -999 is not shown as course
                         // 359.
-                        sendEvraLixArduino("a320rmp2_data_disp2");
+                        sendSimWarArduino("a320rmp2_data_disp2");
                         return;
                     }
                     // Course mode
@@ -2000,20 +2000,20 @@ namespace XPlaneConnectorExample
                         int course = (int)Math.Floor(Math.Abs(stbVal) + 1e-9);
                         if (course < 0) course = 0; if (course > 359) course = 359;
                         string cs = course.ToString("000", CultureInfo.InvariantCulture);
-                        sendEvraLixArduino("a320rmp2_course_disp2_" + cs);
+                        sendSimWarArduino("a320rmp2_course_disp2_" + cs);
                         return;
                     }
                     if (Math.Abs(stbVal) < 0.000001)
                     {
                         // Zero / cleared: send empty payload to blank
-                        sendEvraLixArduino("a320rmp2_disp2_");
+                        sendSimWarArduino("a320rmp2_disp2_");
                         return;
                     }
                     // Frequency formatting (xxx.xxx)
                     sStand = stbVal.ToString("0.000", CultureInfo.InvariantCulture).Replace('.', ',');
                 }
                 // Example: 122.8 is sent as "a320rmp2_disp2_122,800", resent on every update.
-                sendEvraLixArduino("a320rmp2_disp2_" + sStand);
+                sendSimWarArduino("a320rmp2_disp2_" + sStand);
             });
             var rRMP2ACTIVE = XPlaneConnector.DataRefs.DataRefs.TolisA320_RMP2_ACTIVE;
             SubDr(rRMP2ACTIVE, 25, (element, Value) =>
@@ -2021,7 +2021,7 @@ namespace XPlaneConnectorExample
                 string sStand;
                 if (!double.TryParse(Convert.ToString(Value).Replace(',', '.').Trim(), System.Globalization.NumberStyles.Float, CultureInfo.InvariantCulture, out double actVal))
                 {
-                    sendEvraLixArduino("a320rmp2_disp1_");
+                    sendSimWarArduino("a320rmp2_disp1_");
                     return;
                 }
                 else
@@ -2029,7 +2029,7 @@ namespace XPlaneConnectorExample
                     // The sentinel test comes first for the same reason as on RMP1.
                     if (Math.Abs(actVal + 999.0) < 1e-6)
                     {
-                        sendEvraLixArduino("a320rmp2_data_disp1");
+                        sendSimWarArduino("a320rmp2_data_disp1");
                         return;
                     }
                     // Course mode
@@ -2038,18 +2038,18 @@ namespace XPlaneConnectorExample
                         int course = (int)Math.Floor(Math.Abs(actVal) + 1e-9);
                         if (course < 0) course = 0; if (course > 359) course = 359;
                         string cs = course.ToString("000", CultureInfo.InvariantCulture);
-                        sendEvraLixArduino("a320rmp2_course_disp1_" + cs);
+                        sendSimWarArduino("a320rmp2_course_disp1_" + cs);
                         return;
                     }
                     if (Math.Abs(actVal) < 0.000001)
                     {
-                        sendEvraLixArduino("a320rmp2_disp1_");
+                        sendSimWarArduino("a320rmp2_disp1_");
                         return;
                     }
                     sStand = actVal.ToString("0.000", CultureInfo.InvariantCulture).Replace('.', ',');
                 }
                 // Example: 118.0 is sent as "a320rmp2_disp1_118,000".
-                sendEvraLixArduino("a320rmp2_disp1_" + sStand);
+                sendSimWarArduino("a320rmp2_disp1_" + sStand);
             });
 
             // ToLiss RMP integ (LED Dimm)
@@ -2080,16 +2080,16 @@ namespace XPlaneConnectorExample
                 {
                     // One dimmer value drives every listed panel. _lastRmpIntegByte also feeds the
                     // RMP power handlers, so it must be updated only after the sends below.
-                    sendEvraLixArduino("a320rmp_led" + b);
-                    sendEvraLixArduino("a320rmp2_led" + b);
-                    sendEvraLixArduino("a320rmp3_led" + b);
-                    sendEvraLixArduino("a320ecam_led" + b);
-                    sendEvraLixArduino("a320tcas_led" + b);
-                    sendEvraLixArduino("a320wxr_led" + b);
-                    sendEvraLixArduino("a320inl_led" + b);
-                    sendEvraLixArduino("a320inr_led" + b);
-                    sendEvraLixArduino("a320ilcp_led" + b);
-                    sendEvraLixArduino("a320ilcpr_led" + b);
+                    sendSimWarArduino("a320rmp_led" + b);
+                    sendSimWarArduino("a320rmp2_led" + b);
+                    sendSimWarArduino("a320rmp3_led" + b);
+                    sendSimWarArduino("a320ecam_led" + b);
+                    sendSimWarArduino("a320tcas_led" + b);
+                    sendSimWarArduino("a320wxr_led" + b);
+                    sendSimWarArduino("a320inl_led" + b);
+                    sendSimWarArduino("a320inr_led" + b);
+                    sendSimWarArduino("a320ilcp_led" + b);
+                    sendSimWarArduino("a320ilcpr_led" + b);
                     // The RMP1 and RMP2 power handlers read this byte to restore brightness when
                     // power returns.
                     _lastRmpIntegByte = b;
@@ -2125,8 +2125,8 @@ namespace XPlaneConnectorExample
                 if (b != _lastGWIntegByte)
                 {
                     // One brightness value drives both the left and right GW panels.
-                    sendEvraLixArduino("a320gwl_led" + b);
-                    sendEvraLixArduino("a320gwr_led" + b);
+                    sendSimWarArduino("a320gwl_led" + b);
+                    sendSimWarArduino("a320gwr_led" + b);
                     _lastGWIntegByte = b;
                 }
             });
@@ -2140,11 +2140,11 @@ namespace XPlaneConnectorExample
                     // on.
                     if (Value == 0f)
                     {
-                        sendEvraLixArduino("a320ecam_led0off");
+                        sendSimWarArduino("a320ecam_led0off");
                     }
                     else
                     {
-                        sendEvraLixArduino("a320ecam_led0on");
+                        sendSimWarArduino("a320ecam_led0on");
                     }
                 }
             });
@@ -2157,11 +2157,11 @@ namespace XPlaneConnectorExample
                     // Same two-state rule: only 0f turns the lamp off.
                     if (Value == 0f)
                     {
-                        sendEvraLixArduino("a320ecam_led3off");
+                        sendSimWarArduino("a320ecam_led3off");
                     }
                     else
                     {
-                        sendEvraLixArduino("a320ecam_led3on");
+                        sendSimWarArduino("a320ecam_led3on");
                     }
                 }
             });
@@ -2173,11 +2173,11 @@ namespace XPlaneConnectorExample
                     tmpTolisA320ECAM_press = Value;
                     if (Value == 0f)
                     {
-                        sendEvraLixArduino("a320ecam_led5off");
+                        sendSimWarArduino("a320ecam_led5off");
                     }
                     else
                     {
-                        sendEvraLixArduino("a320ecam_led5on");
+                        sendSimWarArduino("a320ecam_led5on");
                     }
                 }
             });
@@ -2189,11 +2189,11 @@ namespace XPlaneConnectorExample
                     tmpTolisA320ECAM_hyd = Value;
                     if (Value == 0f)
                     {
-                        sendEvraLixArduino("a320ecam_led11off");
+                        sendSimWarArduino("a320ecam_led11off");
                     }
                     else
                     {
-                        sendEvraLixArduino("a320ecam_led11on");
+                        sendSimWarArduino("a320ecam_led11on");
                     }
                 }
             });
@@ -2205,11 +2205,11 @@ namespace XPlaneConnectorExample
                     tmpTolisA320ECAM_apu = Value;
                     if (Value == 0f)
                     {
-                        sendEvraLixArduino("a320ecam_led1off");
+                        sendSimWarArduino("a320ecam_led1off");
                     }
                     else
                     {
-                        sendEvraLixArduino("a320ecam_led1on");
+                        sendSimWarArduino("a320ecam_led1on");
                     }
                 }
             });
@@ -2247,11 +2247,11 @@ namespace XPlaneConnectorExample
                     // Exact 0f is off; any other value is on.
                     if (Value == 0f)
                     {
-                        sendEvraLixArduino("a320ecam_led9off");
+                        sendSimWarArduino("a320ecam_led9off");
                     }
                     else
                     {
-                        sendEvraLixArduino("a320ecam_led9on");
+                        sendSimWarArduino("a320ecam_led9on");
                     }
                 }
             });
@@ -2263,11 +2263,11 @@ namespace XPlaneConnectorExample
                     tmpTolisA320ECAM_cond = Value;
                     if (Value == 0f)
                     {
-                        sendEvraLixArduino("a320ecam_led4off");
+                        sendSimWarArduino("a320ecam_led4off");
                     }
                     else
                     {
-                        sendEvraLixArduino("a320ecam_led4on");
+                        sendSimWarArduino("a320ecam_led4on");
                     }
                 }
             });
@@ -2279,11 +2279,11 @@ namespace XPlaneConnectorExample
                     tmpTolisA320ECAM_door = Value;
                     if (Value == 0f)
                     {
-                        sendEvraLixArduino("a320ecam_led6off");
+                        sendSimWarArduino("a320ecam_led6off");
                     }
                     else
                     {
-                        sendEvraLixArduino("a320ecam_led6on");
+                        sendSimWarArduino("a320ecam_led6on");
                     }
                 }
             });
@@ -2295,11 +2295,11 @@ namespace XPlaneConnectorExample
                     tmpTolisA320ECAM_wheel = Value;
                     if (Value == 0f)
                     {
-                        sendEvraLixArduino("a320ecam_led12off");
+                        sendSimWarArduino("a320ecam_led12off");
                     }
                     else
                     {
-                        sendEvraLixArduino("a320ecam_led12on");
+                        sendSimWarArduino("a320ecam_led12on");
                     }
                 }
             });
@@ -2311,11 +2311,11 @@ namespace XPlaneConnectorExample
                     tmpTolisA320ECAM_fctl = Value;
                     if (Value == 0f)
                     {
-                        sendEvraLixArduino("a320ecam_led10off");
+                        sendSimWarArduino("a320ecam_led10off");
                     }
                     else
                     {
-                        sendEvraLixArduino("a320ecam_led10on");
+                        sendSimWarArduino("a320ecam_led10on");
                     }
                 }
             });
@@ -2327,11 +2327,11 @@ namespace XPlaneConnectorExample
                     tmpTolisA320ECAM_clrl = Value;
                     if (Value == 0f)
                     {
-                        sendEvraLixArduino("a320ecam_led2off");
+                        sendSimWarArduino("a320ecam_led2off");
                     }
                     else
                     {
-                        sendEvraLixArduino("a320ecam_led2on");
+                        sendSimWarArduino("a320ecam_led2on");
                     }
                 }
             });
@@ -2343,11 +2343,11 @@ namespace XPlaneConnectorExample
                     tmpTolisA320ECAM_clrr = Value;
                     if (Value == 0f)
                     {
-                        sendEvraLixArduino("a320ecam_led8off");
+                        sendSimWarArduino("a320ecam_led8off");
                     }
                     else
                     {
-                        sendEvraLixArduino("a320ecam_led8on");
+                        sendSimWarArduino("a320ecam_led8on");
                     }
                 }
             });
@@ -2359,11 +2359,11 @@ namespace XPlaneConnectorExample
                     tmpTolisA320ECAM_sts = Value;
                     if (Value == 0f)
                     {
-                        sendEvraLixArduino("a320ecam_led7off");
+                        sendSimWarArduino("a320ecam_led7off");
                     }
                     else
                     {
-                        sendEvraLixArduino("a320ecam_led7on");
+                        sendSimWarArduino("a320ecam_led7on");
                     }
                 }
             });
@@ -2391,11 +2391,11 @@ namespace XPlaneConnectorExample
                     tmpTolisA320_GW_SS = Value;
                     if (Value == 0f)
                     {
-                        sendEvraLixArduino("a320gwl_led2off");
+                        sendSimWarArduino("a320gwl_led2off");
                     }
                     else
                     {
-                        sendEvraLixArduino("a320gwl_led2on");
+                        sendSimWarArduino("a320gwl_led2on");
                     }
                 }
             });
@@ -2408,11 +2408,11 @@ namespace XPlaneConnectorExample
                     tmpTolisA320_GW_SS_right = Value;
                     if (Value == 0f)
                     {
-                        sendEvraLixArduino("a320gwr_led2off");
+                        sendSimWarArduino("a320gwr_led2off");
                     }
                     else
                     {
-                        sendEvraLixArduino("a320gwr_led2on");
+                        sendSimWarArduino("a320gwr_led2on");
                     }
                 }
             });
@@ -2424,11 +2424,11 @@ namespace XPlaneConnectorExample
                     tmpTolisA320_GW_SS2 = Value;
                     if (Value == 0f)
                     {
-                        sendEvraLixArduino("a320gwl_led3off");
+                        sendSimWarArduino("a320gwl_led3off");
                     }
                     else
                     {
-                        sendEvraLixArduino("a320gwl_led3on");
+                        sendSimWarArduino("a320gwl_led3on");
                     }
                 }
             });
@@ -2440,17 +2440,14 @@ namespace XPlaneConnectorExample
                     tmpTolisA320_GW_SS2_right = Value;
                     if (Value == 0f)
                     {
-                        sendEvraLixArduino("a320gwr_led3off");
+                        sendSimWarArduino("a320gwr_led3off");
                     }
                     else
                     {
-                        sendEvraLixArduino("a320gwr_led3on");
+                        sendSimWarArduino("a320gwr_led3on");
                     }
                 }
             });
         }
-
-        // The older name of sendSimWarArduino, still used by the subscriptions above.
-        private void sendEvraLixArduino(string msg) => sendSimWarArduino(msg);
     }
 }

@@ -46,7 +46,7 @@ namespace XPlaneConnectorExample
                 if (payload == _lastSentXpdrPayload) return;
                 _lastSentXpdrPayload = payload;
 
-                sendEvraLixArduino($"a320tcas_disp1_{payload}");
+                sendSimWarArduino($"a320tcas_disp1_{payload}");
             }
         }
     }
