@@ -1,9 +1,8 @@
-global using XPlaneAircraft = RalleRel.AircraftType;
 using System.Windows.Forms;
 using XPlaneConnector;
 
 namespace RalleRel
 {
     /// <summary>Aircraft type the panels are driven for.</summary>
-    internal enum AircraftType { Default, A330, A340, Unknown = Default, Standard = Default, A320 = Default }
+    internal enum AircraftType { Default, A330, A340 }
 }

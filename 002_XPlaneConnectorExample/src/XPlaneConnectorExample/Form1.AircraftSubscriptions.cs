@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Windows.Forms;
 using XPlaneConnector;
 using Serilog;
+using RalleRel;
 
 namespace XPlaneConnectorExample
 {
@@ -2227,9 +2228,9 @@ namespace XPlaneConnectorExample
             });
 
 
-            // The DC input is subscribed only when _aircraft is not the zero enum value. Otherwise
+            // The DC input is subscribed only for a widebody profile. Otherwise
             // UpdateEcamElecLed only ever gets AC updates.
-            if ((int)_aircraft != 0)
+            if (_aircraft != AircraftType.Default)
             {
                 // A raw element, not an entry from the DataRefs table; it has no Description.
                 var rEcElD = new DataRefElement() { DataRef = "AirbusFBW/OHPLightsATA31_Raw[52]", Units = "Float", Frequency = 25 };

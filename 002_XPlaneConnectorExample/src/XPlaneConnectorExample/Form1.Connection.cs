@@ -364,7 +364,7 @@ namespace XPlaneConnectorExample
             _currentIcao = icao;
 
             AircraftType detected = AircraftProfile.FromIcao(icao);
-            string label = detected == AircraftType.Standard ? "standard" : detected.ToString();
+            string label = detected == AircraftType.Default ? "standard" : detected.ToString();
             Serilog.Log.Information("Detected aircraft ICAO: " + icao + " → " + label + " profile");
             Logging("Detected aircraft: " + icao + " (" + label + " profile)");
 

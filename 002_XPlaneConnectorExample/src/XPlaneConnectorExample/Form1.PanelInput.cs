@@ -1077,7 +1077,7 @@ namespace XPlaneConnectorExample
                         {
                             SendCmd(Commands.TolisA320_RMP2_FREQ_SMALL_DOWN);
                         }
-                        else if (_aircraft != AircraftType.A320 && HandleWidebodyTcasSwitch(data))
+                        else if (_aircraft != AircraftType.Default && HandleWidebodyTcasSwitch(data))
                         {
                             // A350/330 TCAS handled in HandleWidebodyTcasSwitch
                         }
@@ -1222,7 +1222,7 @@ namespace XPlaneConnectorExample
                         {
                             // Only the A320 uses the TolisA320 ELEC command; other aircraft go
                             // through PressWidebodyEcamElec.
-                            if (_aircraft == AircraftType.A320)
+                            if (_aircraft == AircraftType.Default)
                                 SendCmd(Commands.TolisA320_ECAM_elec);
                             else
                                 PressWidebodyEcamElec();
@@ -1454,7 +1454,7 @@ namespace XPlaneConnectorExample
                         else if (data == "a320wxr_multi1_9 PRESSED")
                         {
                             // PWS on writes 2 for the A320 and 1 for other aircraft.
-                            SetDr("AirbusFBW/WXSwitchPWS", (float)(_aircraft == AircraftType.A320 ? 2 : 1));
+                            SetDr("AirbusFBW/WXSwitchPWS", (float)(_aircraft == AircraftType.Default ? 2 : 1));
                         }
                         else if (data == "a320wxr_multi1_8 PRESSED")
                         {
@@ -1491,7 +1491,7 @@ namespace XPlaneConnectorExample
                             {
                                 // The A320 and other aircraft pass different bounds to
                                 // MapPotToRange for the gain.
-                                float radarGain = _aircraft == AircraftType.A320
+                                float radarGain = _aircraft == AircraftType.Default
                                     ? MapPotToRange(rawValue, -150f, 120f, 10f)
                                     : MapPotToRange(rawValue, -15f, 16f, 1f);
                                 SetDr("AirbusFBW/WXRadarGain", radarGain);
@@ -1504,7 +1504,7 @@ namespace XPlaneConnectorExample
                             {
                                 // The A320 and other aircraft pass different bounds to
                                 // MapPotToRange for the tilt.
-                                float radarTilt = _aircraft == AircraftType.A320
+                                float radarTilt = _aircraft == AircraftType.Default
                                     ? MapPotToRange(rawValue, -120f, 120f, 5f)
                                     : MapPotToRange(rawValue, -15f, 15f, 0.5f);
                                 SetDr("AirbusFBW/WXRadarTilt", radarTilt);

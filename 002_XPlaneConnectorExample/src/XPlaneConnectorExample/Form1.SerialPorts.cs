@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO.Ports;
 using System.Linq;
 using XPlaneConnectorExample;
+using RalleRel;
 using System.Management;
 using System.Runtime.ConstrainedExecution;
 using System.Runtime.InteropServices;
@@ -615,7 +616,7 @@ namespace XPlaneConnectorExample
             }
 
             // o_int = monitoring toggle, o_rad = radar toggle — set via DataRef
-            bool useFbw = _aircraft != default(XPlaneAircraft);
+            bool useFbw = _aircraft != default(AircraftType);
             // The path depends on whether an aircraft is set. The values are reversed between the
             // two paths: INT writes 1 on the FBW path and 0 on the other.
             string intPath  = useFbw ? fbw + "Switch" : $"ckpt/oh/{(isAcp2 ? 2 : 1)}/intrad/anim";

@@ -291,7 +291,7 @@ namespace XPlaneConnectorExample
         private int _lastOvhLevel = -1; // previous ACSignal for hysteresis
         private double _ovhEma = -1.0;  // -1 = not primed yet
 
-        private volatile AircraftType _aircraft = AircraftType.Unknown;
+        private volatile AircraftType _aircraft = AircraftType.Default;
         private string _currentIcao;
 
         private System.Threading.Timer _icaoDebounce;
