@@ -12,25 +12,25 @@ namespace XPlaneConnectorExample
         // ============================= SUBSCRIPTION + FILTERING =============================
         private void SubscribeAircraftDataRefs()
         {
-            // Neuve: ACP/ILCP + sestavení DC logiky
+            // ACP/ILCP + sestavení DC logiky
             AddAcpSubscriptions();
             AddIlcpSubscriptions();
 
             // DC logika START
-            for (int chanIdx = 0; chanIdx < 7; chanIdx++)
+            for (int chanIdx = 0; chanIdx < DC_BUS_COUNT; chanIdx++)
             {
                 // A C# for-loop shares one chanIdx across all iterations. Without this
                 // per-iteration copy, every handler would see the final value 7 and write past the
                 // seven channels 0..6.
                 int idx = chanIdx; // capture
-                var dReq = new DataRefElement
+                var dcRef = new DataRefElement
                 {
                     DataRef = $"AirbusFBW/DCBusVoltages[{idx}]",
                     Units = "Float",
                     Description = "ToLiss DC bus voltage",
                     Frequency = 5
                 };
-                SubDr(dReq, 25, (element, Value) =>
+                SubDr(dcRef, 25, (element, Value) =>
                 {
                     double v;
                     // A value that cannot be converted is ignored. The channel keeps its previous
@@ -46,8 +46,8 @@ namespace XPlaneConnectorExample
                 });
             }
             // ToLIss BAT voltages subscriptions
-            var rBatUp = XPlaneConnector.DataRefs.DataRefs.TolisA320OVHBatVolts1;
-            SubDr(rBatUp, 25, (element, value) =>
+            var rBat1 = XPlaneConnector.DataRefs.DataRefs.TolisA320OVHBatVolts1;
+            SubDr(rBat1, 25, (element, value) =>
             {
                 // Rounding to one decimal before comparing stops small jitter from resending. For
                 // example, 28.04 and 27.96 both become 28.0, and nothing is sent.
@@ -416,8 +416,8 @@ namespace XPlaneConnectorExample
                     }
                 }
             });
-            var rCTRAL_d = XPlaneConnector.DataRefs.DataRefs.TolisA320OVH_CTR_R_dolny;
-            SubDr(rCTRAL_d, 25, (element, v) =>
+            var rCTRR_d = XPlaneConnector.DataRefs.DataRefs.TolisA320OVH_CTR_R_dolny;
+            SubDr(rCTRR_d, 25, (element, v) =>
             {
                 if (tmpTolisA320OVH_CTR_R_dolny == null || tmpTolisA320OVH_CTR_R_dolny != v)
                 {
@@ -439,8 +439,8 @@ namespace XPlaneConnectorExample
                     }
                 }
             });
-            var rCTRL_gor = XPlaneConnector.DataRefs.DataRefs.TolisA320OVH_CTR_R_gorny;
-            SubDr(rCTRL_gor, 25, (element, v) =>
+            var rCTRR_g = XPlaneConnector.DataRefs.DataRefs.TolisA320OVH_CTR_R_gorny;
+            SubDr(rCTRR_g, 25, (element, v) =>
             {
                 if ((tmpTolisA320OVH_CTR_R_gorny == null) || (tmpTolisA320OVH_CTR_R_gorny != v))
                 {
@@ -1295,8 +1295,8 @@ namespace XPlaneConnectorExample
 
                 }
             });
-            var rDYNFF_d = XPlaneConnector.DataRefs.DataRefs.TolisA320OVH_firetest_apu;
-            SubDr(rDYNFF_d, 25, (element, v) =>
+            var rFIRETEST_APU = XPlaneConnector.DataRefs.DataRefs.TolisA320OVH_firetest_apu;
+            SubDr(rFIRETEST_APU, 25, (element, v) =>
             {
                 // The cache field name has no underscore before "apu", unlike the dataref name
                 // used in the log.
@@ -1320,8 +1320,8 @@ namespace XPlaneConnectorExample
                     }
                 }
             });
-            var rDYNFF1_d = XPlaneConnector.DataRefs.DataRefs.TolisA320OVH_firetest_eng1;
-            SubDr(rDYNFF1_d, 25, (element, v) =>
+            var rFIRETEST_ENG1 = XPlaneConnector.DataRefs.DataRefs.TolisA320OVH_firetest_eng1;
+            SubDr(rFIRETEST_ENG1, 25, (element, v) =>
             {
                 if ((tmpTolisA320OVH_firetesteng1 == null) || (tmpTolisA320OVH_firetesteng1 != v))
                 {
@@ -1344,8 +1344,8 @@ namespace XPlaneConnectorExample
 
                 }
             });
-            var rDYNFF2_d = XPlaneConnector.DataRefs.DataRefs.TolisA320OVH_firetest_eng2;
-            SubDr(rDYNFF2_d, 25, (element, v) =>
+            var rFIRETEST_ENG2 = XPlaneConnector.DataRefs.DataRefs.TolisA320OVH_firetest_eng2;
+            SubDr(rFIRETEST_ENG2, 25, (element, v) =>
             {
                 if ((tmpTolisA320OVH_firetesteng2 == null) || (tmpTolisA320OVH_firetesteng2 != v))
                 {
@@ -1369,8 +1369,8 @@ namespace XPlaneConnectorExample
                 }
             });
 
-            var rrCREW_d = XPlaneConnector.DataRefs.DataRefs.TolisA320OVH_CREW_dolny;
-            SubDr(rrCREW_d, 25, (element, v) =>
+            var rCREW_d = XPlaneConnector.DataRefs.DataRefs.TolisA320OVH_CREW_dolny;
+            SubDr(rCREW_d, 25, (element, v) =>
             {
                 if ((tmpTolisA320OVH_CREW_dolny == null) || (tmpTolisA320OVH_CREW_dolny != v))
                 {
@@ -1400,8 +1400,8 @@ namespace XPlaneConnectorExample
 
             });
 
-            var rYELFUELPUMPELEC = XPlaneConnector.DataRefs.DataRefs.TolisA320OVH_yellowelecpump;
-            SubDr(rYELFUELPUMPELEC, 25, (element, value) =>
+            var rYELLOWELECPUMP = XPlaneConnector.DataRefs.DataRefs.TolisA320OVH_yellowelecpump;
+            SubDr(rYELLOWELECPUMP, 25, (element, value) =>
             {
                 if ((tmpTolisA320OVH_yellowelecpump == null) || (tmpTolisA320OVH_yellowelecpump != value))
                 {
@@ -1431,8 +1431,8 @@ namespace XPlaneConnectorExample
 
                 }
             });
-            var rRMP1VHF1f = XPlaneConnector.DataRefs.DataRefs.TolisA320_RMP_VHF2;
-            SubDr(rRMP1VHF1f, 25, (element, v) =>
+            var rRMP1VHF2 = XPlaneConnector.DataRefs.DataRefs.TolisA320_RMP_VHF2;
+            SubDr(rRMP1VHF2, 25, (element, v) =>
             {
                 if ((tmpTolisA320RMP_VHF2 == null) || (tmpTolisA320RMP_VHF2 != v))
                 {
@@ -1690,7 +1690,7 @@ namespace XPlaneConnectorExample
             var rRMP1ACTIVE = XPlaneConnector.DataRefs.DataRefs.TolisA320_RMP_ACTIVE;
             SubDr(rRMP1ACTIVE, 25, (element, Value) =>
             {
-                string sStand;
+                string sActive;
                 if (!double.TryParse(Convert.ToString(Value).Replace(',', '.').Trim(), System.Globalization.NumberStyles.Float, CultureInfo.InvariantCulture, out double actVal))
                 {
                     sendSimWarArduino("a320rmp_disp1_");
@@ -1721,12 +1721,12 @@ namespace XPlaneConnectorExample
                         sendSimWarArduino("a320rmp_disp1_");
                         return;
                     }
-                    sStand = actVal.ToString("0.000", CultureInfo.InvariantCulture).Replace('.', ',');
+                    sActive = actVal.ToString("0.000", CultureInfo.InvariantCulture).Replace('.', ',');
                 }
                 // Same formatting as the standby display: 121.8 is sent as
                 // "a320rmp_disp1_121,800". It is resent on every update because no previous value
                 // is kept.
-                sendSimWarArduino("a320rmp_disp1_" + sStand);
+                sendSimWarArduino("a320rmp_disp1_" + sActive);
             });
 
             // === A320 TCAS (transpondér) ===
@@ -1736,7 +1736,7 @@ namespace XPlaneConnectorExample
                 {
                     // The code is rounded to an integer with halves going to the even neighbour.
                     // For example, 7000.4 gives 7000 and 2.5 gives 2.
-                    int code = (int)Math.Round((double)v);
+                    int code = (int)Math.Round(v);
                     Serilog.Log.Information("TolisA320_TCAS_XPDR: {Code}", code);
                     // Code and digit count are written under _xpdrLock, which guards these two
                     // fields. UpdateXpdrDisplay runs after either one changes.
@@ -1748,7 +1748,7 @@ namespace XPlaneConnectorExample
                 SubDr(rTcasXpdrDigits, 25, (element, v) =>
                 {
                     // Rounded like the code, so 3.6 gives 4 and 2.5 gives 2.
-                    int dig = (int)Math.Round((double)v);
+                    int dig = (int)Math.Round(v);
                     Serilog.Log.Information("TolisA320_TCAS_XPDR_digits: {Digits}", dig);
                     // Written under the same lock as _xpdrCode, so the two fields are never
                     // updated half-way relative to each other.
@@ -1776,8 +1776,8 @@ namespace XPlaneConnectorExample
 
                 }
             });
-            var rRMP2VHF1f = XPlaneConnector.DataRefs.DataRefs.TolisA320_RMP2_VHF2;
-            SubDr(rRMP2VHF1f, 25, (element, v) =>
+            var rRMP2VHF2 = XPlaneConnector.DataRefs.DataRefs.TolisA320_RMP2_VHF2;
+            SubDr(rRMP2VHF2, 25, (element, v) =>
             {
                 if ((tmpTolisA320RMP2_VHF2 == null) || (tmpTolisA320RMP2_VHF2 != v))
                 {
@@ -2019,7 +2019,7 @@ namespace XPlaneConnectorExample
             var rRMP2ACTIVE = XPlaneConnector.DataRefs.DataRefs.TolisA320_RMP2_ACTIVE;
             SubDr(rRMP2ACTIVE, 25, (element, Value) =>
             {
-                string sStand;
+                string sActive;
                 if (!double.TryParse(Convert.ToString(Value).Replace(',', '.').Trim(), System.Globalization.NumberStyles.Float, CultureInfo.InvariantCulture, out double actVal))
                 {
                     sendSimWarArduino("a320rmp2_disp1_");
@@ -2047,10 +2047,10 @@ namespace XPlaneConnectorExample
                         sendSimWarArduino("a320rmp2_disp1_");
                         return;
                     }
-                    sStand = actVal.ToString("0.000", CultureInfo.InvariantCulture).Replace('.', ',');
+                    sActive = actVal.ToString("0.000", CultureInfo.InvariantCulture).Replace('.', ',');
                 }
                 // Example: 118.0 is sent as "a320rmp2_disp1_118,000".
-                sendSimWarArduino("a320rmp2_disp1_" + sStand);
+                sendSimWarArduino("a320rmp2_disp1_" + sActive);
             });
 
             // ToLiss RMP integ (LED Dimm)
@@ -2098,10 +2098,10 @@ namespace XPlaneConnectorExample
             });
 
             // === A320 ECAM ===
-            var rEcMW = XPlaneConnector.DataRefs.DataRefs.TolisA320_GW_bl;
+            var rGwBl = XPlaneConnector.DataRefs.DataRefs.TolisA320_GW_bl;
             // The value is converted through double so clamping and snapping work the same way as
             // for the RMP dimmer.
-            SubDr(rEcMW, 25, (element, Value) =>
+            SubDr(rGwBl, 25, (element, Value) =>
             {
                 double v;
                 // A value that cannot be converted is ignored and the last brightness stays.
