@@ -769,7 +769,7 @@ namespace XPlaneConnectorExample
                                 // Thresholds are in raw ADC counts. 140 is both the turn-on point
                                 // from dark and the zero of the mapping. 80 is the turn-off point
                                 // while lit. 4000 or more counts as full brightness.
-                                const int START_ON_ADC = 80;
+                                const int TURN_OFF_ADC = 80;
                                 const int ADC_MAX_ADC = 4000;
 
                                 int targetLevel;
@@ -793,7 +793,7 @@ namespace XPlaneConnectorExample
                                         // reading of 2070 gives (2070 - 140) / 3860 = 0.5, which
                                         // becomes level 128 because 127.5 is rounded away from
                                         // zero.
-                                        float raw = (rawValue - DEADZONE_ADC) / (float)(ADC_MAX_ADC - DEADZONE_ADC);
+                                        float normalized = (rawValue - DEADZONE_ADC) / (float)(ADC_MAX_ADC - DEADZONE_ADC);
                                         // Anti-glitch: mocniejszy EMA także przy starcie (z 0)
                                         const float ALPHA_ON = 0.35f;
                                         // A negative _ovhEma marks the filter as not yet seeded,
@@ -801,7 +801,7 @@ namespace XPlaneConnectorExample
                                         // sample moves the average 35 % of the way towards the new
                                         // value. Going dark unseeds it, so a later turn-on starts
                                         // from the knob, not from the last lit value.
-                                        if (_ovhEma < 0) _ovhEma = raw; else _ovhEma = _ovhEma + ALPHA_ON * (raw - _ovhEma);
+                                        if (_ovhEma < 0) _ovhEma = normalized; else _ovhEma = _ovhEma + ALPHA_ON * (normalized - _ovhEma);
                                         targetLevel = (int)Math.Round(_ovhEma * 255.0, MidpointRounding.AwayFromZero);
                                         // The second if on this line is a separate statement, so
                                         // both clamps always run.
@@ -814,7 +814,7 @@ namespace XPlaneConnectorExample
                                     // mapping. The normalised value is clamped to 0 and the filter
                                     // pulls the level down towards 0, rather than switching off at
                                     // once.
-                                    if (rawValue <= START_ON_ADC)
+                                    if (rawValue <= TURN_OFF_ADC)
                                     {
                                         targetLevel = 0;
                                         _ovhEma = -1.0;
@@ -826,14 +826,14 @@ namespace XPlaneConnectorExample
                                     else
                                     {
                                         // Filtr EMA na surowej wartości ADC (Anti-pickup)
-                                        float raw = (rawValue - DEADZONE_ADC) / (float)(ADC_MAX_ADC - DEADZONE_ADC);
-                                        if (raw < 0f) raw = 0f; if (raw > 1f) raw = 1f;
+                                        float normalized = (rawValue - DEADZONE_ADC) / (float)(ADC_MAX_ADC - DEADZONE_ADC);
+                                        if (normalized < 0f) normalized = 0f; if (normalized > 1f) normalized = 1f;
 
                                         const float ALPHA = 0.45f; // 0..1 — większy = mniej filtracji, mniejszy lag
                                         // With 0.45 the average covers 45 % of the gap per sample.
                                         // For example, an average of 0.2 and a new sample of 0.6
                                         // give 0.2 + 0.45 × 0.4 = 0.38.
-                                        if (_ovhEma < 0) _ovhEma = raw; else _ovhEma = _ovhEma + ALPHA * (raw - _ovhEma);
+                                        if (_ovhEma < 0) _ovhEma = normalized; else _ovhEma = _ovhEma + ALPHA * (normalized - _ovhEma);
 
                                         // The level is limited to 0..255. The snapping below
                                         // applies only in this lit, mid-range case and holds the
@@ -845,8 +845,8 @@ namespace XPlaneConnectorExample
                                         if (targetLevel > 255) targetLevel = 255;
 
                                         // Snapping, by eliminować drobne rozbieżności ±1-2 poziomy (Anti-jitter)
-                                        if (Math.Abs(targetLevel - (int)_lastOvhLevel) < 3)
-                                            targetLevel = (int)_lastOvhLevel;
+                                        if (Math.Abs(targetLevel - _lastOvhLevel) < 3)
+                                            targetLevel = _lastOvhLevel;
                                     }
                                 }
 
@@ -856,9 +856,8 @@ namespace XPlaneConnectorExample
                                     // Only a changed level produces an a320ovh_led message.
                                     // _lastOvhLevel records what the panel was last told, and the
                                     // hysteresis and snapping above both depend on it.
-                                    string cmd = $"a320ovh_led{targetLevel}";
-                                    sendSimWarArduino(cmd);
-                                    _lastOvhLevel = (int)targetLevel;
+                                    sendSimWarArduino($"a320ovh_led{targetLevel}");
+                                    _lastOvhLevel = targetLevel;
                                 }
 
                                 // Wyślij do XPlane jasności podświetlania OVH
@@ -868,7 +867,7 @@ namespace XPlaneConnectorExample
                                 // give a negative value that is clamped to 0, so everything below
                                 // 140 reaches the simulator as 0. A reading of 2070 gives 0.5, the
                                 // same as for the LED.
-                                if (rawValue <= START_ON_ADC) val = 0f;
+                                if (rawValue <= TURN_OFF_ADC) val = 0f;
                                 else if (rawValue >= ADC_MAX_ADC) val = 1f;
                                 else val = (rawValue - DEADZONE_ADC) / (float)(ADC_MAX_ADC - DEADZONE_ADC);
 

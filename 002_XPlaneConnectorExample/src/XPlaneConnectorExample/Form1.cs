@@ -288,7 +288,7 @@ namespace XPlaneConnectorExample
         private readonly Dictionary<string, float> _gwLightCache = new Dictionary<string, float>();
 
         // ---- OVH battery smoother (internal only; does NOT touch arduinoValues/dedup) ----
-        private int _lastOvhLevel = -1; // previous ACSignal for hysteresis
+        private int _lastOvhLevel = -1; // last backlight level sent to the OVH, for the hysteresis
         private double _ovhEma = -1.0;  // -1 = not primed yet
 
         private volatile AircraftType _aircraft = AircraftType.Default;
