@@ -40,7 +40,6 @@ namespace XPlaneConnectorExample
             // 3) Connect to X-Plane if the bridge is already ready
             try
             {
-                string _;
                 if (ReadyFile.ReadFlag(out _) == 1)
                 {
                     Serilog.Log.Information("xpready.txt == 1 (sync) → connect to X-Plane now.");
@@ -70,16 +69,15 @@ namespace XPlaneConnectorExample
             _aircraftSubsArmed = false;
 
             // --- SYNC: CHECK ready FLAG AT STARTUP ----------------------------------------
-            string xr;
-            int rv = ReadyFile.ReadFlag(out xr);
-            if (rv == 1)
+            string content;
+            if (ReadyFile.ReadFlag(out content) == 1)
             {
-                Serilog.Log.Information("xpready.txt already ready=1 (sync check). Content: " + (xr ?? "(null)"));
+                Serilog.Log.Information("xpready.txt already ready=1 (sync check). Content: " + (content ?? "(null)"));
                 TryConnectAndSubscribe();
             }
             else
             {
-                Serilog.Log.Information("xpready.txt not ready yet. Content: " + (xr ?? "(null)"));
+                Serilog.Log.Information("xpready.txt not ready yet. Content: " + (content ?? "(null)"));
             }
 
             // --- MONITORING xpready.txt (hybrid) ---------------------------------------
@@ -297,15 +295,15 @@ namespace XPlaneConnectorExample
         /// <summary>Sends the command, or the actions the active aircraft profile maps it to.</summary>
         void SendCmd(XPlaneCommand command)
         {
-            var merge = AircraftProfile.ResolveCommand(_aircraft, command.Command);
+            var actions = AircraftProfile.ResolveCommand(_aircraft, command.Command);
             // Null means the profile has no mapping, so the command is sent as is. Mapped entries
             // without a Command are dataref writes.
-            if (merge == null)
+            if (actions == null)
             {
                 connector.SendCommand(command);
                 return;
             }
-            foreach (var m in merge)
+            foreach (var m in actions)
                 if (m.Command != null) connector.SendCommand(new XPlaneCommand(m.Command, command.Description));
                 else connector.SetDataRefValue(m.DataRef, m.Value);
         }

@@ -206,7 +206,7 @@ namespace XPlaneConnectorExample
             this.comboBox1.Name = "comboBox1";
             this.comboBox1.Size = new System.Drawing.Size(170, 24);
             this.comboBox1.Text = "Yellow Elec Pump";
-            this.comboBox1.SelectedIndexChanged += new System.EventHandler(this.lefBlackKorryChanged);
+            this.comboBox1.SelectedIndexChanged += new System.EventHandler(this.leftBlackKorryChanged);
             //
             // comboBox2 (right black korry)
             //

@@ -688,7 +688,7 @@ namespace XPlaneConnectorExample
             polelogow.Text = polelogow.Text + Environment.NewLine + dateTimeLogCurrent.ToString() + " Start triangles LEDS test ... wait 3 seconds ... ";
         }
 
-        private void lefBlackKorryChanged(object sender, EventArgs e)
+        private void leftBlackKorryChanged(object sender, EventArgs e)
         {
             // The choice is saved straight away so it persists across restarts.
             if (comboBox1.SelectedItem is string s)

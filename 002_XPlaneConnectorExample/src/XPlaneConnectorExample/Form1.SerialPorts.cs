@@ -175,7 +175,7 @@ namespace XPlaneConnectorExample
                 // already logged the port as connected.
                 _ = Task.Run(async () =>
                 {
-                    await Task.Delay(2500);
+                    await Task.Delay(AcpConnection.DefaultFirmverNudgeMs);
                     SendToPort(pendingPort, firmver);
                 });
 
@@ -634,19 +634,19 @@ namespace XPlaneConnectorExample
                 {
                     // The value arrives as 0..1 and is scaled to 0..255, not to a percent; 0.5
                     // gives 128. LEDs 9 to 16 follow it, lit whenever the level is above zero.
-                    int percent = (int)Math.Round(val * 255);
-                    if (percent != _acpBrightness1)
+                    int brightness = (int)Math.Round(val * 255);
+                    if (brightness != _acpBrightness1)
                     {
-                        _acpBrightness1 = percent;
-                        sendSimWarArduino($"a320acp_led{percent}");
-                        bool anyOn = percent > 0;
+                        _acpBrightness1 = brightness;
+                        sendSimWarArduino($"a320acp_led{brightness}");
+                        bool anyOn = brightness > 0;
                         for (int i = 9; i <= 16; i++) SendAcp1Led(i, anyOn);
                     }
-                    if (percent != _acpBrightness2)
+                    if (brightness != _acpBrightness2)
                     {
-                        _acpBrightness2 = percent;
-                        sendSimWarArduino($"a320acp2_led{percent}");
-                        bool anyOn2 = percent > 0;
+                        _acpBrightness2 = brightness;
+                        sendSimWarArduino($"a320acp2_led{brightness}");
+                        bool anyOn2 = brightness > 0;
                         for (int i = 9; i <= 16; i++) SendAcp2Led(i, anyOn2);
                     }
                 });
@@ -706,8 +706,8 @@ namespace XPlaneConnectorExample
         {
             bool alive = false;
             // Only the first seven bus voltages count; any one above 0.5 marks DC as alive.
-            for (int i = 0; i < 7; i++)
-                if (_dcBusV[i] > 0.5) { alive = true; break; }
+            for (int i = 0; i < DC_BUS_COUNT; i++)
+                if (_dcBusV[i] > DC_ON_THRESHOLD) { alive = true; break; }
             _tolisDcAlive = alive;
         }
 
@@ -951,7 +951,7 @@ namespace XPlaneConnectorExample
             polelogow.Text += Environment.NewLine + startTime + " Start triangles LEDS test ... wait 3 seconds ... ";
         }
 
-        private void lefBlackKorryChanged(object sender, EventArgs e)
+        private void leftBlackKorryChanged(object sender, EventArgs e)
         {
             // Only string items are stored, and Save writes the setting at once.
             if (comboBox1.SelectedItem is string selectedValue)
@@ -984,20 +984,20 @@ namespace XPlaneConnectorExample
 
         private void trackBar1_ValueChanged_1(object sender, EventArgs e)
         {
-            int percent = trackBar1.Value;
+            int brightness = trackBar1.Value;
 
-            sendSimWarArduino($"a320ovh_led{percent}");
-            sendSimWarArduino($"a320ecam_led{percent}");
-            sendSimWarArduino($"a320rmp_led{percent}");
-            sendSimWarArduino($"a320rmp2_led{percent}");
-            sendSimWarArduino($"a320tcas_led{percent}");
-            sendSimWarArduino($"a320inr_led{percent}");
-            sendSimWarArduino($"a320inl_led{percent}");
-            sendSimWarArduino($"a320wxr_led{percent}");
-            sendSimWarArduino($"a320gwl_led{percent}");
-            sendSimWarArduino($"a320gwr_led{percent}");
-            sendSimWarArduino($"a320ilcp_led{percent}");
-            sendSimWarArduino($"a320ilcpr_led{percent}");
+            sendSimWarArduino($"a320ovh_led{brightness}");
+            sendSimWarArduino($"a320ecam_led{brightness}");
+            sendSimWarArduino($"a320rmp_led{brightness}");
+            sendSimWarArduino($"a320rmp2_led{brightness}");
+            sendSimWarArduino($"a320tcas_led{brightness}");
+            sendSimWarArduino($"a320inr_led{brightness}");
+            sendSimWarArduino($"a320inl_led{brightness}");
+            sendSimWarArduino($"a320wxr_led{brightness}");
+            sendSimWarArduino($"a320gwl_led{brightness}");
+            sendSimWarArduino($"a320gwr_led{brightness}");
+            sendSimWarArduino($"a320ilcp_led{brightness}");
+            sendSimWarArduino($"a320ilcpr_led{brightness}");
         }
         private void TryConnectAll()
         {
