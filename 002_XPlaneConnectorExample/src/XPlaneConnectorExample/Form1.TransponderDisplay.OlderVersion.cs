@@ -14,7 +14,7 @@ namespace XPlaneConnectorExample
         /// </summary>
         private float ReadFloatSafe(DataRefElement e)
         {
-            try { return (float)e.Value; } catch { return 0; }
+            try { return e.Value; } catch { return 0; }
         }
 
         private static int ClampInt(int value, int min, int max)

@@ -275,7 +275,7 @@ namespace XPlaneConnectorExample
         private readonly char[] _icaoChars = new char[8]; // fixed buffer for 4-letter ICAO
         private bool _xpReady;
         private bool _aircraftSubsArmed;
-        // Two-phase ready probe (S2): root signals only, then sim/operation/* signals.
+        // Two-phase ready probe: root signals only, then sim/operation/* signals.
         private ReadyHybridMonitor _readyMon;
 
         // XP process lifecycle: drives subscription re-handshake on X-Plane restart.
@@ -302,12 +302,12 @@ namespace XPlaneConnectorExample
         private const double DC_ON_THRESHOLD = 0.5; // 0 = OFF -> 1 = ON
         private const double DC_OFF_THRESHOLD = 0.1;
 
-        // ---- DC-bus ALIVE gate (confirmed safe: computed value, never a switch path) ----
+        // ---- DC-bus ALIVE gate (a computed value, never a switch path) ----
         // True once the panel has ever reported a non-zero DC voltage. DC_OFF and the FADEC-poweroff
         // transition are both ONLY valid after this, so DC_OFF can never fire on M_SD before a DC_ON.
         private volatile bool _tolisDcAlive = false;
 
-        // Internal DC-bus voltages index order (AS907.DC.Bus.Voltage / 855).
+        // Internal DC-bus voltages index order.
         private readonly double[] _dcBusV = new double[DC_BUS_COUNT];
 
         // ---- Controls ----
@@ -394,9 +394,9 @@ namespace XPlaneConnectorExample
         };
 
         // Traffic/Landing panel (ilcp TrafSel push/PULL). LOW = AutoPullUp, i.e. NOT pressed.
-        private const float IlcpTrafSelLimit = 20f; // AS907: paths below this value = pulled
+        private const float IlcpTrafSelLimit = 20f; // paths below this value = pulled
 
-        private const string IlcpAtcMsgLight = "AirbusFBW/ACP2Lights_Raw[15]"; // NEO-only (deferred D1)        
+        private const string IlcpAtcMsgLight = "AirbusFBW/ACP2Lights_Raw[15]"; // NEO-only
 
         [DllImport("Gdi32.dll", EntryPoint = "CreateRoundRectRgn")]
 
