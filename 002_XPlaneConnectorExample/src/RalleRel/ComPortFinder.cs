@@ -19,7 +19,7 @@ namespace RalleRel
         /// <summary>
         /// Class GUID for all COM ports (Ports device setup class).
         /// </summary>
-        private static Guid GUID_DEVINTERFACE_COMPORT =
+        private static Guid GUID_DEVCLASS_PORTS =
             new Guid("4D36E978-E325-11CE-BFC1-08002BE10318");
 
         /// <summary>
@@ -138,7 +138,7 @@ namespace RalleRel
 
             // 2) Otwórz uchwyt do listy wszystkich portów COM w registrze (PRESENT + ALLCLASSES)
             var hDevInfo = SetupDiGetClassDevs(
-                ref GUID_DEVINTERFACE_COMPORT,
+                ref GUID_DEVCLASS_PORTS,
                 null,
                 IntPtr.Zero,
                 DIGCF.PRESENT | DIGCF.ALLCLASSES
@@ -300,7 +300,7 @@ namespace RalleRel
 
             // 2) Otwórz uchwyt do wszystkich aktualnie istniejących portów COM (PRESENT + ALLCLASSES)
             IntPtr hDevInfo = SetupDiGetClassDevs(
-                ref GUID_DEVINTERFACE_COMPORT,
+                ref GUID_DEVCLASS_PORTS,
                 null,
                 IntPtr.Zero,
                 DIGCF.PRESENT | DIGCF.ALLCLASSES

@@ -24,7 +24,7 @@ namespace RalleRel
         /// </summary>
         private List<string> ExtractInstallationXPlanePaths()
         {
-            var txtList = new List<string>();
+            var installPaths = new List<string>();
 
             // X-Plane 12 folders go first, so they are installed before X-Plane 11. A folder
             // listed under both versions appears twice and is processed twice.
@@ -36,7 +36,7 @@ namespace RalleRel
 
                 if (validaties.Count > 0)
                 {
-                    txtList.AddRange(validaties);
+                    installPaths.AddRange(validaties);
                 }
             }
 
@@ -48,28 +48,28 @@ namespace RalleRel
 
                 if (validaties.Count > 0)
                 {
-                    txtList.AddRange(validaties);
+                    installPaths.AddRange(validaties);
                 }
             }
             // This falls back to detection only when neither stored list has a valid folder.
             // AutoDetectXPlaneFolder clears and refills both properties, so the lists read below
             // are the detected ones, not the stale ones.
-            if (txtList.Count == 0)
+            if (installPaths.Count == 0)
             {
                 // The bool result is not needed here, because the refilled lists are checked
                 // directly.
                 AutoDetectXPlaneFolder();
                 if (FolderXPlane12Paths != null && FolderXPlane12Paths.Count > 0)
                 {
-                    txtList.AddRange(this.FolderXPlane12Paths);
+                    installPaths.AddRange(this.FolderXPlane12Paths);
                 }
 
                 if (FolderXPlane11Paths != null && FolderXPlane11Paths.Count > 0)
                 {
-                    txtList.AddRange(this.FolderXPlane11Paths);
+                    installPaths.AddRange(this.FolderXPlane11Paths);
                 }
             }
-            return txtList;
+            return installPaths;
         }
 
         /// <summary>

@@ -88,8 +88,7 @@ namespace RalleRel
             if (_fired) return;
             try
             {
-                int v = ReadyFile.ReadFlag(out _);
-                if (v == 1)
+                if (ReadyFile.ReadFlag(out _) == 1)
                 {
                     // The flag is checked and set under a lock before the callback, so the poll
                     // and the debounce timer can't both fire, and later ticks return early even
